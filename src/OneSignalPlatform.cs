@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Each platform backend implements this. GetTags and IdsAvailable return nothing, so their results
+/// must arrive another way.
+/// </summary>
+public interface OneSignalPlatform {
+    void SetLogLevel(OneSignal.LOG_LEVEL logLevel, OneSignal.LOG_LEVEL visualLevel);
+    void RegisterForPushNotifications();
+    void SendTag(string tagName, string tagValue);
+    void SendTags(IDictionary<string, string> tags);
+    void GetTags();
+    void DeleteTag(string key);
+    void DeleteTags(IList<string> keys);
+    void IdsAvailable();
+    void SetSubscription(bool enable);
+    void PostNotification(Dictionary<string, object> data);
+    void SyncHashedEmail(string email);
+    void PromptLocation();
+}
