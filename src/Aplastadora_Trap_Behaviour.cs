@@ -110,8 +110,8 @@ public class Aplastadora_Trap_Behaviour : TrapBehaviour {
         Block blockDer2 = mRows[1].blocks[6];
         blockDer2.isFree = false;
 
-        rightSide.GetComponent<MeshFilter>().mesh = trapTypes[Random.Range(0, trapTypes.Count - 1)];
-        leftSide.GetComponent<MeshFilter>().mesh = trapTypes[Random.Range(0, trapTypes.Count - 1)];
+        rightSide.GetComponent<MeshFilter>().mesh = trapTypes[Random.Range(0, trapTypes.Count)];
+        leftSide.GetComponent<MeshFilter>().mesh = trapTypes[Random.Range(0, trapTypes.Count)];
         // Walls start 7.9 units either side of the trap centre.
         rightSide.transform.localPosition = new Vector3(7.9f, 0, 0);
         leftSide.transform.localPosition = new Vector3(-7.9f, 0, 0);

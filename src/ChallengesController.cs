@@ -20,7 +20,7 @@ class ChallengesController : MonoBehaviour
 
     public GameObject content;
 
-    public OptionsWidget options;
+    public OptionButtonWidget options;
 
     public GameObject chest;
 

@@ -5,7 +5,7 @@ public class CreditsController : MonoBehaviour
 	public static CreditsController instance;
 	public TweenAlpha background;
 	public GameObject content;
-	public OptionsWidget options;
+	public OptionButtonWidget options;
 
 	private void Awake ()
 	{

@@ -46,7 +46,7 @@ public class CustomAudioClipItem
 
     public CustomAudioClip GetRandomClip()
     {
-        return clips[Random.Range(0, clips.Count - 1)];
+        return clips[Random.Range(0, clips.Count)];
     }
 }
 

@@ -10,7 +10,7 @@ public class GiftController : MonoBehaviour
 
 	public GameObject content;
 
-	public 	OptionsWidget	options;
+	public 	OptionButtonWidget	options;
 	public	GameObject		gift;
 	public	UILabel			coinReward;
 	public	MeshRenderer	rewardMesh;

@@ -36,7 +36,7 @@ public class InGameRewardsWidget : WidgetBehaviour {
 	
 	public override bool MayClose ()
 	{
-		if(state == WindowState.Closed)
+		if(state == WidgetState.CLOSED)
 		{
 			return true;
 		}

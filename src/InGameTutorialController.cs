@@ -34,7 +34,7 @@ public class InGameTutorialController : MonoBehaviour {
 		NGUITools.SetActive(RobotController.instance.sideTutorialArrow2, false);
 		
 		HUDController.instance.ShowArrow(false);
-		if(widget.state == WidgetBehaviour.WindowState.Open)
+		if(widget.state == WidgetBehaviour.WidgetState.OPENED)
 			widget.CloseWidget();
 		
 		isReadyForContinue = false;

@@ -9,7 +9,7 @@ public class MachineController : MonoBehaviour {
 
 	public GameObject content;
 
-	public OptionsWidget options;
+	public OptionButtonWidget options;
 
 	public GameObject machine;
 	public UILabel priceLabel;

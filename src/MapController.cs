@@ -57,3 +57,106 @@ public class FloorLevel
 public class ChallengeFloor{
 	public int floor;
 }
+
+/// <summary>
+/// The floor map: one FloorLevel and one MapItem a floor, built a few floors ahead of the robot, and the
+/// skin challenge's target floor.
+/// </summary>
+public class MapController : MonoBehaviour
+{
+	public static MapController instance;
+
+	public List<FloorLevel> floorLevels;
+	public List<MapItem> mapItems;
+
+	// Target floors of the skin challenges, in order; OnChallengeCompleted moves to the next one.
+	public List<ChallengeFloor> challenges;
+	public ChallengeFloor currentChallenge;
+
+	public UIGrid grid;
+	public TweenTransform mapWidget;
+	public int floorsAhead = 5;
+
+	const string challengeKey = "ChallengeIndex";
+
+	void Awake()
+	{
+		instance = this;
+		floorLevels = new List<FloorLevel> ();
+		mapItems = new List<MapItem> ();
+		currentChallenge = challenges [Mathf.Min (PlayerPrefs.GetInt (challengeKey, 0), challenges.Count - 1)];
+	}
+
+	void Start()
+	{
+		UpdateMap ();
+	}
+
+	public void ShowMap(bool t)
+	{
+		mapWidget.enabled = true;
+		if (t)
+		{
+			UpdateMap ();
+			mapWidget.PlayForward ();
+		}
+		else
+		{
+			mapWidget.PlayReverse ();
+		}
+	}
+
+	/// <summary>
+	/// Recolours the rows by the robot's floor, then adds floors until floorsAhead lie above it.
+	/// </summary>
+	public void UpdateMap()
+	{
+		foreach (MapItem item in mapItems)
+		{
+			item.UpdateData ();
+		}
+
+		while (floorLevels.Count <= RobotController.instance.currentHeight + floorsAhead)
+		{
+			// FloorLevel reads the floors already listed, so each is built before it is added.
+			FloorLevel floor = new FloorLevel (floorLevels.Count);
+			floorLevels.Add (floor);
+
+			GameObject go = PoolManager.Spawn ("MapItem").gameObject;
+			go.name = floor.floorHeight.ToString ("000");
+			go.transform.parent = grid.transform;
+			go.transform.localPosition = Vector3.zero;
+			go.transform.localScale = Vector3.one;
+
+			MapItem item = go.GetComponent<MapItem> ();
+			item.Init (floor);
+			mapItems.Add (item);
+		}
+
+		grid.repositionNow = true;
+	}
+
+	public void OnChallengeCompleted()
+	{
+		int next = Mathf.Min (PlayerPrefs.GetInt (challengeKey, 0) + 1, challenges.Count - 1);
+		PlayerPrefs.SetInt (challengeKey, next);
+		currentChallenge = challenges [next];
+	}
+
+	public int GetNextSurpriseFloorHeight()
+	{
+		return GetNextFloorHeight (MapItemContentType.SurpriseBox);
+	}
+
+	public int GetNextBatteryFloorHeight()
+	{
+		return GetNextFloorHeight (MapItemContentType.GameTime);
+	}
+
+	// The first floor above the one being built that holds this content, or 0 when none is known yet.
+	int GetNextFloorHeight(MapItemContentType type)
+	{
+		FloorLevel floor = floorLevels.Find (f => f.floorHeight > TerrainBuilder.instance.currentFloor && f.contents.Contains (type));
+		return floor != null ? floor.floorHeight : 0;
+	}
+}

@@ -32,7 +32,7 @@ public class OptionsController : MonoBehaviour
     public List<MyLanguage> languages;
     public UISprite languageSprite;
 
-    public OptionsWidget options;
+    public OptionButtonWidget options;
 
     public GameController.GameState lastState;
 

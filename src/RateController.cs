@@ -9,7 +9,7 @@ public class RateController : MonoBehaviour {
     public TweenTransform laterButton;
     public TweenTransform descriptionWidget;
     public GameObject content;
-    public OptionsWidget options;
+    public OptionButtonWidget options;
     public bool rateEnabled;
 
     private void Awake() {

@@ -77,7 +77,7 @@ public class TimerController : MonoBehaviour {
 			lastFloorTime += Time.deltaTime;
 			// Idling drains 1.35 units per second and moving drains 0.5. For example, 20 units
 			// last about 14.8 s idle or 40 s moving.
-			if(RobotController.instance.mState == RobotController.RobotStates.waiting)
+			if(RobotController.instance.mState == RobotController.CrossyControllerState.None)
 			{
 				myLeftTime -= Time.deltaTime*1.35f;
 			}else{

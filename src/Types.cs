@@ -68,7 +68,8 @@ public enum GameMode
 public enum PriceType
 {
     Coins,
-    IAP 
+    IAP,
+    Free
 }
 public enum eCloudFlowBehavior {
   SwitchLeftRight,

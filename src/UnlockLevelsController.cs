@@ -16,7 +16,7 @@ public class UnlockLevelsController : MonoBehaviour {
     public TweenAlpha background;
     public GameObject content;
 
-    public OptionsWidget options;
+    public OptionButtonWidget options;
 
     public UIGrid levelsGrid;
     public Transform randomLevelsGrid;
