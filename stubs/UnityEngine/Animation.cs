@@ -12,9 +12,7 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length { get; set; }
-		public float frameRate { get; set; } = 30f;
 		public WrapMode wrapMode { get; set; }
-		public bool legacy { get; set; } = true;
 	}
 
 	public class AnimationState
@@ -23,7 +21,6 @@ namespace UnityEngine
 		public AnimationClip clip { get; internal set; }
 		public float time { get; set; }
 		public float speed { get; set; } = 1f;
-		public float weight { get; set; } = 1f;
 		public bool enabled { get; set; }
 		public WrapMode wrapMode { get; set; }
 		public float length => clip != null ? clip.length : 0f;
@@ -59,10 +56,8 @@ namespace UnityEngine
 			if (states != null) states[newName] = new AnimationState { name = newName, clip = c, wrapMode = c.wrapMode != WrapMode.Default ? c.wrapMode : wrapMode };
 		}
 		public AnimationClip GetClip(string name) => this[name]?.clip;
-		public int GetClipCount() => States.Count;
 
 		public bool isPlaying { get { foreach (AnimationState s in States.Values) if (s.enabled) return true; return false; } }
-		public bool IsPlaying(string name) => this[name]?.enabled == true;
 		public bool Play() => clip != null && Play(clip.name);
 		public bool Play(string animation)
 		{
@@ -72,11 +67,8 @@ namespace UnityEngine
 			s.enabled = true;
 			return true;
 		}
-		public bool CrossFade(string animation) => Play(animation);
-		public bool CrossFade(string animation, float fadeLength) => Play(animation);
 		public void Stop() { foreach (AnimationState s in States.Values) { s.enabled = false; s.time = 0; } }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0; }
 		public void Sample() { }
 		public IEnumerator GetEnumerator() => new List<AnimationState>(States.Values).GetEnumerator();
 
@@ -109,7 +101,6 @@ namespace UnityEngine
 		public float value { get; set; }
 		public float inTangent { get; set; }
 		public float outTangent { get; set; }
-		public Keyframe(float time, float value) : this(time, value, 0, 0) { }
 		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
 	}
 
@@ -119,16 +110,6 @@ namespace UnityEngine
 		public Keyframe[] keys { get; set; }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 		public AnimationCurve() : this(new Keyframe[0]) { }
-		public int length => keys.Length;
-		public Keyframe this[int index] => keys[index];
-
-		public int AddKey(float time, float value)
-		{
-			var l = new List<Keyframe>(keys) { new Keyframe(time, value) };
-			l.Sort((a, b) => a.time.CompareTo(b.time));
-			keys = l.ToArray();
-			return l.FindIndex(k => k.time == time);
-		}
 
 		// Hermite between the keys around t, with their tangents; clamped outside the keys.
 		public float Evaluate(float t)

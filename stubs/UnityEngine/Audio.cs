@@ -19,13 +19,10 @@ namespace UnityEngine
 		double startedAt;
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool mute { get; set; }
 		public bool loop { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public float minDistance { get; set; } = 1f;
 		public float maxDistance { get; set; } = 500f;
-		public float spatialBlend { get; set; }
 		public float time
 		{
 			get => playing ? (float)(Time.realD - startedAt) : 0f;
@@ -43,12 +40,10 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip oneShot) => PlayOneShot(oneShot, 1f);
 		public void PlayOneShot(AudioClip oneShot, float volumeScale) { if (oneShot != null) played.Add(oneShot.name); }
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
 	}
 
 	public class AudioListener : Behaviour
 	{
 		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 }

@@ -35,6 +35,7 @@ namespace UnityEngine
 			RunInvokes();
 			ResumeRoutines(false);
 			Animation.Tick();
+			ParticleSystem.Tick();
 			Physics.CheckTriggers();
 			RunPhase("LateUpdate");
 			RunPhase("OnGUI");
@@ -64,7 +65,7 @@ namespace UnityEngine
 			Input.ResetState();
 			Physics.touching.Clear();
 			AudioSource.played.Clear();
-			AudioListener.volume = 1f; AudioListener.pause = false;
+			AudioListener.volume = 1f;
 			Application.openedURLs.Clear();
 			UnityEngine.Analytics.Analytics.events.Clear();
 			Resources.Unload();
@@ -198,18 +199,6 @@ namespace UnityEngine
 			else if (b is Animation a && enabled) a.AutoPlay();
 		}
 
-		internal static List<Object> FindAll(Type type)
-		{
-			var l = new List<Object>();
-			foreach (GameObject g in objects)
-			{
-				if (!g.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(g)) l.Add(g);
-				foreach (Component c in g.components) if (type.IsInstanceOfType(c) && !c.destroyed) l.Add(c);
-			}
-			return l;
-		}
-
 		// ---- destroy ----
 		internal static void ScheduleDestroy(Object o, float t) => pendingDestroy.Add(new KeyValuePair<Object, double>(o, Time.timeD + t));
 
@@ -272,7 +261,6 @@ namespace UnityEngine
 			if (inFrame) { sceneLoadPending = true; return; }
 			foreach (GameObject g in objects.ToArray())
 				if (!g.destroyed && g.transform.parent == null && !g.keep) DestroyNow(g);
-			Time.levelLoadTime = Time.timeD;
 			sceneBuilder?.Invoke();
 		}
 
@@ -385,7 +373,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
 		{
-			var g = new GameObject(src.name, true) { tag = src.tag, layer = src.layer };
+			var g = new GameObject(src.name) { tag = src.tag, layer = src.layer };
 			g.activeSelfFlag = src.activeSelfFlag;
 			map[src] = g;
 			map[src.transform] = g.transform;

@@ -9,23 +9,11 @@ namespace UnityEngine
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero => new Vector2(0, 0);
-		public static Vector2 one => new Vector2(1, 1);
-		public static Vector2 up => new Vector2(0, 1);
-		public static Vector2 down => new Vector2(0, -1);
-		public static Vector2 left => new Vector2(-1, 0);
-		public static Vector2 right => new Vector2(1, 0);
 		public float magnitude => Mathf.Sqrt(x * x + y * y);
 		public float sqrMagnitude => x * x + y * y;
-		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-		public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t); }
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
-		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-		public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
-		public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
 		public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
 		public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
@@ -47,7 +35,6 @@ namespace UnityEngine
 		public static Vector3 left => new Vector3(-1, 0, 0);
 		public static Vector3 right => new Vector3(1, 0, 0);
 		public static Vector3 forward => new Vector3(0, 0, 1);
-		public static Vector3 back => new Vector3(0, 0, -1);
 		public float this[int i]
 		{
 			get => i == 0 ? x : i == 1 ? y : z;
@@ -57,24 +44,11 @@ namespace UnityEngine
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 		public void Normalize() { this = normalized; }
-		public void Set(float nx, float ny, float nz) { x = nx; y = ny; z = nz; }
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float maxDelta)
-		{
-			Vector3 d = b - a; float m = d.magnitude;
-			return m <= maxDelta || m == 0 ? b : a + d / m * maxDelta;
-		}
-		public static float Angle(Vector3 a, Vector3 b)
-		{
-			float d = Mathf.Sqrt(a.sqrMagnitude * b.sqrMagnitude);
-			return d < 1e-15f ? 0 : Mathf.Acos(Mathf.Clamp(Dot(a, b) / d, -1, 1)) * Mathf.Rad2Deg;
-		}
-		public static Vector3 ClampMagnitude(Vector3 v, float max) => v.sqrMagnitude > max * max ? v.normalized * max : v;
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t); }
 		public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z));
 		public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z));
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -158,8 +132,6 @@ namespace UnityEngine
 		}
 		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 		public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		public static float Angle(Quaternion a, Quaternion b) => Mathf.Acos(Mathf.Min(Mathf.Abs(Dot(a, b)), 1f)) * 2f * Mathf.Rad2Deg;
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
 		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
 		{
@@ -170,15 +142,12 @@ namespace UnityEngine
 			else { float th = Mathf.Acos(d), s = Mathf.Sin(th); k0 = Mathf.Sin((1 - t) * th) / s; k1 = Mathf.Sin(t * th) / s; }
 			return new Quaternion(a.x * k0 + b.x * k1, a.y * k0 + b.y * k1, a.z * k0 + b.z * k1, a.w * k0 + b.w * k1).Normalized();
 		}
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegrees)
-		{
-			float a = Angle(from, to);
-			return a == 0 ? to : SlerpUnclamped(from, to, Mathf.Min(1f, maxDegrees / a));
-		}
+
 		public static Quaternion FromToRotation(Vector3 from, Vector3 to)
 		{
 			Vector3 axis = Vector3.Cross(from, to);
-			float angle = Vector3.Angle(from, to);
+			float d = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+			float angle = d < 1e-15f ? 0 : Mathf.Acos(Mathf.Clamp(Vector3.Dot(from, to) / d, -1, 1)) * Mathf.Rad2Deg;
 			if (axis.sqrMagnitude < 1e-10f) axis = Mathf.Abs(from.normalized.y) < 0.9f ? Vector3.Cross(from, Vector3.up) : Vector3.Cross(from, Vector3.right);
 			return AngleAxis(angle, axis);
 		}
@@ -207,25 +176,12 @@ namespace UnityEngine
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public Color(float r, float g, float b) : this(r, g, b, 1) { }
 		public static Color white => new Color(1, 1, 1);
-		public static Color black => new Color(0, 0, 0);
 		public static Color red => new Color(1, 0, 0);
-		public static Color green => new Color(0, 1, 0);
-		public static Color blue => new Color(0, 0, 1);
-		public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
-		public static Color cyan => new Color(0, 1, 1);
-		public static Color magenta => new Color(1, 0, 1);
-		public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-		public static Color grey => gray;
-		public static Color clear => new Color(0, 0, 0, 0);
 		public static Color Lerp(Color x, Color y, float t)
 		{
 			t = Mathf.Clamp01(t);
 			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
 		}
-		public static Color operator *(Color c, float d) => new Color(c.r * d, c.g * d, c.b * d, c.a * d);
-		public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
-		public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
-		public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
 		public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
 		public static bool operator !=(Color x, Color y) => !(x == y);
 		public override bool Equals(object o) => o is Color c && c == this;
@@ -237,31 +193,21 @@ namespace UnityEngine
 	{
 		public const float PI = (float)System.Math.PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public static readonly float Epsilon = float.Epsilon;
 		public static float Sin(float f) => (float)System.Math.Sin(f);
 		public static float Cos(float f) => (float)System.Math.Cos(f);
 		public static float Tan(float f) => (float)System.Math.Tan(f);
 		public static float Asin(float f) => (float)System.Math.Asin(f);
 		public static float Acos(float f) => (float)System.Math.Acos(f);
-		public static float Atan(float f) => (float)System.Math.Atan(f);
 		public static float Atan2(float y, float x) => (float)System.Math.Atan2(y, x);
 		public static float Sqrt(float f) => (float)System.Math.Sqrt(f);
-		public static float Pow(float f, float p) => (float)System.Math.Pow(f, p);
-		public static float Exp(float f) => (float)System.Math.Exp(f);
-		public static float Log(float f) => (float)System.Math.Log(f);
 		public static float Abs(float f) => System.Math.Abs(f);
 		public static int Abs(int i) => System.Math.Abs(i);
 		public static float Min(float a, float b) => a < b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
-		public static float Sign(float f) => f >= 0 ? 1f : -1f;
-		public static float Floor(float f) => (float)System.Math.Floor(f);
-		public static float Ceil(float f) => (float)System.Math.Ceiling(f);
-		public static float Round(float f) => (float)System.Math.Round(f);
 		public static int FloorToInt(float f) => (int)System.Math.Floor(f);
 		public static int CeilToInt(float f) => (int)System.Math.Ceiling(f);
 		public static int RoundToInt(float f) => (int)System.Math.Round(f);
@@ -269,15 +215,6 @@ namespace UnityEngine
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-		public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
-		public static float MoveTowards(float cur, float target, float maxDelta) => Abs(target - cur) <= maxDelta ? target : cur + Sign(target - cur) * maxDelta;
-		public static bool Approximately(float a, float b) => Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-		public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
-		public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Abs(t - length); }
-		public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = -2f * t * t * t + 3f * t * t; return to * t + from * (1f - t); }
-		public static float DeltaAngle(float cur, float target) { float d = Repeat(target - cur, 360f); return d > 180f ? d - 360f : d; }
-		public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
 	}
 
 	public static class Random
@@ -288,14 +225,6 @@ namespace UnityEngine
 		public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;
 		public static float Range(float min, float max) => min + (max - min) * value;
 		public static float value => (float)(rng.Next(0, 16777217) / 16777216.0);
-		public static Vector3 insideUnitSphere
-		{
-			get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; }
-		}
-		public static Vector2 insideUnitCircle
-		{
-			get { Vector2 v; do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; }
-		}
 	}
 
 	public struct LayerMask
@@ -304,16 +233,9 @@ namespace UnityEngine
 		public int value { get => mask; set => mask = value; }
 		public static implicit operator int(LayerMask m) => m.mask;
 		public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
-		// The fixed table of layer names the game and its libraries use.
-		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "Player", "Floor", "Pickable", "NGUI", "Map", "Market" };
+		// The fixed table of layer names: the engine's built-in ones, which are those the code names.
+		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
 		public static int NameToLayer(string name) => System.Array.IndexOf(names, name);
-		public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] ?? "" : "";
-		public static int GetMask(params string[] layerNames)
-		{
-			int m = 0;
-			foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-			return m;
-		}
 	}
 
 	public struct Bounds
@@ -323,9 +245,6 @@ namespace UnityEngine
 		public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
-		public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-		public bool Intersects(Bounds b) => min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
-		public void Encapsulate(Vector3 p) { Vector3 lo = Vector3.Min(min, p), hi = Vector3.Max(max, p); center = (lo + hi) * 0.5f; extents = (hi - lo) * 0.5f; }
 	}
 
 	public struct Ray
@@ -334,7 +253,6 @@ namespace UnityEngine
 		public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
 		public Vector3 origin { get => o; set => o = value; }
 		public Vector3 direction { get => d; set => d = value.normalized; }
-		public Vector3 GetPoint(float distance) => o + d * distance;
 	}
 
 	public enum Space { World, Self }

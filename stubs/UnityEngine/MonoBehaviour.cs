@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		internal bool started;
 
-		public static void print(object message) => Debug.Log(message);
 
 		public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartRoutine(this, routine, null);
 		public Coroutine StartCoroutine(string methodName, object value = null)
@@ -19,16 +18,11 @@ namespace UnityEngine
 			return EngineHost.StartRoutine(this, r as IEnumerator, methodName);
 		}
 		public void StopCoroutine(string methodName) => EngineHost.StopRoutines(this, c => c.methodName == methodName);
-		public void StopCoroutine(IEnumerator routine) => EngineHost.StopRoutines(this, c => c.routine == routine);
-		public void StopCoroutine(Coroutine routine) => EngineHost.StopRoutines(this, c => c == routine);
 		public void StopAllCoroutines() => EngineHost.StopRoutines(this, c => true);
 
 		public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time, -1f);
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.AddInvoke(this, methodName, time, repeatRate);
-		public void CancelInvoke() => EngineHost.invokes.RemoveAll(i => i.owner == this);
 		public void CancelInvoke(string methodName) => EngineHost.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-		public bool IsInvoking() => EngineHost.invokes.Exists(i => i.owner == this);
-		public bool IsInvoking(string methodName) => EngineHost.invokes.Exists(i => i.owner == this && i.method == methodName);
 	}
 
 	public class YieldInstruction { }
@@ -52,7 +46,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -67,19 +60,5 @@ namespace UnityEngine
 		readonly float until;
 		public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
 		public override bool keepWaiting => Time.realtimeSinceStartup < until;
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting => !predicate();
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting => predicate();
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for the engine's physics queries: box colliders as world boxes, rays against them, and trigger enter
 // messages when two enabled colliders start to overlap. Not the engine, just what src/ calls, enough to run headless.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,7 +7,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 	}
 
@@ -37,7 +35,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; set; }
 		public Transform transform => collider != null ? collider.transform : null;
@@ -47,7 +44,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = -1;
 
 		static List<Collider> Active(int layerMask)
 		{
@@ -60,17 +56,17 @@ namespace UnityEngine
 		}
 
 		// Slab test; a box holding the origin is not hit, as in the engine.
-		static bool HitBox(Vector3 o, Vector3 d, Bounds b, out float dist, out Vector3 normal)
+		static bool HitBox(Vector3 o, Vector3 d, Bounds b, out float dist)
 		{
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-			normal = Vector3.zero; dist = 0;
+			dist = 0;
 			Vector3 lo = b.min, hi = b.max;
 			for (int a = 0; a < 3; a++)
 			{
 				if (Mathf.Abs(d[a]) < 1e-8f) { if (o[a] < lo[a] || o[a] > hi[a]) return false; continue; }
 				float t1 = (lo[a] - o[a]) / d[a], t2 = (hi[a] - o[a]) / d[a];
 				if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-				if (t1 > tmin) { tmin = t1; normal = Vector3.zero; normal[a] = d[a] > 0 ? -1 : 1; }
+				tmin = Mathf.Max(tmin, t1);
 				tmax = Mathf.Min(tmax, t2);
 				if (tmin > tmax) return false;
 			}
@@ -79,17 +75,16 @@ namespace UnityEngine
 			return true;
 		}
 
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
 		{
 			var hits = new List<RaycastHit>();
 			Vector3 d = direction.normalized;
 			foreach (Collider c in Active(layerMask))
-				if (HitBox(origin, d, c.bounds, out float dist, out Vector3 n) && dist <= maxDistance)
-					hits.Add(new RaycastHit { point = origin + d * dist, normal = n, distance = dist, collider = c });
+				if (HitBox(origin, d, c.bounds, out float dist) && dist <= maxDistance)
+					hits.Add(new RaycastHit { point = origin + d * dist, distance = dist, collider = c });
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return hits.ToArray();
 		}
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => RaycastAll(ray.origin, ray.direction, maxDistance, layerMask);
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
@@ -97,18 +92,15 @@ namespace UnityEngine
 			hitInfo = hits.Length > 0 ? hits[0] : default;
 			return hits.Length > 0;
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(origin, direction, out _, maxDistance, layerMask);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray.origin, ray.direction, out _, maxDistance, layerMask);
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers) => Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) => Linecast(start, end, out _, layerMask);
 
 		// Pairs overlapping at the last check, by instance ids.
 		internal static readonly HashSet<(int, int)> touching = new HashSet<(int, int)>();
 
 		internal static void CheckTriggers()
 		{
-			List<Collider> cols = Active(AllLayers);
+			List<Collider> cols = Active(-1);
 			var boxes = new List<(Collider c, Bounds b)>();
 			foreach (Collider c in cols) boxes.Add((c, c.bounds));
 			boxes.Sort((a, b) => a.b.min.x.CompareTo(b.b.min.x));

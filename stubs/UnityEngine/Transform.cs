@@ -38,16 +38,6 @@ namespace UnityEngine
 		public Transform root => parentT == null ? this : parentT.root;
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
-		public void SetSiblingIndex(int index)
-		{
-			if (parentT == null) return;
-			parentT.children.Remove(this);
-			parentT.children.Insert(Mathf.Clamp(index, 0, parentT.children.Count), this);
-		}
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 
 		// A direct child by name, or a path "a/b" below this transform.
 		public Transform Find(string name)
@@ -85,35 +75,17 @@ namespace UnityEngine
 			parentT = p;
 			p?.children.Add(this);
 		}
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
 
 		static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x != 0 ? a.x / b.x : 0, b.y != 0 ? a.y / b.y : 0, b.z != 0 ? a.z / b.z : 0);
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p) => Div(Quaternion.Inverse(rotation) * (p - position), lossyScale);
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
-		public void Translate(Vector3 t, Space relativeTo = Space.Self) => position += relativeTo == Space.World ? t : TransformDirection(t);
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
 		{
 			Quaternion q = Quaternion.Euler(eulers);
 			if (relativeTo == Space.Self) lr = lr * q; else rotation = q * rotation;
 		}
-		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-		{
-			if (relativeTo == Space.Self) lr = lr * Quaternion.AngleAxis(angle, axis);
-			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
 		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-		public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
 		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
