@@ -66,7 +66,7 @@ public class Aplastadora_Trap_Behaviour : TrapBehaviour {
 
         foreach (BlockRow row in mRows)
         {
-            foreach (Block block in row.blocks)
+            foreach (Block block in row.blocks.ToArray())
             {
                 // Each original block is swapped for a crusher cube at the same column and row,
                 // then recycled.
