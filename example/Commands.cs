@@ -1,0 +1,136 @@
+// The typed commands of the example, for the program and the tests: each drives the frames it needs and returns
+// one line of state (game state, floor and block, score, coins, battery, and what was shown or played since).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Advertisements;
+
+public static class Commands
+{
+	const string Usage = "commands: tap, swipe left|right|up|down, wait SECONDS, click Component.Method [args], state";
+	static int played, urls, ads;
+	static HashSet<string> shown = new HashSet<string>();
+
+	public static string Run(string line)
+	{
+		string[] w = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0 || w[0].StartsWith("#")) return null;
+		Vector3 centre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+		float seconds = 0;
+		switch (w[0])
+		{
+			case "tap":
+				Press(centre, centre, 1);
+				break;
+			case "swipe":
+				int d = w.Length == 2 ? Array.IndexOf(new[] { "left", "right", "up", "down" }, w[1]) : -1;
+				if (d < 0) return Usage;
+				Press(centre, centre + new[] { Vector3.left, Vector3.right, Vector3.up, Vector3.down }[d] * 200, 4);
+				break;
+			case "wait":
+				if (w.Length != 2 || !float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) return Usage;
+				EngineHost.Run(seconds);
+				break;
+			case "click":
+				string error = Click(w);
+				if (error != null) return error;
+				break;
+			case "state":
+				return Line(true);
+			default:
+				return Usage;
+		}
+		return Line(false);
+	}
+
+	// Pointer down, moved to `to` over some frames, up; then the hop it starts has time to land.
+	static void Press(Vector3 from, Vector3 to, int frames)
+	{
+		for (int i = 0; i <= frames; i++)
+		{
+			Input.SetPointer(Vector3.Lerp(from, to, i / (float)frames), true);
+			EngineHost.Step();
+		}
+		Input.SetPointer(to, false);
+		EngineHost.Step();
+		EngineHost.Run(0.3f);
+	}
+
+	// What a UI button does: calls the public method on the active component of that type (or on the object of
+	// that name, or the type's static instance); arguments are given after it. A coroutine is started.
+	static string Click(string[] w)
+	{
+		int dot = w.Length > 1 ? w[1].LastIndexOf('.') : -1;
+		if (dot <= 0) return Usage;
+		string who = w[1].Substring(0, dot), name = w[1].Substring(dot + 1);
+		var targets = new List<object>(UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.GetType().Name == who || b.gameObject.name == who));
+		Type type = typeof(GameController).Assembly.GetTypes().FirstOrDefault(t => t.Name == who);
+		object instance = type?.GetField("instance", BindingFlags.Public | BindingFlags.Static)?.GetValue(null);
+		if (instance != null && !(instance is UnityEngine.Object)) targets.Add(instance);
+		foreach (object target in targets)
+		{
+			MethodInfo m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == w.Length - 2);
+			if (m == null) continue;
+			try
+			{
+				object[] args = m.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, w[i + 2])
+					: Convert.ChangeType(w[i + 2], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+				object r = m.Invoke(target, args);
+				if (r is IEnumerator routine && target is MonoBehaviour b) b.StartCoroutine(routine);
+			}
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+			catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException) { return "bad arguments for " + w[1]; }
+			EngineHost.Step();
+			return null;
+		}
+		return targets.Count == 0 ? "nothing active named " + who : "no public " + name + " with " + (w.Length - 2) + " arguments on " + who;
+	}
+
+	static string Line(bool detail)
+	{
+		GameController game = GameController.instance;
+		RobotController robot = RobotController.instance;
+		if (!game || !robot) return "no scene";
+		var s = new List<string> { game.gState.ToString() };
+		if (VariablesGlobales.selectedGameMode != GameMode.Endless) s.Add("mode=" + VariablesGlobales.selectedGameMode);
+		if (VariablesGlobales.tutorialEnabled) s.Add("tutorialStep=" + InGameTutorialController.instance.currentStepID);
+		Block block = robot.currentBlockInfo;
+		s.Add("floor=" + robot.currentHeight + (block ? " row=" + block.row + " col=" + block.column : ""));
+		s.Add("score=" + ScoreManager.instance.currentScore);
+		s.Add("coins=" + VirtualCurrency.instance.currency + " picked=" + robot.collectedCoins);
+		s.Add("battery=" + TimerController.instance.myLeftTime.ToString("0.0", CultureInfo.InvariantCulture));
+		if (robot.mState == RobotController.CrossyControllerState.Dead) s.Add("dead=" + robot.deadReason);
+		if (Time.timeScale == 0) s.Add("paused");
+
+		var now = GameScene.watched.Where(g => g && g.activeInHierarchy && (!(g.GetComponent<WidgetBehaviour>() is WidgetBehaviour wb)
+			|| wb.state == WidgetBehaviour.WidgetState.OPENED || wb.state == WidgetBehaviour.WidgetState.USING)).Select(g => g.name).ToList();
+		List<string> changes = now.Where(n => !shown.Contains(n)).Select(n => "+" + n).Concat(shown.Where(n => !now.Contains(n)).Select(n => "-" + n)).ToList();
+		shown = new HashSet<string>(now);
+		Since("played", AudioSource.played, ref played, s);
+		Since("opened", Application.openedURLs, ref urls, s);
+		Since("ads", Advertisement.shown, ref ads, s);
+		if (changes.Count > 0) s.Add("shown: " + string.Join(" ", changes));
+		if (detail)
+		{
+			FloorCubeInfo floor = TerrainBuilder.instance.GetFloorByHeight(robot.currentHeight);
+			IEnumerable<string> items = floor == null ? new string[0] : floor.contents.Where(c => c && c.gameObject.activeInHierarchy).Select(c =>
+				(c is TuercaBehaviour ? "coin" : c is BatteryBehaviour ? "battery" : c is TutorialBlock sign ? "sign \"" + sign.text.text + "\"" : c.GetType().Name.Replace("_Behaviour", "").Replace("Behaviour", ""))
+				+ " r" + Mathf.RoundToInt((c is LaserTrap_Behaviour l ? l.startCube.transform : c.transform).position.z) + (c is PickUp_Behaviour ? "c" + Mathf.RoundToInt(c.transform.position.x) : "")).Distinct();
+			s.Add("on floor: " + string.Join(", ", items));
+		}
+		return string.Join("  ", s);
+	}
+
+	// The entries added to a record since the last line (a record cleared by EngineHost.Reset starts over).
+	static void Since(string label, List<string> record, ref int from, List<string> line)
+	{
+		if (record.Count < from) from = 0;
+		// Repeats counted: "laserOnClip x3".
+		if (record.Count > from) line.Add(label + ": " + string.Join(" ", record.Skip(from).GroupBy(x => x).Select(g => g.Count() > 1 ? g.Key + " x" + g.Count() : g.Key)));
+		from = record.Count;
+	}
+}
