@@ -199,7 +199,10 @@ public static class GameScene
 		Prefab("laserParticles", typeof(ParticleSystem), typeof(PoolParticleHelper));
 		Prefab("warning", typeof(WarningBehaviour));
 		Prefab("TutorialBlock", typeof(TutorialBlock));
-		Prefab("MapItem", typeof(MapItem));
+		MapItem mapItem = Prefab("MapItem", typeof(MapItem)).GetComponent<MapItem>();
+		mapItem.normalColor = Color.white;
+		mapItem.currentFloorColor = new Color(0.3f, 0.8f, 0.3f);
+		mapItem.previousFloorsColor = new Color(0.5f, 0.5f, 0.5f);
 		Prefab("MapItemContent", typeof(MapItemContent));
 		Prefab("UnlockLevel_Item", typeof(UnlockLevelItem));
 		GameObject pickUp = Prefab("PickUp_Prefab", typeof(BoxCollider));
@@ -207,7 +210,10 @@ public static class GameScene
 		Add(Child(pickUp.transform, "content"), typeof(Animation), "content");
 		Add(Child(Prefab("battery").transform, "model"), typeof(Animation), "model");
 
-		Prefab("LaserTrap", typeof(LaserTrap_Behaviour)).GetComponent<LaserTrap_Behaviour>().mLayer = 1 << 8;
+		LaserTrap_Behaviour laser = Prefab("LaserTrap", typeof(LaserTrap_Behaviour)).GetComponent<LaserTrap_Behaviour>();
+		laser.mLayer = 1 << 8;
+		laser.normalColor = Color.red;
+		laser.gardenColor = new Color(0.3f, 0.6f, 1f);
 		FallTrapBehaviour fall = Prefab("FallTrap", typeof(AudioSource), typeof(TweenVolume), typeof(FallTrapBehaviour)).GetComponent<FallTrapBehaviour>();
 		fall.mBlock = Cube(Child(fall, "mBlock"));
 		Prefab("KoffingTrap", typeof(AudioSource), typeof(TweenVolume), typeof(KoffingTrap_Behaviour)).GetComponent<KoffingTrap_Behaviour>().effect.GetComponent<ParticleSystem>().duration = 1.5f;
@@ -282,7 +288,7 @@ public static class GameScene
 	{
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
-			if (f.IsDefined(typeof(HideInInspector)) || f.IsNotSerialized || f.GetValue(c) != null) continue;
+			if (f.IsDefined(typeof(HideInInspector)) || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(c) != null) continue;
 			object v = Make(c, f.Name, f.FieldType, depth);
 			if (v != null) f.SetValue(c, v);
 		}

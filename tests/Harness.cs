@@ -2,6 +2,7 @@
 // engine and the example's scene, built as the engine loads it and run a few frames.
 using System;
 using System.IO;
+using System.Reflection;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi.SavedGame;
 using HedgehogTeam.EasyTouch;
@@ -46,6 +47,7 @@ public abstract class GameTest : IDisposable
 	{
 		EngineHost.Reset();
 		UnityEngine.Random.InitState(7);
+		foreach (FieldInfo f in typeof(VariablesGlobales).GetFields()) f.SetValue(null, null);
 		typeof(VariablesGlobales).TypeInitializer.Invoke(null, null);
 		Purchaser.m_StoreController = null;
 		EasyTouch.current = new Gesture();
@@ -53,6 +55,8 @@ public abstract class GameTest : IDisposable
 		Localization.language = "English";
 		GameScene.Build();
 		EngineHost.Run(0.2f);
+		// So the first state line a test reads holds only what changed since this start.
+		Commands.Run("state");
 	}
 
 	// Plays the example's commands ("tap", "swipe left", "wait 2", "click Type.Method args", "state"); returns
@@ -62,6 +66,12 @@ public abstract class GameTest : IDisposable
 		string line = null;
 		foreach (string c in commands) line = Commands.Run(c);
 		return line;
+	}
+
+	// A long wait in 0.1 s frames, where the frame length doesn't matter (EngineHost.Run steps 1/30 s).
+	protected static void Pass(float seconds)
+	{
+		for (int i = (int)Math.Round(seconds * 10); i > 0; i--) EngineHost.Step(0.1f);
 	}
 
 	public void Dispose() => File.Delete(prefs);

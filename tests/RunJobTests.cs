@@ -1,0 +1,217 @@
+// The run's jobs (shared/jobs.md 1-9) played through the example's scene: start, moves, floors, pickups, the
+// battery, traps, the boss and the floor challenges, and the continue video.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using Xunit;
+using Reason = RobotController.DeadReason;
+using State = GameController.GameState;
+
+public class RunJobTests : GameTest
+{
+	static RobotController Robot => RobotController.instance;
+	static Block At => Robot.currentBlockInfo;
+	static GameController Game => GameController.instance;
+	static TimerController Timer => TimerController.instance;
+	static FloorCubeInfo Floor => TerrainBuilder.instance.GetFloorByHeight(Robot.currentHeight);
+	static int Row(Component c) => Mathf.RoundToInt(c.transform.position.z);
+	static int Col(Component c) => Mathf.RoundToInt(c.transform.position.x);
+
+	// A returning player (no tutorial) on the start screen; floors get only these traps.
+	static void Begin(params TrapType[] traps)
+	{
+		PlayerPrefs.SetInt("TutorialCount", 1);
+		Restart();
+		Traps(traps);
+	}
+
+	static void Traps(params TrapType[] traps)
+	{
+		if (traps.Length > 0) TerrainBuilder.instance.trapTypes = traps.ToList();
+	}
+
+	// Swipes along the row to the column (screen sides swap on floors seen from the other side).
+	static void ToColumn(int column)
+	{
+		for (int i = 0; i < 6 && At.column != column; i++)
+			Do("swipe " + ((column > At.column) == TerrainBuilder.instance.initialCameraConfiguration ? "right" : "left"));
+	}
+
+	// Taps forward until the robot stands on the row.
+	static void ToRow(int row)
+	{
+		for (int i = 0; i < 20 && At.row != row && Robot.mState != RobotController.CrossyControllerState.Dead; i++) Do("tap");
+	}
+
+	// Walks to the next floor, by the floor's battery when it has one.
+	static void ClimbTo(int height)
+	{
+		for (int h = Robot.currentHeight; h < height; h++)
+		{
+			BatteryBehaviour battery = Floor.contents.OfType<BatteryBehaviour>().FirstOrDefault(b => b.gameObject.activeSelf);
+			if (battery) ToColumn(Col(battery));
+			for (int i = 0; i < 20 && Robot.currentHeight == h; i++) Do("tap");
+		}
+	}
+
+	[Theory]
+	[InlineData("tap")]
+	[InlineData("click EveryPlayController.StartRecording")]
+	public void Job01_StartARun(string start)
+	{
+		Begin();
+		Do(start, "tap", "tap", "tap", "wait 1");
+		Assert.Equal(State.Playing, Game.gState);
+		Assert.Equal(3, At.row);
+		Assert.Equal(Robot.transform.position.z + CameraMovement.instance.offset.z, Camera.main.transform.position.z, 0.2);
+		Assert.InRange(Timer.myLeftTime, 16, 19);
+		Assert.Contains("gameplayMusic", AudioSource.played);
+	}
+
+	[Fact]
+	public void Job02_MoveTheRobot()
+	{
+		Begin(TrapType.Aplastadora);
+		Do("tap", "tap", "swipe up", "swipe right");
+		Assert.Equal((2, 4), (At.row, At.column));
+		Do("swipe down", "swipe down", "swipe down", "swipe left", "swipe left", "swipe left", "swipe left");
+		// Row 0 and column 0 are the floor's edges.
+		Assert.Equal((0, 1), (At.row, At.column));
+		Assert.Equal(Robot.transform.position, At.transform.position + Vector3.up * 0.5f);
+
+		// Floor 1 is seen from the other side: screen left is the robot's right, and forward is towards row 0.
+		ClimbTo(1);
+		Do("swipe left");
+		Assert.Equal((15, 2), (At.row, At.column));
+		Do("swipe right");
+		ToRow(11);
+		// The crusher's rows (9 and 10) keep column 1 for its wall.
+		Do("tap");
+		Assert.Equal((1, 11, 1), (At.height, At.row, At.column));
+	}
+
+	[Fact]
+	public void Job03_ClimbFloors()
+	{
+		Begin();
+		Do("tap");
+		ClimbTo(1);
+		Assert.Equal((1, 1), (Robot.currentHeight, At.height));
+		Assert.Equal(1, TerrainBuilder.instance.GetFloorByHeight(1).floorHeight);
+		Assert.False(TerrainBuilder.instance.initialCameraConfiguration);
+		Assert.Equal(150, Camera.main.transform.eulerAngles.y, 0.1);
+		Assert.InRange(Timer.totalFloorsTime, 5, 8);
+		int bonus = Mathf.RoundToInt(RewardsController.instance.bonusByCompleteTimeCurve.Evaluate(Timer.totalFloorsTime));
+		Assert.True(bonus > 0);
+		Assert.Equal(150 + Robot.collectedCoins + bonus, VirtualCurrency.instance.currency);
+		// The map keeps five floors ahead of the robot's.
+		Assert.Equal(7, MapController.instance.floorLevels.Count);
+		Assert.Equal(1, ScoreManager.instance.currentScore);
+		Assert.Equal(1, TerrainContentController.instance.totalFloorCount);
+	}
+
+	[Fact]
+	public void Job04_Pickups()
+	{
+		Begin(TrapType.Fall);
+		Do("tap");
+		TuercaBehaviour coin = Floor.contents.OfType<TuercaBehaviour>().OrderBy(Row).First();
+		ToColumn(Col(coin));
+		ToRow(Row(coin));
+		Assert.Equal((151, 1), (VirtualCurrency.instance.currency, Robot.collectedCoins));
+		Assert.Equal(151, PlayerPrefs.GetInt("tornillos"));
+
+		ClimbTo(1);
+		BatteryBehaviour battery = Floor.contents.OfType<BatteryBehaviour>().Single();
+		ToColumn(Col(battery));
+		ToRow(Row(battery) + 1);
+		float before = Timer.myLeftTime;
+		Do("tap");
+		Assert.InRange(Timer.myLeftTime - before, 29.5f, 30);
+		Assert.False(battery.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void Job05_BatteryRunsOut()
+	{
+		Begin();
+		Do("tap", "wait 14");
+		Assert.Equal(State.Playing, Game.gState);
+		Do("wait 1", "wait 1");
+		Assert.Equal(Reason.Battery, Robot.deadReason);
+		Assert.Equal(RobotController.CrossyControllerState.Dead, Robot.mState);
+		Assert.InRange(Timer.myLeftTime, 0.2f, 0.25f);
+		Assert.Equal(State.Finished, Game.gState);
+		Assert.NotEmpty(FinishController.instance.currentWidgets);
+		Assert.All(FinishController.instance.currentWidgets, w => Assert.Equal(WidgetBehaviour.WidgetState.OPENED, w.state));
+	}
+
+	// Floor 1 has its trap on its 6th row (row 10); the robot keeps to column 1, where the scarecrow waits.
+	[Theory]
+	[InlineData(TrapType.Laser, Reason.Laser)]
+	[InlineData(TrapType.Fall, Reason.FallTrap)]
+	[InlineData(TrapType.Koffing, Reason.Koffing)]
+	[InlineData(TrapType.Espantapajaros, Reason.Espantapajaros)]
+	[InlineData(TrapType.Aplastadora, Reason.Aplastadora)]
+	public void Job06_TrapsKillWhenTheyCatchTheRobot(TrapType trap, Reason reason)
+	{
+		Begin(trap);
+		Do("tap", "swipe left", "swipe left");
+		ClimbTo(1);
+		// Battery enough to watch the trap.
+		Timer.myLeftTime = 60;
+		ToRow(12);
+		Do("wait 4");
+		Assert.NotEqual(RobotController.CrossyControllerState.Dead, Robot.mState);
+
+		// The cloud catches the blocks beside its own, the crusher the middle columns, the others their row.
+		TrapBehaviour t = Floor.contents.OfType<TrapBehaviour>().First();
+		ToColumn(trap == TrapType.Koffing ? Col(t) : trap == TrapType.Aplastadora ? 3 : 1);
+		ToRow(trap == TrapType.Koffing ? 11 : 10);
+		Do("wait 6");
+		Assert.Equal(RobotController.CrossyControllerState.Dead, Robot.mState);
+		Assert.Equal(reason, Robot.deadReason);
+	}
+
+	// One step on the boss floor towards the nearest battery ahead: forward when the column is clear of
+	// bombs rolling in and cakes falling, else aside, else wait, else back.
+	static void BossStep()
+	{
+		FloorCubeInfo f = TerrainBuilder.instance.currFloor;
+		BatteryBehaviour battery = f.contents.OfType<BatteryBehaviour>().Where(b => b.gameObject.activeSelf && Row(b) >= At.row).OrderBy(Row).FirstOrDefault();
+		int goal = battery ? Col(battery) : At.column;
+		bool Safe(int r, int c) => TerrainBuilder.instance.isInsideLimits(r, c) && f.rows[r].blocks[c].isFree
+			&& !Object.FindObjectsOfType<BombBehaviour>().Any(b => Col(b) == c && b.transform.position.z > r - 0.7f && b.transform.position.z < r + 4.5f)
+			&& !Object.FindObjectsOfType<CakeBehaviour>().Any(k => k.cakeBlock == f.rows[r].blocks[c]);
+		int r0 = At.row, c0 = At.column, side = goal < c0 ? -1 : 1;
+		var moves = new (int, int, string)[] { (r0 + 1, c0, goal == c0 ? "tap" : null), (r0, c0 + side, "side"), (r0, c0 - side, "side"),
+			(r0, c0, "wait 0.1"), (r0 - 1, c0, "swipe down") };
+		foreach ((int r, int c, string move) in moves)
+			if (move != null && Safe(r, c))
+			{
+				if (move == "side") ToColumn(c); else Do(move);
+				return;
+			}
+		Do("wait 0.1");
+	}
+
+	[Theory]
+	[InlineData(0)]
+	[InlineData(1)]
+	public void Job07_BossChallenge(int boss)
+	{
+		Begin();
+		((VideoWidget)Object.FindObjectsOfType<VideoWidget>().Single(v => v.bonusType == VideoWidget.BonusType.BossChallenge)).bossID = boss;
+		Do("click BossChallengeVideoWidget.ShowVideo", "tap");
+		Assert.Equal(GameMode.BossChallenge, VariablesGlobales.selectedGameMode);
+		Assert.Equal(State.Playing, Game.gState);
+		for (int i = 0; i < 400 && Game.gState == State.Playing; i++) BossStep();
+		Assert.Equal(boss == 0 ? typeof(Bomb_Boss_Behaviour) : typeof(Cake_Boss_Behaviour), BossModeController.instance.boss.GetType());
+		Assert.Contains(AudioSource.played, c => c.StartsWith("BombBossAttack"));
+		Assert.Equal(0, BossModeController.instance.boss.lifePoints);
+		Assert.Equal(State.FinishedChallenge, Game.gState);
+		Do("wait 2");
+		Assert.True(ChallengesController.instance.content.activeSelf);
+	}
+}

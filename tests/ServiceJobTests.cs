@@ -1,0 +1,230 @@
+// Jobs 23-33 of shared/jobs.md: saving and the outside services (cloud, sign-in, push, recording, share), sound,
+// panels, then the samples that sit outside the game's scene (maze, touch, inventory, visual helpers), each on
+// the small object a scene would give it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GooglePlayGames;
+using GooglePlayGames.BasicApi.SavedGame;
+using HedgehogTeam.EasyTouch;
+using SocialServices;
+using StuckPixel;
+using UnityEngine;
+using Xunit;
+
+public class ServiceJobTests : GameTest
+{
+	static MarketContentController Market => MarketContentController.instance;
+	static RobotController Robot => RobotController.instance;
+
+	// A returning player (no tutorial), the app started again.
+	static void Returning()
+	{
+		PlayerPrefs.SetInt("TutorialCount", 1);
+		Restart();
+	}
+
+	static AnimationCurve Line(float x0, float y0, float x1, float y1) =>
+		new AnimationCurve(new Keyframe(x0, y0, 0, 0), new Keyframe(x1, y1, 0, 0));
+
+	// Saved on disk, a restart reads it back; the first sign-in uploads it; a new device (empty PlayerPrefs)
+	// gets it from the cloud at its own first sign-in, and saves it.
+	[Fact]
+	public void Job23_SaveAndCloudSync()
+	{
+		Assert.False(Market.heads[5].unlocked);
+		Market.heads[5].unlocked = true;
+		VirtualCurrency.instance.currency = 321;
+		GameManager.instance.SaveProgress();
+		Assert.Empty(SavedGameClient.files);
+		Restart();
+		Assert.True(Market.heads[5].unlocked);
+		Assert.Equal(321, VirtualCurrency.instance.currency);
+
+		Do("click GoogleSyncController.SyncWithGoogle");
+		string progress = CrossyRobotDataManager.instance.ToString();
+		Assert.Equal(progress, CrossyRobotDataManager.FromBytes(SavedGameClient.files["game-progress-file"]));
+
+		string device = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
+		try
+		{
+			PlayerPrefs.UsePath(device);
+			Restart();
+			Assert.Equal(150, VirtualCurrency.instance.currency);
+			Do("click GoogleSyncController.SyncWithGoogle");
+			Assert.Equal(progress, CrossyRobotDataManager.instance.ToString());
+			Assert.Equal(321, PlayerPrefs.GetInt(VirtualCurrency.key));
+			Assert.Equal("true", OneSignal.tags["LoadedFromCloud"]);
+		}
+		finally { File.Delete(device); }
+	}
+
+	// Signed in, a run's end posts its score and the distance achievements it reached and reads the rank; the
+	// next launch signs in by itself; signing out in the options shows the sign-in button again.
+	[Fact]
+	public void Job24_SignInLeaderboardAchievements()
+	{
+		PlayGamesPlatform.leaderboards["LEADERBOARD_ID"] = new Dictionary<string, long> { ["rival"] = 30 };
+		Returning();
+		Do("click GoogleSyncController.SyncWithGoogle", "tap");
+		Assert.True(GameManager.instance.Authenticated);
+		ScoreManager.instance.currentScore = 25; // as if 25 floors were climbed
+		Assert.StartsWith("Finished", Do("wait 20"));
+		Assert.Equal(25, PlayGamesPlatform.leaderboards["LEADERBOARD_ID"][Social.localUser.id]);
+		Assert.Equal(new[] { "5", "10", "20" }, PlayGamesPlatform.achievements.Keys.Select(k => k.Replace("ACHIEVEMENT_ID_DISTANCE_", "")));
+		Assert.Equal(2, VariablesGlobales.ranking);
+
+		Restart();
+		Assert.True(GameManager.instance.Authenticated);
+		Assert.Equal(2, VariablesGlobales.ranking);
+		Do("click OptionsController.ShowOptions", "wait 1", "click GameManager.SignOut");
+		Assert.False(GameManager.instance.Authenticated);
+		Assert.True(OptionsController.instance.sign_in_button.activeSelf);
+		Assert.False(OptionsController.instance.sign_out_button.activeSelf);
+	}
+
+	// A new version's first start sends the tags, asks for a rating again and resends the boss count; the gift
+	// reminder is posted for the next gift's wait only while subscribed.
+	[Fact]
+	public void Job25_PushNotifications()
+	{
+		PlayerPrefs.SetString("CurrentVersion", "0.9");
+		PlayerPrefs.SetInt("ClickedToRate", 1);
+		PlayerPrefs.SetInt("BossDefeatedCount", 3);
+		Restart();
+		Console.WriteLine("DBG " + VariablesGlobales.currentVersion + " " + string.Join(",", OneSignal.tags.Select(kv => kv.Key + "=" + kv.Value)));
+		Assert.Equal("1.0", OneSignal.tags["CurrentVersion"]);
+		Assert.Equal("3", OneSignal.tags["BossDefeatedCount"]);
+		Assert.False(PlayerPrefs.HasKey("ClickedToRate"));
+		PlayerPrefs.SetInt("ClickedToRate", 1);
+		OneSignal.tags.Clear();
+		Restart();
+		Assert.True(PlayerPrefs.HasKey("ClickedToRate"));
+		Assert.False(OneSignal.tags.ContainsKey("BossDefeatedCount"));
+
+		Do("click GiftController.InitializeGift");
+		Dictionary<string, object> reminder = Assert.Single(OneSignal.notifications);
+		Assert.Equal(new List<string> { OneSignal.userId }, reminder["include_player_ids"]);
+		Do("click OptionsController.ChangeSubscription", "click GiftController.InitializeGift");
+		Assert.False(VariablesGlobales.isSubscribed);
+		Assert.Single(OneSignal.notifications);
+	}
+
+	// The record button starts the run recording; the run's end stops it and tags it with the floors climbed;
+	// the finish screen's widget opens the sharing screen.
+	[Fact]
+	public void Job26_VideoRecording()
+	{
+		Returning();
+		Do("click EveryPlayController.StartRecording");
+		Assert.True(Everyplay.recording);
+		Assert.Equal(GameController.GameState.Playing, GameController.instance.gState);
+		while (Robot.currentHeight == 0 && Robot.currentBlockInfo.row < 20) Do("tap");
+		Assert.Equal(1, Robot.currentHeight);
+		Assert.StartsWith("Finished", Do("wait 60"));
+		Assert.False(Everyplay.recording);
+		Assert.Equal(1, Everyplay.metadata["floors"]);
+		Do("click EveryPlayWidget.OnWatchButtonClick");
+		Assert.Equal(1, Everyplay.sharingModalShown);
+	}
+
+	// A won challenge takes a photo; closing its window shares it, asking for the permission first and sharing on
+	// the app's resume. The sample TestShare shares at once when allowed.
+	[Fact]
+	public void Job27_Share()
+	{
+		Do("click ChallengesController.OnFinishChallenge", "wait 2");
+		Assert.True(PhotoCamera.instance.photoTaken);
+		Do("click ChallengesController.CloseWindow");
+		Assert.Empty(SPAndroidShare.shared);
+		Assert.True(SPAndroidShare.permissionGranted);
+		Assert.False(ShareController.instance.photoPanel.activeSelf);
+		EngineHost.Broadcast("OnApplicationPause", true);
+		EngineHost.Broadcast("OnApplicationPause", false);
+		Do("wait 0.1");
+		Assert.Equal("Challenge completed!\nLook at my robot!", Assert.Single(SPAndroidShare.shared));
+
+		new GameObject("TestShare").AddComponent<TestShare>();
+		Do("wait 1.1");
+		Assert.Equal("Check this!\nLook at my score!", SPAndroidShare.shared.Last());
+	}
+
+	// The run's music fades in; water sounds up next to a portal row and down away from it; the battery's clips
+	// come from their groups; at the end the music fades out and stops.
+	[Fact]
+	public void Job28_SoundAndMusic()
+	{
+		Returning();
+		AudioSource music = MusicManager.instance.musicSource, water = WaterSoundManager.instance.GetComponent<AudioSource>();
+		MusicManager.instance.mTween.from = 0; // the scene's fade starts silent
+		Do("tap");
+		Assert.Contains("gameplayMusic", AudioSource.played);
+		Assert.InRange(music.volume, 0.05f, 0.5f);
+		// The row after next is made of portals.
+		foreach (Block b in TerrainBuilder.instance.GetFloorByHeight(0).rows[Robot.currentBlockInfo.row + 2].blocks) b.cubeType = TerrainBuilder.CubeTypes.portal;
+		Do("tap", "wait 2");
+		Assert.Equal(1f, music.volume);
+		Assert.Equal(0.3f, water.volume);
+		Do("tap", "tap", "tap", "wait 2");
+		Assert.Equal(0f, water.volume);
+
+		Do("wait 20");
+		Assert.Contains("lowBattery", AudioSource.played);
+		Assert.Contains("dieBattery", AudioSource.played);
+		Assert.Equal(0f, music.volume);
+		Assert.False(music.isPlaying);
+	}
+
+	// Credits, purchasing, restore purchases and the sync prompt open and close over the options (the state
+	// kept), and the pause panel comes and goes with the pause button.
+	[Fact]
+	public void Job29_Panels()
+	{
+		Returning();
+		Do("click OptionsController.ShowOptions", "wait 1");
+		Assert.Equal(GameController.GameState.Options, GameController.instance.gState);
+		foreach (var (show, close, content) in new[] {
+			("CreditsController.ShowCredits", "CreditsController.OnCloseCredits", CreditsController.instance.content),
+			("Purchasing.ShowPurchasing", "Purchasing.OnClosePurchasing", Purchasing.instance.content),
+			("RestorePurchasesController.ShowRestorePurchases", "RestorePurchasesController.OnCloseRestorePurchases", RestorePurchasesController.instance.content) })
+		{
+			Do("click " + show);
+			Assert.True(content.activeSelf);
+			Do("click " + close, "wait 1.1");
+			Assert.False(content.activeSelf);
+			Assert.Equal(GameController.GameState.Options, GameController.instance.gState);
+		}
+		Do("click RestorePurchasesController.ShowRestorePurchases");
+		Assert.Equal(GameController.GameState.RestoringPurchases, GameController.instance.gState);
+		Do("click RestorePurchasesController.OnCloseRestorePurchases", "wait 1.1");
+
+		Do("click GoogleSyncController.MaySync");
+		Assert.True(GoogleSyncController.instance.content.activeSelf);
+		Do("click GoogleSyncController.SyncWithGoogle", "wait 1.1");
+		Assert.False(GoogleSyncController.instance.content.activeSelf);
+		Assert.True(OptionsController.instance.sign_out_button.activeSelf);
+		Do("click OptionsController.HideOptions", "wait 1");
+		Assert.Equal(GameController.GameState.WaitingToStart, GameController.instance.gState);
+
+		Do("tap", "click PauseController.OnPauseButton");
+		Assert.True(PauseController.instance.content.activeSelf);
+		Assert.Equal("dr_pause_play", PauseController.instance.button.normalSprite);
+		Do("click PauseController.OnPauseButton");
+		Assert.False(PauseController.instance.content.activeSelf);
+	}
+
+	[Fact]
+	public void Job30_Maze()
+	{
+		int[,] grid = new GameObject("Maze").AddComponent<Maze>().GenerateMaze(12, 9);
+		Assert.Equal(11, grid.GetLength(0));
+		Assert.Equal(14, grid.GetLength(1));
+		var cells = grid.Cast<int>().ToList();
+		Assert.All(cells, c => Assert.InRange(c, 0, 1));
+		Assert.Contains(1, cells);
+		for (int i = 0; i < 11; i++)
+			for (int j = 0; j < 14; j++)
+				if (i == 0 || j == 0 || i == 10 || j == 13) Assert.Equal(0, grid[i, j]);
+	}
+}
