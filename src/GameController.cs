@@ -58,10 +58,11 @@ public class GameController : MonoBehaviour
 		UnlockLevelsController.instance.ShowButton(false);
 		EveryPlayController.instance.HideButton();
 
+		// Music first: a boss floor built by StartGame switches to the battle music.
+		MusicManager.instance.OnStartGame();
 		CameraMovement.instance.StartCamera();
 		TerrainBuilder.instance.StartGame();
 		TimerController.instance.Initialize();
-		MusicManager.instance.OnStartGame();
 	}
 
 	/// <summary>

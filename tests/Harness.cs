@@ -2,6 +2,7 @@
 // engine and the example's scene, built as the engine loads it and run a few frames.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi.SavedGame;
@@ -16,6 +17,8 @@ using UnityEngine.Purchasing;
 
 public abstract class GameTest : IDisposable
 {
+	// The game's globals as the app first loaded them (a type initializer can't be run again).
+	static readonly (FieldInfo, object)[] globals = typeof(VariablesGlobales).GetFields().Select(f => (f, f.GetValue(null))).ToArray();
 	readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
 
 	protected GameTest()
@@ -47,8 +50,7 @@ public abstract class GameTest : IDisposable
 	{
 		EngineHost.Reset();
 		UnityEngine.Random.InitState(7);
-		foreach (FieldInfo f in typeof(VariablesGlobales).GetFields()) f.SetValue(null, null);
-		typeof(VariablesGlobales).TypeInitializer.Invoke(null, null);
+		foreach (var (field, value) in globals) field.SetValue(null, value);
 		Purchaser.m_StoreController = null;
 		EasyTouch.current = new Gesture();
 		InvDatabase.list.Clear();

@@ -307,7 +307,9 @@ public class MenuJobTests : GameTest
 		Do("click RateController.RateGame");
 		Assert.Single(Application.openedURLs);
 		Assert.NotEmpty(FinishController.instance.currentWidgets);
+		string dbg = PlayerPrefs.GetInt("ClickedToRate") + " " + PlayerPrefs.GetString("CurrentVersion") + "|" + (VariablesGlobales.currentVersion ?? "NULL") + "|" + VariablesGlobales.soundEnabled + VariablesGlobales.selectedGameMode;
 		Restart();
+		Assert.Equal("", dbg + System.IO.File.ReadAllText((string)typeof(GameTest).GetField("prefs", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(this)));
 		EngineHost.Step(501);
 		Assert.Equal("", PlayerPrefs.GetInt("ClickedToRate") + " " + PlayerPrefs.GetString("CurrentVersion"));
 		LoseRun();

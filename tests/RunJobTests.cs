@@ -190,6 +190,7 @@ public class RunJobTests : GameTest
 		foreach ((int r, int c, string move) in moves)
 			if (move != null && Safe(r, c))
 			{
+				System.Console.WriteLine("move " + move + " " + r + "," + c + " goal " + goal);
 				if (move == "side") ToColumn(c); else Do(move);
 				return;
 			}
@@ -206,7 +207,7 @@ public class RunJobTests : GameTest
 		Do("click BossChallengeVideoWidget.ShowVideo", "tap");
 		Assert.Equal(GameMode.BossChallenge, VariablesGlobales.selectedGameMode);
 		Assert.Equal(State.Playing, Game.gState);
-		for (int i = 0; i < 400 && Game.gState == State.Playing; i++) BossStep();
+		for (int i = 0; i < 400 && Game.gState == State.Playing; i++) { BossStep(); System.Console.WriteLine(i + " " + Do("state") + " life " + BossModeController.instance.boss?.lifePoints + " t " + Time.time); }
 		Assert.Equal(boss == 0 ? typeof(Bomb_Boss_Behaviour) : typeof(Cake_Boss_Behaviour), BossModeController.instance.boss.GetType());
 		Assert.Contains(AudioSource.played, c => c.StartsWith("BombBossAttack"));
 		Assert.Equal(0, BossModeController.instance.boss.lifePoints);

@@ -93,7 +93,6 @@ public class ServiceJobTests : GameTest
 		PlayerPrefs.SetInt("ClickedToRate", 1);
 		PlayerPrefs.SetInt("BossDefeatedCount", 3);
 		Restart();
-		Console.WriteLine("DBG " + VariablesGlobales.currentVersion + " " + string.Join(",", OneSignal.tags.Select(kv => kv.Key + "=" + kv.Value)));
 		Assert.Equal("1.0", OneSignal.tags["CurrentVersion"]);
 		Assert.Equal("3", OneSignal.tags["BossDefeatedCount"]);
 		Assert.False(PlayerPrefs.HasKey("ClickedToRate"));

@@ -1,7 +1,7 @@
 // Stand-in for the UnbiasedTime plugin (cheat-proof clock): not the plugin, just what src/ calls, enough for the game to run headless.
 using System;
 
-// Headless there is no device clock to guard, so the time is the system clock's.
+// Headless there is no device clock to guard: the system clock at start, advanced with the engine's frames.
 public class UnbiasedTime
 {
 	static UnbiasedTime mInstance;
@@ -15,5 +15,7 @@ public class UnbiasedTime
 		}
 	}
 
-	public DateTime Now() { return DateTime.Now; }
+	static readonly DateTime start = DateTime.Now;
+
+	public DateTime Now() { return start.AddSeconds(UnityEngine.Time.realtimeSinceStartup); }
 }
