@@ -43,18 +43,26 @@ public class MenuJobTests : GameTest
 		Assert.Equal(150, Coins);
 	}
 
-	// A boss challenge's chest gives 500 coins on a low roll; with every part unlocked, a part chest gives nothing.
+	// A boss challenge's chest gives 500 coins on a low roll; a part chest falls back on coin parts once the IAP
+	// parts are all unlocked, and gives nothing once every part is.
 	[Fact]
-	public void Job10_ChestCoinsAndNothingLeft()
+	public void Job10_ChestCoinsOrFallbacks()
 	{
 		Returning();
+		ChallengesController chest = ChallengesController.instance;
+		void Open() => Do("click ChallengesController.OnFinishChallenge", "wait 3", "click ChallengesController.OnOpenReward", "wait 3", "click ChallengesController.OnContinue");
 		VariablesGlobales.selectedGameMode = GameMode.BossChallenge;
-		Do("click ChallengesController.OnFinishChallenge", "wait 3", "click ChallengesController.OnOpenReward", "wait 3");
-		Assert.Equal(650, Coins);
-		foreach (RobotSkinPart p in Market.heads.Concat(Market.bodies).Concat(Market.legs)) p.unlocked = true;
+		Open();
+		Assert.Equal((650, null), (Coins, chest.lastSkinReward));
 		VariablesGlobales.selectedGameMode = GameMode.Endless;
-		Do("click ChallengesController.OnContinue", "click ChallengesController.OnFinishChallenge", "wait 3", "click ChallengesController.OnOpenReward", "wait 3");
-		Assert.Equal(650, Coins);
+		RobotSkinPart[] parts = Market.heads.Concat(Market.bodies).Concat(Market.legs).ToArray();
+		foreach (RobotSkinPart p in parts.Where(p => p.priceType == PriceType.IAP)) p.unlocked = true;
+		Open();
+		Assert.True(chest.lastSkinReward.priceType != PriceType.IAP && Saved(chest.lastSkinReward));
+		foreach (RobotSkinPart p in parts) p.unlocked = true;
+		chest.lastSkinReward = null;
+		Open();
+		Assert.Equal((650, null), (Coins, chest.lastSkinReward));
 	}
 
 	// Each step waits for its own input: taps on most, right on step 2, left on step 5.
@@ -156,25 +164,38 @@ public class MenuJobTests : GameTest
 		Assert.Equal((50, MachineController.MachineState.Waiting), (Coins, MachineController.instance.state));
 	}
 
-	// A gift due is offered on the finish screen; opened it gives a coin part or 50/100 coins, and the next waits
-	// the second of giftTimes.
+	// A gift under 90 s away is offered, counting down; once due it opens to a coin part or 50/100 coins, and
+	// the next waits the second of giftTimes.
 	[Fact]
 	public void Job16_TimedGift()
 	{
 		Returning();
-		PlayerPrefs.SetString("GiftFinishTime", UnbiasedTime.Instance.Now().AddSeconds(-1).ToString());
+		PlayerPrefs.SetString("GiftFinishTime", UnbiasedTime.Instance.Now().AddSeconds(60).ToString());
 		LoseRun();
 		GiftWidget widget = Widget<GiftWidget>();
-		Assert.Equal(State.OPENED, widget.state);
+		Assert.True(widget.state == State.OPENED && !widget.giftButton.activeSelf);
+		// The minute passes (the countdown reads the clock).
+		widget.giftFinishTime = widget.giftFinishTime.AddSeconds(-61);
+		Do("wait 0.1");
+		Assert.True(widget.giftButton.activeSelf);
 		Do("click GiftWidget.OnGiftButtonClick", "click GiftController.OnOpenGift", "wait 2");
 		GiftController gift = GiftController.instance;
-		if (gift.lastRewardType == FinishSpecialRewardWindow.SpecialBoxRewardType.Skin)
-			Assert.True(gift.lastSkinReward.priceType == PriceType.Coins && Saved(gift.lastSkinReward));
-		else
-			Assert.Contains(Coins - 150, new[] { 50, 100 });
+		Assert.Equal(FinishSpecialRewardWindow.SpecialBoxRewardType.Currency, gift.lastRewardType);
+		Assert.Contains(Coins - 150, new[] { 50, 100 });
 		Assert.Equal(1, PlayerPrefs.GetInt("GiftTime"));
 		widget.GetGiftFinishTime();
 		Assert.InRange(widget.GetLeftSeconds(), 15 * 60 - 5, 15 * 60);
+	}
+
+	// A first-time player's gift (5 minutes away) is not offered; opened, it gives a coin part, saved.
+	[Fact]
+	public void Job16_GiftPartAndNotYet()
+	{
+		LoseRun();
+		Assert.Equal(State.CLOSED, Widget<GiftWidget>().state);
+		Do("click GiftController.ShowWindow", "click GiftController.OnOpenGift", "wait 2");
+		RobotSkinPart part = GiftController.instance.lastSkinReward;
+		Assert.True(part.priceType == PriceType.Coins && Saved(part));
 	}
 
 	// Two boxes taken in the run are counted, then opened one by one on the finish screen.
@@ -224,13 +245,14 @@ public class MenuJobTests : GameTest
 	[Fact]
 	public void Job18_BoughtWorld()
 	{
+		PlayerPrefs.SetInt("TotalFloors", 3);
 		Returning();
 		WorldType world = TerrainContentController.instance.worlds.First(w => w.gameType == GameTypeWorld.Normal && !w.unlocked);
 		UnityPurchasing.testPays = true;
 		UnlockLevelsController.instance.GetScrollItemOfLevel(world).PurchaseLevel();
 		UnityPurchasing.testPays = false;
-		Assert.True(world.unlocked);
-		Assert.Equal((0, 0), (PlayerPrefs.GetInt("TotalFloors"), PlayerPrefs.GetInt("CurrentUnlockLevel")));
+		Assert.Equal("1", PlayerPrefs.GetString("levels").Split(',')[world.id]);
+		Assert.Equal((3, 0), (PlayerPrefs.GetInt("TotalFloors"), PlayerPrefs.GetInt("CurrentUnlockLevel")));
 	}
 
 	[Fact]
@@ -307,11 +329,8 @@ public class MenuJobTests : GameTest
 		Do("click RateController.RateGame");
 		Assert.Single(Application.openedURLs);
 		Assert.NotEmpty(FinishController.instance.currentWidgets);
-		string dbg = PlayerPrefs.GetInt("ClickedToRate") + " " + PlayerPrefs.GetString("CurrentVersion") + "|" + (VariablesGlobales.currentVersion ?? "NULL") + "|" + VariablesGlobales.soundEnabled + VariablesGlobales.selectedGameMode;
 		Restart();
-		Assert.Equal("", dbg + System.IO.File.ReadAllText((string)typeof(GameTest).GetField("prefs", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(this)));
 		EngineHost.Step(501);
-		Assert.Equal("", PlayerPrefs.GetInt("ClickedToRate") + " " + PlayerPrefs.GetString("CurrentVersion"));
 		LoseRun();
 		Assert.False(RateController.instance.rateEnabled);
 	}

@@ -49,7 +49,7 @@ public class RunJobTests : GameTest
 	{
 		for (int h = Robot.currentHeight; h < height; h++)
 		{
-			BatteryBehaviour battery = Floor.contents.OfType<BatteryBehaviour>().FirstOrDefault(b => b.gameObject.activeSelf);
+			BatteryBehaviour battery = Floor.contents.OfType<BatteryBehaviour>().FirstOrDefault(b => b && b.gameObject.activeSelf);
 			if (battery) ToColumn(Col(battery));
 			for (int i = 0; i < 20 && Robot.currentHeight == h; i++) Do("tap");
 		}
@@ -179,7 +179,7 @@ public class RunJobTests : GameTest
 	static void BossStep()
 	{
 		FloorCubeInfo f = TerrainBuilder.instance.currFloor;
-		BatteryBehaviour battery = f.contents.OfType<BatteryBehaviour>().Where(b => b.gameObject.activeSelf && Row(b) >= At.row).OrderBy(Row).FirstOrDefault();
+		BatteryBehaviour battery = f.contents.OfType<BatteryBehaviour>().Where(b => b && b.gameObject.activeSelf && Row(b) >= At.row).OrderBy(Row).FirstOrDefault();
 		int goal = battery ? Col(battery) : At.column;
 		bool Safe(int r, int c) => TerrainBuilder.instance.isInsideLimits(r, c) && f.rows[r].blocks[c].isFree
 			&& !Object.FindObjectsOfType<BombBehaviour>().Any(b => Col(b) == c && b.transform.position.z > r - 0.7f && b.transform.position.z < r + 4.5f)
@@ -190,7 +190,7 @@ public class RunJobTests : GameTest
 		foreach ((int r, int c, string move) in moves)
 			if (move != null && Safe(r, c))
 			{
-				System.Console.WriteLine("move " + move + " " + r + "," + c + " goal " + goal);
+				System.Console.WriteLine("move " + move + " " + r + "," + c + " goal " + goal + " " + string.Join(";", f.contents.OfType<BatteryBehaviour>().Select(b => (bool)b + ":" + b.gameObject.activeSelf + b.transform.position)));
 				if (move == "side") ToColumn(c); else Do(move);
 				return;
 			}

@@ -226,4 +226,221 @@ public class ServiceJobTests : GameTest
 			for (int j = 0; j < 14; j++)
 				if (i == 0 || j == 0 || i == 10 || j == 13) Assert.Equal(0, grid[i, j]);
 	}
+
+	// Touch samples on a little scene of their own: a camera, the touch object with the samples, two cubes.
+	[Fact]
+	public void Job31_TouchSamples()
+	{
+		EngineHost.Reset();
+		var log = new List<string>();
+		Application.LogCallback keep = (message, trace, type) => log.Add(message);
+		Application.logMessageReceived += keep;
+		Camera cam = new GameObject("Camera").AddComponent<Camera>();
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 0, -10);
+		var touch = new GameObject("EasyTouch");
+		touch.AddComponent<EasyTouch>();
+		touch.AddComponent<BasicSwipe>();
+		CubeSelect select = touch.AddComponent<CubeSelect>();
+		MultiCameraUI cameras = touch.AddComponent<MultiCameraUI>();
+		cameras.cam2 = cam;
+		MultiLayerUI layers = touch.AddComponent<MultiLayerUI>();
+		Renderer a = Cube(cam, 0), b = Cube(cam, 2);
+		Color blue = new Color(60f / 255f, 143f / 255f, 201f / 255f);
+		try
+		{
+			Do("swipe right");
+			Assert.Equal(new[] { "Start Swipe", "Swipe End Right" }, log);
+			Tap(cam, a);
+			Assert.Equal(Color.red, a.material.color);
+			Tap(cam, b);
+			Assert.Equal((blue, Color.red), (a.material.color, b.material.color));
+			cameras.AddCamera2(false);
+			Tap(cam, a);
+			layers.Layer1(false);
+			cameras.AddCamera2(true);
+			Tap(cam, a);
+			Assert.Equal(Color.red, b.material.color);
+			layers.Layer1(true);
+			Tap(cam, a);
+			Assert.Equal((Color.red, blue), (a.material.color, b.material.color));
+		}
+		finally
+		{
+			Application.logMessageReceived -= keep;
+			UnityEngine.Object.Destroy(select); // lets go of the static tap event
+			EngineHost.Step();
+			EasyTouch.Set3DPickableLayer(-1);
+		}
+	}
+
+	static Renderer Cube(Camera cam, float x)
+	{
+		GameObject g = Drawn("Cube");
+		g.AddComponent<BoxCollider>();
+		g.layer = 8;
+		g.transform.position = new Vector3(x, 0, 0);
+		return g.GetComponent<Renderer>();
+	}
+
+	static void Tap(Camera cam, Renderer target)
+	{
+		Vector3 v = cam.WorldToViewportPoint(target.transform.position);
+		var screen = new Vector3(v.x * Screen.width, v.y * Screen.height, 0);
+		Input.SetPointer(screen, true);
+		EngineHost.Step();
+		Input.SetPointer(screen, false);
+		EngineHost.Step();
+	}
+
+	// The equipment the samples fill: items by id at start, a random one by a click, slots that swap the held
+	// item only with one of their kind.
+	[Fact]
+	public void Job32_InventorySamples()
+	{
+		EngineHost.Reset();
+		var sword = new InvBaseItem { id = 10, slot = InvBaseItem.Slot.Weapon, minItemLevel = 3, maxItemLevel = 5 };
+		var shield = new InvBaseItem { id = 11, slot = InvBaseItem.Slot.Shield };
+		new GameObject("Weapons").AddComponent<InvDatabase>().items.Add(sword);
+		new GameObject("Armour").AddComponent<InvDatabase>().items.Add(shield);
+		var hero = new GameObject("Hero");
+		hero.AddComponent<EquipItems>().itemIDs = new[] { 10, 11, 99 };
+		EngineHost.Step();
+		InvEquipment equipment = hero.GetComponent<InvEquipment>();
+		Assert.False(hero.GetComponent<EquipItems>());
+		Assert.Same(sword, equipment.GetItem(InvBaseItem.Slot.Weapon).baseItem);
+		Assert.InRange(equipment.GetItem(InvBaseItem.Slot.Weapon).itemLevel, 3, 5);
+		Assert.Same(shield, equipment.GetItem(InvBaseItem.Slot.Shield).baseItem);
+
+		InvGameItem first = equipment.GetItem(InvBaseItem.Slot.Weapon);
+		var random = new GameObject("Button").AddComponent<EquipRandomItem>();
+		random.equipment = equipment;
+		random.SendMessage("OnClick");
+		InvGameItem weapon = equipment.GetItem(InvBaseItem.Slot.Weapon);
+		Assert.NotSame(first, weapon);
+		Assert.Same(sword, weapon.baseItem);
+
+		var slots = new[] { InvBaseItem.Slot.Weapon, InvBaseItem.Slot.Shield }.Select(kind =>
+		{
+			var slot = new GameObject(kind + "Slot").AddComponent<UIEquipmentSlot>();
+			slot.equipment = equipment;
+			slot.slot = kind;
+			return slot;
+		}).ToArray();
+		InvGameItem worn = equipment.GetItem(InvBaseItem.Slot.Shield);
+		slots[0].SendMessage("OnClick");
+		Assert.Null(equipment.GetItem(InvBaseItem.Slot.Weapon));
+		slots[1].SendMessage("OnClick");
+		Assert.Same(worn, equipment.GetItem(InvBaseItem.Slot.Shield));
+		slots[0].SendMessage("OnClick");
+		Assert.Same(weapon, equipment.GetItem(InvBaseItem.Slot.Weapon));
+	}
+
+	static GameObject Drawn(string name)
+	{
+		var g = new GameObject(name);
+		g.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
+		return g;
+	}
+
+	// Helpers that move things frame by frame: scrolling UVs, spinning, panning to the pointer, particles kept
+	// on a curve, the market camera framing the robot, the battery flying to the bar.
+	[Fact]
+	public void Job33_MovingHelpers()
+	{
+		GameObject uv = Drawn("uv");
+		uv.AddComponent<AnimateUVs>();
+		var spin = new GameObject("spin");
+		spin.transform.eulerAngles = new Vector3(10, 0, 0);
+		spin.AddComponent<Rotate>();
+		var pan = new GameObject("pan");
+		pan.AddComponent<PanWithMouseWorld>();
+		ParticleSystem particles = new GameObject("particles").AddComponent<ParticleSystem>();
+		CustomParticlesMove onCurve = particles.gameObject.AddComponent<CustomParticlesMove>();
+		onCurve.xCurve = Line(0, 0, 4, 8);
+		particles.SetParticles(new[] { 1f, 3f }.Select(y => new ParticleSystem.Particle { position = new Vector3(9, y, 0), remainingLifetime = 9 }).ToArray(), 2);
+		Input.SetPointer(new Vector3(Screen.width, Screen.height / 2f, 0), false);
+		EngineHost.Run(3);
+		Assert.Equal(Time.time * 0.5f % 1, uv.GetComponent<Renderer>().material.mainTextureOffset.x, 4);
+		Assert.InRange((spin.transform.eulerAngles - new Vector3(10, 300, 0)).magnitude, 0, 0.01f);
+		Assert.Equal(5f, pan.transform.eulerAngles.y, 2);
+		var moved = new ParticleSystem.Particle[2];
+		particles.GetParticles(moved);
+		Assert.All(moved, p => Assert.Equal(onCurve.xCurve.Evaluate(p.position.y), p.position.x, 4));
+
+		MarketCameraByCharacterHeight market = MarketController.instance.marketCamera;
+		market.CenterCamera();
+		EngineHost.Run(0.6f);
+		float size = RobotCreator.instance.GetSize();
+		Assert.Equal(market.fovBySize.Evaluate(size), market.GetComponent<Camera>().fieldOfView, 4);
+		Assert.Equal(RobotCreator.instance.legsMesh.transform.position.y + size / 2, market.centerPivot.position.y, 4);
+
+		BatteryBarBehaviour bar = TimerController.instance.battery;
+		List<PoolItem> pool = PoolManager.instance.GetPool("batteryEffect").items;
+		bar.OnTakeBattery(Robot.transform);
+		var icons = new List<string>();
+		for (int i = 0; i < 900 && pool.Count == 0; i++)
+		{
+			EngineHost.Step();
+			icons.Add(bar.batterySprite.spriteName);
+		}
+		Assert.Contains("dr_energia_pila_cargado", icons);
+		Assert.Equal("dr_energia_pila", icons.Last());
+		Assert.Single(pool);
+	}
+
+	// Helpers that blink on a timer until stopped, and those that set things once: a renderer shown, a cull
+	// distance, shadows, layers, the log drawn on screen.
+	[Fact]
+	public void Job33_BlinkingAndSettingHelpers()
+	{
+		var button = new GameObject("button");
+		button.SetActive(false);
+		var flicker = button.AddComponent<ButtonBackgroundFlickering>();
+		flicker.background = button.AddComponent<UISprite>();
+		flicker.normalSpriteName = "normal";
+		flicker.flickerSpriteName = "flicker";
+		var highlight = new GameObject("widget").AddComponent<WidgetHighlight>();
+		highlight.background = highlight.gameObject.AddComponent<UISprite>();
+		highlight.normalColor = Color.white;
+		highlight.flickerColor = Color.red;
+		button.SetActive(true);
+		highlight.StartHighLight();
+		var seen = new List<(string, Color)>();
+		for (int i = 0; i < 90; i++)
+		{
+			if (i == 60)
+			{
+				button.SetActive(false);
+				highlight.StopHighLight();
+			}
+			EngineHost.Step();
+			seen.Add((flicker.background.spriteName, highlight.background.color));
+		}
+		// Each toggles every half second for 2 s, then holds.
+		Assert.InRange(seen.Take(61).Zip(seen.Skip(1)).Count(p => p.First.Item1 != p.Second.Item1), 3, 4);
+		Assert.InRange(seen.Take(61).Zip(seen.Skip(1)).Count(p => p.First.Item2 != p.Second.Item2), 3, 4);
+		Assert.Single(seen.Skip(60).Distinct());
+
+		GameObject shown = Drawn("shown");
+		shown.GetComponent<Renderer>().enabled = false;
+		shown.AddComponent<ActivateSelf>();
+		new GameObject("cull").AddComponent<LayerUtility>().cullLayer = 9;
+		var parent = new GameObject("parent");
+		new GameObject("child").transform.parent = parent.transform;
+		var log = new GameObject("log");
+		log.AddComponent<Reporter>();
+		log.AddComponent<ReporterGUI>();
+		LightsController.instance.SetShadows(false);
+		Debug.Log("hello");
+		EngineHost.Step();
+		Assert.True(shown.GetComponent<Renderer>().enabled);
+		Assert.Equal(15f, Camera.main.layerCullDistances[9]);
+		Assert.Equal(15f, Camera.main.layerCullDistances.Sum());
+		Assert.EndsWith("hello", log.GetComponent<Reporter>().shownText);
+		Assert.All(LightsController.instance.lights, l => Assert.Equal(LightShadows.None, l.shadows));
+		parent.SetLayer(5);
+		parent.SetLayer(6, false);
+		Assert.Equal((6, 5), (parent.layer, parent.transform.GetChild(0).gameObject.layer));
+	}
 }
