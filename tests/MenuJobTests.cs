@@ -187,12 +187,13 @@ public class MenuJobTests : GameTest
 		Assert.InRange(widget.GetLeftSeconds(), 15 * 60 - 5, 15 * 60);
 	}
 
-	// A first-time player's gift (5 minutes away) is not offered; opened, it gives a coin part, saved.
+	// The first gift, 5 minutes away, is not offered; opened, it gives a coin part, saved.
 	[Fact]
 	public void Job16_GiftPartAndNotYet()
 	{
+		Returning();
 		LoseRun();
-		Assert.Equal(State.CLOSED, Widget<GiftWidget>().state);
+		Assert.Equal((State.CLOSED, State.OPENED), (Widget<GiftWidget>().state, Widget<VideoWidget>("FreeCoinsVideoWidget").state));
 		Do("click GiftController.ShowWindow", "click GiftController.OnOpenGift", "wait 2");
 		RobotSkinPart part = GiftController.instance.lastSkinReward;
 		Assert.True(part.priceType == PriceType.Coins && Saved(part));
@@ -291,12 +292,12 @@ public class MenuJobTests : GameTest
 		SocialServices.GameManager.instance.Authenticate();
 		Do("click OptionsController.ShowOptions", "wait 0.6");
 		OptionsController options = OptionsController.instance;
-		Assert.True(options.window.activeSelf && options.sign_out_button.activeSelf && !options.sign_in_button.activeSelf);
+		Assert.True(options.window.activeSelf && options.sign_out_button.activeSelf && !options.sign_in_button.activeSelf && VariablesGlobales.isSubscribed);
 		Do("click OptionsController.ChangeMusicState", "click OptionsController.ChangeSoundState", "click OptionsController.ChangeShadowsState",
 			"click OptionsController.ChangeLanguage", "click OptionsController.ChangeSubscription");
 		Assert.Equal("0 0 0 1", string.Join(" ", new[] { "musicEnabled", "soundEnabled", "shadowsEnabled", "idioma" }.Select(k => PlayerPrefs.GetInt(k))));
 		Assert.False(VariablesGlobales.isSubscribed);
-		Assert.True(OptionsController.instance.disabledReminderSprite.activeSelf);
+		Assert.True(options.disabledReminderSprite.activeSelf);
 		Restart();
 		Assert.True(MusicManager.instance.musicSource.mute && AudioManager.instance.audioSource.mute);
 		Assert.All(LightsController.instance.lights, l => Assert.Equal(LightShadows.None, l.shadows));

@@ -174,40 +174,53 @@ public class RunJobTests : GameTest
 		Assert.Equal(reason, Robot.deadReason);
 	}
 
-	// One step on the boss floor towards the nearest battery ahead: forward when the column is clear of
-	// bombs rolling in and cakes falling, else aside, else wait, else back.
+	// One step on the boss floor: along the shortest way to a battery ahead (or forward) over free blocks
+	// without cakes, taking only a block no bomb rolls at; cornered, the block with the farthest bomb.
 	static void BossStep()
 	{
 		FloorCubeInfo f = TerrainBuilder.instance.currFloor;
-		BatteryBehaviour battery = f.contents.OfType<BatteryBehaviour>().Where(b => b && b.gameObject.activeSelf && Row(b) >= At.row).OrderBy(Row).FirstOrDefault();
-		int goal = battery ? Col(battery) : At.column;
-		bool Safe(int r, int c) => TerrainBuilder.instance.isInsideLimits(r, c) && f.rows[r].blocks[c].isFree
-			&& !Object.FindObjectsOfType<BombBehaviour>().Any(b => Col(b) == c && b.transform.position.z > r - 0.7f && b.transform.position.z < r + 4.5f)
-			&& !Object.FindObjectsOfType<CakeBehaviour>().Any(k => k.cakeBlock == f.rows[r].blocks[c]);
-		int r0 = At.row, c0 = At.column, side = goal < c0 ? -1 : 1;
-		var moves = new (int, int, string)[] { (r0 + 1, c0, goal == c0 ? "tap" : null), (r0, c0 + side, "side"), (r0, c0 - side, "side"),
-			(r0, c0, "wait 0.1"), (r0 - 1, c0, "swipe down") };
-		foreach ((int r, int c, string move) in moves)
-			if (move != null && Safe(r, c))
-			{
-				System.Console.WriteLine("move " + move + " " + r + "," + c + " goal " + goal + " " + string.Join(";", f.contents.OfType<BatteryBehaviour>().Select(b => (bool)b + ":" + b.gameObject.activeSelf + b.transform.position)));
-				if (move == "side") ToColumn(c); else Do(move);
-				return;
-			}
-		Do("wait 0.1");
+		var cakes = Object.FindObjectsOfType<CakeBehaviour>().Select(k => k.cakeBlock).ToList();
+		var bombs = Object.FindObjectsOfType<BombBehaviour>().Select(b => b.transform.position).ToList();
+		bool Open((int r, int c) b) => TerrainBuilder.instance.isInsideLimits(b.r, b.c) && f.rows[b.r].blocks[b.c].isFree && !cakes.Contains(f.rows[b.r].blocks[b.c]);
+		float Clear((int r, int c) b) => bombs.Where(p => Mathf.RoundToInt(p.x) == b.c && p.z > b.r - 0.7f).Select(p => p.z - b.r + 0.7f).DefaultIfEmpty(99).Min();
+		int r0 = At.row, c0 = At.column;
+		var steps = new Dictionary<(int, int), int>();
+		var queue = new Queue<(int r, int c)>();
+		foreach (BatteryBehaviour b in f.contents.OfType<BatteryBehaviour>().Where(b => b && b.gameObject.activeSelf && Row(b) >= r0 && Open((Row(b), Col(b)))))
+		{
+			steps[(Row(b), Col(b))] = 0;
+			queue.Enqueue((Row(b), Col(b)));
+		}
+		while (queue.Count > 0)
+		{
+			var (r, c) = queue.Dequeue();
+			foreach (var n in new[] { (r + 1, c), (r - 1, c), (r, c + 1), (r, c - 1) })
+				if (n.Item1 >= r0 - 2 && Open(n) && !steps.ContainsKey(n)) { steps[n] = steps[(r, c)] + 1; queue.Enqueue(n); }
+		}
+		var moves = new[] { (r0, c0, "wait 0.1"), (r0 + 1, c0, "tap"), (r0, c0 + 1, "side"), (r0, c0 - 1, "side"), (r0 - 1, c0, "swipe down") }
+			.Where(m => Open((m.Item1, m.Item2))).ToList();
+		var safe = moves.Where(m => Clear((m.Item1, m.Item2)) > 5).OrderBy(m => steps.TryGetValue((m.Item1, m.Item2), out int n) ? n : 999 - m.Item1);
+		var (_, col, move) = safe.Any() ? safe.First() : moves.OrderByDescending(m => Clear((m.Item1, m.Item2))).DefaultIfEmpty((r0, c0, "wait 0.1")).First();
+		if (move == "side") ToColumn(col); else Do(move);
 	}
 
 	[Theory]
 	[InlineData(0)]
 	[InlineData(1)]
-	public void Job07_BossChallenge(int boss)
+	public void Job07_BossChallenge(int boss) => Boss(boss, 7);
+	[Theory]
+	[InlineData(0, 1)][InlineData(0, 2)][InlineData(0, 3)][InlineData(0, 4)][InlineData(0, 5)][InlineData(0, 6)][InlineData(0, 8)][InlineData(0, 9)]
+	[InlineData(1, 1)][InlineData(1, 2)][InlineData(1, 3)][InlineData(1, 4)][InlineData(1, 5)][InlineData(1, 6)][InlineData(1, 8)][InlineData(1, 9)]
+	public void Seeds(int boss, int seed) => Boss(boss, seed);
+	void Boss(int boss, int seed)
 	{
 		Begin();
+		UnityEngine.Random.InitState(seed);
 		((VideoWidget)Object.FindObjectsOfType<VideoWidget>().Single(v => v.bonusType == VideoWidget.BonusType.BossChallenge)).bossID = boss;
 		Do("click BossChallengeVideoWidget.ShowVideo", "tap");
 		Assert.Equal(GameMode.BossChallenge, VariablesGlobales.selectedGameMode);
 		Assert.Equal(State.Playing, Game.gState);
-		for (int i = 0; i < 400 && Game.gState == State.Playing; i++) { BossStep(); System.Console.WriteLine(i + " " + Do("state") + " life " + BossModeController.instance.boss?.lifePoints + " t " + Time.time); }
+		for (int i = 0; i < 400 && Game.gState == State.Playing; i++) BossStep();
 		Assert.Equal(boss == 0 ? typeof(Bomb_Boss_Behaviour) : typeof(Cake_Boss_Behaviour), BossModeController.instance.boss.GetType());
 		Assert.Contains(AudioSource.played, c => c.StartsWith("BombBossAttack"));
 		Assert.Equal(0, BossModeController.instance.boss.lifePoints);

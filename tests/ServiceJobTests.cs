@@ -15,6 +15,7 @@ using Xunit;
 
 public class ServiceJobTests : GameTest
 {
+	static ServiceJobTests() { Application.logMessageReceived += (m, t, ty) => { if (ty != LogType.Log) Console.WriteLine("DBGLOG " + ty + " " + m + " " + t.Split('\n')[0]); }; }
 	static MarketContentController Market => MarketContentController.instance;
 	static RobotController Robot => RobotController.instance;
 
@@ -348,6 +349,8 @@ public class ServiceJobTests : GameTest
 	[Fact]
 	public void Job33_MovingHelpers()
 	{
+		Returning();
+		Do("tap"); // the battery bar shows in a run
 		GameObject uv = Drawn("uv");
 		uv.AddComponent<AnimateUVs>();
 		var spin = new GameObject("spin");
