@@ -199,7 +199,7 @@ public class RunJobTests : GameTest
 		}
 		var moves = new[] { (r0, c0, "wait 0.1"), (r0 + 1, c0, "tap"), (r0, c0 + 1, "side"), (r0, c0 - 1, "side"), (r0 - 1, c0, "swipe down") }
 			.Where(m => Open((m.Item1, m.Item2))).ToList();
-		var safe = moves.Where(m => Clear((m.Item1, m.Item2)) > 5).OrderBy(m => steps.TryGetValue((m.Item1, m.Item2), out int n) ? n : 999 - m.Item1);
+		var safe = moves.Where(m => Clear((m.Item1, m.Item2)) > Th).OrderBy(m => steps.TryGetValue((m.Item1, m.Item2), out int n) ? n : 999 - m.Item1);
 		var (_, col, move) = safe.Any() ? safe.First() : moves.OrderByDescending(m => Clear((m.Item1, m.Item2))).DefaultIfEmpty((r0, c0, "wait 0.1")).First();
 		if (move == "side") ToColumn(col); else Do(move);
 	}
@@ -208,9 +208,10 @@ public class RunJobTests : GameTest
 	[InlineData(0)]
 	[InlineData(1)]
 	public void Job07_BossChallenge(int boss) => Boss(boss, 7);
+	public static IEnumerable<object[]> SeedList() { for (int b = 0; b < 2; b++) for (int i = 10; i < 30; i++) yield return new object[] { b, i }; }
+	public static float Th = float.Parse(System.Environment.GetEnvironmentVariable("TH") ?? "5");
 	[Theory]
-	[InlineData(0, 1)][InlineData(0, 2)][InlineData(0, 3)][InlineData(0, 4)][InlineData(0, 5)][InlineData(0, 6)][InlineData(0, 8)][InlineData(0, 9)]
-	[InlineData(1, 1)][InlineData(1, 2)][InlineData(1, 3)][InlineData(1, 4)][InlineData(1, 5)][InlineData(1, 6)][InlineData(1, 8)][InlineData(1, 9)]
+	[MemberData(nameof(SeedList))]
 	public void Seeds(int boss, int seed) => Boss(boss, seed);
 	void Boss(int boss, int seed)
 	{
@@ -220,7 +221,7 @@ public class RunJobTests : GameTest
 		Do("click BossChallengeVideoWidget.ShowVideo", "tap");
 		Assert.Equal(GameMode.BossChallenge, VariablesGlobales.selectedGameMode);
 		Assert.Equal(State.Playing, Game.gState);
-		for (int i = 0; i < 400 && Game.gState == State.Playing; i++) BossStep();
+		for (int i = 0; i < 400 && Game.gState == State.Playing; i++) { BossStep(); if (false) System.Console.WriteLine(i + " " + Do("state") + " life " + BossModeController.instance.boss?.lifePoints + " t " + Time.time + " bombs " + string.Join(" ", Object.FindObjectsOfType<BombBehaviour>().Select(b => b.transform.position.x + "/" + b.transform.position.z.ToString("0.0"))) + " cakes " + string.Join(" ", Object.FindObjectsOfType<CakeBehaviour>().Select(k => k.cakeBlock.column + "/" + k.cakeBlock.row + (k.GetComponent<MeshRenderer>().enabled ? "v" : "")+ k.transform.position.y.ToString("0.0"))));}
 		Assert.Equal(boss == 0 ? typeof(Bomb_Boss_Behaviour) : typeof(Cake_Boss_Behaviour), BossModeController.instance.boss.GetType());
 		Assert.Contains(AudioSource.played, c => c.StartsWith("BombBossAttack"));
 		Assert.Equal(0, BossModeController.instance.boss.lifePoints);

@@ -15,7 +15,6 @@ using Xunit;
 
 public class ServiceJobTests : GameTest
 {
-	static ServiceJobTests() { Application.logMessageReceived += (m, t, ty) => { if (ty != LogType.Log) Console.WriteLine("DBGLOG " + ty + " " + m + " " + t.Split('\n')[0]); }; }
 	static MarketContentController Market => MarketContentController.instance;
 	static RobotController Robot => RobotController.instance;
 
@@ -25,9 +24,6 @@ public class ServiceJobTests : GameTest
 		PlayerPrefs.SetInt("TutorialCount", 1);
 		Restart();
 	}
-
-	static AnimationCurve Line(float x0, float y0, float x1, float y1) =>
-		new AnimationCurve(new Keyframe(x0, y0, 0, 0), new Keyframe(x1, y1, 0, 0));
 
 	// Saved on disk, a restart reads it back; the first sign-in uploads it; a new device (empty PlayerPrefs)
 	// gets it from the cloud at its own first sign-in, and saves it.
@@ -61,24 +57,32 @@ public class ServiceJobTests : GameTest
 		finally { File.Delete(device); }
 	}
 
-	// Signed in, a run's end posts its score and the distance achievements it reached and reads the rank; the
-	// next launch signs in by itself; signing out in the options shows the sign-in button again.
+	// A run ended signed out posts nothing; the first sign-in posts its score and the distance achievements it
+	// reached and reads the rank; the next launch signs in by itself, and its run's end posts again; signing out
+	// in the options shows the sign-in button again.
 	[Fact]
 	public void Job24_SignInLeaderboardAchievements()
 	{
-		PlayGamesPlatform.leaderboards["LEADERBOARD_ID"] = new Dictionary<string, long> { ["rival"] = 30 };
+		Dictionary<string, long> board = PlayGamesPlatform.leaderboards["LEADERBOARD_ID"] = new Dictionary<string, long> { ["rival"] = 30 };
 		Returning();
-		Do("click GoogleSyncController.SyncWithGoogle", "tap");
-		Assert.True(GameManager.instance.Authenticated);
+		Do("tap");
 		ScoreManager.instance.currentScore = 25; // as if 25 floors were climbed
-		Assert.StartsWith("Finished", Do("wait 20"));
-		Assert.Equal(25, PlayGamesPlatform.leaderboards["LEADERBOARD_ID"][Social.localUser.id]);
+		Pass(20);
+		Assert.Equal(GameController.GameState.Finished, GameController.instance.gState);
+		Assert.Single(board);
+		Do("click GoogleSyncController.SyncWithGoogle");
+		Assert.Equal(25, board[Social.localUser.id]);
 		Assert.Equal(new[] { "5", "10", "20" }, PlayGamesPlatform.achievements.Keys.Select(k => k.Replace("ACHIEVEMENT_ID_DISTANCE_", "")));
 		Assert.Equal(2, VariablesGlobales.ranking);
 
 		Restart();
 		Assert.True(GameManager.instance.Authenticated);
 		Assert.Equal(2, VariablesGlobales.ranking);
+		Do("tap");
+		ScoreManager.instance.currentScore = 40;
+		Pass(20);
+		Assert.Equal(40, board[Social.localUser.id]);
+		Assert.Equal(1, VariablesGlobales.ranking);
 		Do("click OptionsController.ShowOptions", "wait 1", "click GameManager.SignOut");
 		Assert.False(GameManager.instance.Authenticated);
 		Assert.True(OptionsController.instance.sign_in_button.activeSelf);
@@ -120,9 +124,10 @@ public class ServiceJobTests : GameTest
 		Do("click EveryPlayController.StartRecording");
 		Assert.True(Everyplay.recording);
 		Assert.Equal(GameController.GameState.Playing, GameController.instance.gState);
-		while (Robot.currentHeight == 0 && Robot.currentBlockInfo.row < 20) Do("tap");
+		for (int row = 0; row < 16; row++) Do("tap");
 		Assert.Equal(1, Robot.currentHeight);
-		Assert.StartsWith("Finished", Do("wait 60"));
+		Pass(15);
+		Assert.Equal(GameController.GameState.Finished, GameController.instance.gState);
 		Assert.False(Everyplay.recording);
 		Assert.Equal(1, Everyplay.metadata["floors"]);
 		Do("click EveryPlayWidget.OnWatchButtonClick");
@@ -169,7 +174,7 @@ public class ServiceJobTests : GameTest
 		Do("tap", "tap", "tap", "wait 2");
 		Assert.Equal(0f, water.volume);
 
-		Do("wait 20");
+		Pass(20);
 		Assert.Contains("lowBattery", AudioSource.played);
 		Assert.Contains("dieBattery", AudioSource.played);
 		Assert.Equal(0f, music.volume);
@@ -214,6 +219,7 @@ public class ServiceJobTests : GameTest
 		Assert.False(PauseController.instance.content.activeSelf);
 	}
 
+	// A 0/1 grid (rows from the second size, columns from the first) with a zero border and some wall.
 	[Fact]
 	public void Job30_Maze()
 	{
@@ -246,7 +252,7 @@ public class ServiceJobTests : GameTest
 		MultiCameraUI cameras = touch.AddComponent<MultiCameraUI>();
 		cameras.cam2 = cam;
 		MultiLayerUI layers = touch.AddComponent<MultiLayerUI>();
-		Renderer a = Cube(cam, 0), b = Cube(cam, 2);
+		Renderer a = Cube(0), b = Cube(2);
 		Color blue = new Color(60f / 255f, 143f / 255f, 201f / 255f);
 		try
 		{
@@ -256,6 +262,7 @@ public class ServiceJobTests : GameTest
 			Assert.Equal(Color.red, a.material.color);
 			Tap(cam, b);
 			Assert.Equal((blue, Color.red), (a.material.color, b.material.color));
+			// Unseen without its camera, then on an unpickable layer.
 			cameras.AddCamera2(false);
 			Tap(cam, a);
 			layers.Layer1(false);
@@ -275,7 +282,7 @@ public class ServiceJobTests : GameTest
 		}
 	}
 
-	static Renderer Cube(Camera cam, float x)
+	static Renderer Cube(float x)
 	{
 		GameObject g = Drawn("Cube");
 		g.AddComponent<BoxCollider>();
@@ -360,7 +367,7 @@ public class ServiceJobTests : GameTest
 		pan.AddComponent<PanWithMouseWorld>();
 		ParticleSystem particles = new GameObject("particles").AddComponent<ParticleSystem>();
 		CustomParticlesMove onCurve = particles.gameObject.AddComponent<CustomParticlesMove>();
-		onCurve.xCurve = Line(0, 0, 4, 8);
+		onCurve.xCurve = new AnimationCurve(new Keyframe(0, 0, 0, 0), new Keyframe(4, 8, 0, 0));
 		particles.SetParticles(new[] { 1f, 3f }.Select(y => new ParticleSystem.Particle { position = new Vector3(9, y, 0), remainingLifetime = 9 }).ToArray(), 2);
 		Input.SetPointer(new Vector3(Screen.width, Screen.height / 2f, 0), false);
 		EngineHost.Run(3);
