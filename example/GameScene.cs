@@ -60,7 +60,8 @@ public static class GameScene
 		{
 			Root<CrossyRobotDataManager>();
 			Root<AudioManager>(typeof(AudioSource));
-			Root<MusicManager>(typeof(AudioSource), typeof(TweenVolume));
+			// The music fades in from silence.
+			Root<MusicManager>(typeof(AudioSource), typeof(TweenVolume)).GetComponent<TweenVolume>().from = 0;
 			Root<VirtualCurrency>();
 			Root<MarketContentController>();
 			Root<TerrainContentController>();

@@ -162,7 +162,6 @@ public class ServiceJobTests : GameTest
 	{
 		Returning();
 		AudioSource music = MusicManager.instance.musicSource, water = WaterSoundManager.instance.GetComponent<AudioSource>();
-		MusicManager.instance.mTween.from = 0; // the scene's fade starts silent
 		Do("tap");
 		Assert.Contains("gameplayMusic", AudioSource.played);
 		Assert.InRange(music.volume, 0.05f, 0.5f);
