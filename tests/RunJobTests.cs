@@ -174,19 +174,19 @@ public class RunJobTests : GameTest
 		Assert.Equal(reason, Robot.deadReason);
 	}
 
-	// One step on the boss floor: along the shortest way to a battery ahead (or forward) over free blocks
-	// without cakes, taking only a block no bomb rolls at; cornered, the block with the farthest bomb.
+	// One move on the boss floor, the first of the best plan of up to three moves: it ends nearest a battery
+	// ahead (or farthest forward), over free blocks without cakes, where no bomb rolls (3 rows a second) while
+	// the robot is there, nor for 2.5 s after.
 	static void BossStep()
 	{
 		FloorCubeInfo f = TerrainBuilder.instance.currFloor;
 		var cakes = Object.FindObjectsOfType<CakeBehaviour>().Select(k => k.cakeBlock).ToList();
 		var bombs = Object.FindObjectsOfType<BombBehaviour>().Select(b => b.transform.position).ToList();
-		bool Open((int r, int c) b) => TerrainBuilder.instance.isInsideLimits(b.r, b.c) && f.rows[b.r].blocks[b.c].isFree && !cakes.Contains(f.rows[b.r].blocks[b.c]);
-		float Clear((int r, int c) b) => bombs.Where(p => Mathf.RoundToInt(p.x) == b.c && p.z > b.r - 0.7f).Select(p => p.z - b.r + 0.7f).DefaultIfEmpty(99).Min();
-		int r0 = At.row, c0 = At.column;
+		bool Open(int r, int c) => TerrainBuilder.instance.isInsideLimits(r, c) && f.rows[r].blocks[c].isFree && !cakes.Contains(f.rows[r].blocks[c]);
+		bool Hit(int r, int c, float t1, float t2) => bombs.Any(p => Mathf.RoundToInt(p.x) == c && (p.z - r - 0.6f) / 3 < t2 && (p.z - r + 0.6f) / 3 > t1);
 		var steps = new Dictionary<(int, int), int>();
 		var queue = new Queue<(int r, int c)>();
-		foreach (BatteryBehaviour b in f.contents.OfType<BatteryBehaviour>().Where(b => b && b.gameObject.activeSelf && Row(b) >= r0 && Open((Row(b), Col(b)))))
+		foreach (BatteryBehaviour b in f.contents.OfType<BatteryBehaviour>().Where(b => b && b.gameObject.activeSelf && Row(b) >= At.row && Open(Row(b), Col(b))))
 		{
 			steps[(Row(b), Col(b))] = 0;
 			queue.Enqueue((Row(b), Col(b)));
@@ -195,13 +195,18 @@ public class RunJobTests : GameTest
 		{
 			var (r, c) = queue.Dequeue();
 			foreach (var n in new[] { (r + 1, c), (r - 1, c), (r, c + 1), (r, c - 1) })
-				if (n.Item1 >= r0 - 2 && Open(n) && !steps.ContainsKey(n)) { steps[n] = steps[(r, c)] + 1; queue.Enqueue(n); }
+				if (n.Item1 >= At.row - 3 && Open(n.Item1, n.Item2) && !steps.ContainsKey(n)) { steps[n] = steps[(r, c)] + 1; queue.Enqueue(n); }
 		}
-		var moves = new[] { (r0, c0, "wait 0.1"), (r0 + 1, c0, "tap"), (r0, c0 + 1, "side"), (r0, c0 - 1, "side"), (r0 - 1, c0, "swipe down") }
-			.Where(m => Open((m.Item1, m.Item2))).ToList();
-		var safe = moves.Where(m => Clear((m.Item1, m.Item2)) > Th).OrderBy(m => steps.TryGetValue((m.Item1, m.Item2), out int n) ? n : 999 - m.Item1);
-		var (_, col, move) = safe.Any() ? safe.First() : moves.OrderByDescending(m => Clear((m.Item1, m.Item2))).DefaultIfEmpty((r0, c0, "wait 0.1")).First();
-		if (move == "side") ToColumn(col); else Do(move);
+		var moves = new[] { ("tap", 1, 0, 0.4f), ("swipe right", 0, 1, 0.5f), ("swipe left", 0, -1, 0.5f), ("swipe down", -1, 0, 0.5f), ("wait 0.2", 0, 0, 0.2f) };
+		(int, string) Plan(int r, int c, float t, int depth)
+		{
+			(int, string) best = (!Open(r, c) || Hit(r, c, t, t + 2.5f) ? int.MaxValue : steps.TryGetValue((r, c), out int n) ? n : 999 - r, "wait 0.2");
+			foreach (var (move, dr, dc, time) in depth > 0 ? moves : new (string, int, int, float)[0])
+				if (Open(r + dr, c + dc) && !Hit(r, c, t, t + time * 0.6f) && !Hit(r + dr, c + dc, t + time * 0.4f, t + time) && Plan(r + dr, c + dc, t + time, depth - 1).Item1 is int score && score < best.Item1)
+					best = (score, move);
+			return best;
+		}
+		Do(Plan(At.row, At.column, 0, 3).Item2);
 	}
 
 	[Theory]
@@ -221,7 +226,7 @@ public class RunJobTests : GameTest
 		Do("click BossChallengeVideoWidget.ShowVideo", "tap");
 		Assert.Equal(GameMode.BossChallenge, VariablesGlobales.selectedGameMode);
 		Assert.Equal(State.Playing, Game.gState);
-		for (int i = 0; i < 400 && Game.gState == State.Playing; i++) { BossStep(); if (false) System.Console.WriteLine(i + " " + Do("state") + " life " + BossModeController.instance.boss?.lifePoints + " t " + Time.time + " bombs " + string.Join(" ", Object.FindObjectsOfType<BombBehaviour>().Select(b => b.transform.position.x + "/" + b.transform.position.z.ToString("0.0"))) + " cakes " + string.Join(" ", Object.FindObjectsOfType<CakeBehaviour>().Select(k => k.cakeBlock.column + "/" + k.cakeBlock.row + (k.GetComponent<MeshRenderer>().enabled ? "v" : "")+ k.transform.position.y.ToString("0.0"))));}
+		for (int i = 0; i < 400 && Game.gState == State.Playing; i++) { BossStep(); if (Th > 100) System.Console.WriteLine(i + " " + Do("state") + " life " + BossModeController.instance.boss?.lifePoints + " t " + Time.time + " bombs " + string.Join(" ", Object.FindObjectsOfType<BombBehaviour>().Select(b => b.transform.position.x + "/" + b.transform.position.z.ToString("0.0"))) + " cakes " + string.Join(" ", Object.FindObjectsOfType<CakeBehaviour>().Select(k => k.cakeBlock.column + "/" + k.cakeBlock.row + (k.GetComponent<MeshRenderer>().enabled ? "v" : "")+ k.transform.position.y.ToString("0.0"))));}
 		Assert.Equal(boss == 0 ? typeof(Bomb_Boss_Behaviour) : typeof(Cake_Boss_Behaviour), BossModeController.instance.boss.GetType());
 		Assert.Contains(AudioSource.played, c => c.StartsWith("BombBossAttack"));
 		Assert.Equal(0, BossModeController.instance.boss.lifePoints);
