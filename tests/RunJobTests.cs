@@ -122,6 +122,7 @@ public class RunJobTests : GameTest
 		Assert.Equal((151, 1), (VirtualCurrency.instance.currency, Robot.collectedCoins));
 		Assert.Equal(151, PlayerPrefs.GetInt("tornillos"));
 
+		// Floor 1 always holds a battery; it is walked towards row 0.
 		ClimbTo(1);
 		BatteryBehaviour battery = Floor.contents.OfType<BatteryBehaviour>().Single();
 		ToColumn(Col(battery));
@@ -159,7 +160,7 @@ public class RunJobTests : GameTest
 		Begin(trap);
 		Do("tap", "swipe left", "swipe left");
 		ClimbTo(1);
-		// Battery enough to watch the trap.
+		// Battery enough to watch the trap; two rows short of it nothing catches the robot.
 		Timer.myLeftTime = 60;
 		ToRow(12);
 		Do("wait 4");
@@ -183,7 +184,7 @@ public class RunJobTests : GameTest
 		var cakes = Object.FindObjectsOfType<CakeBehaviour>().Select(k => k.cakeBlock).ToList();
 		var bombs = Object.FindObjectsOfType<BombBehaviour>().Select(b => b.transform.position).ToList();
 		bool Open(int r, int c) => TerrainBuilder.instance.isInsideLimits(r, c) && f.rows[r].blocks[c].isFree && !cakes.Contains(f.rows[r].blocks[c]);
-		bool Hit(int r, int c, float t1, float t2) => bombs.Any(p => Mathf.RoundToInt(p.x) == c && (p.z - r - 0.6f) / 3 < t2 && (p.z - r + 0.6f) / 3 > t1);
+		bool Hit(int r, int c, float t1, float t2) => bombs.Any(p => Mathf.RoundToInt(p.x) == c && (p.z - r - 1.5f) / 3 < t2 && (p.z - r + 1.5f) / 3 > t1);
 		var steps = new Dictionary<(int, int), int>();
 		var queue = new Queue<(int r, int c)>();
 		foreach (BatteryBehaviour b in f.contents.OfType<BatteryBehaviour>().Where(b => b && b.gameObject.activeSelf && Row(b) >= At.row && Open(Row(b), Col(b))))
@@ -200,9 +201,9 @@ public class RunJobTests : GameTest
 		var moves = new[] { ("tap", 1, 0, 0.4f), ("swipe right", 0, 1, 0.5f), ("swipe left", 0, -1, 0.5f), ("swipe down", -1, 0, 0.5f), ("wait 0.2", 0, 0, 0.2f) };
 		(int, string) Plan(int r, int c, float t, int depth)
 		{
-			(int, string) best = (!Open(r, c) || Hit(r, c, t, t + 2.5f) ? int.MaxValue : steps.TryGetValue((r, c), out int n) ? n : 999 - r, "wait 0.2");
+			(int, string) best = (!Open(r, c) || Hit(r, c, t, t + 2.5f) ? 1 << 20 : 3 * (steps.TryGetValue((r, c), out int n) ? n : 999 - r), "wait 0.2");
 			foreach (var (move, dr, dc, time) in depth > 0 ? moves : new (string, int, int, float)[0])
-				if (Open(r + dr, c + dc) && !Hit(r, c, t, t + time * 0.6f) && !Hit(r + dr, c + dc, t + time * 0.4f, t + time) && Plan(r + dr, c + dc, t + time, depth - 1).Item1 is int score && score < best.Item1)
+				if (Open(r + dr, c + dc) && !Hit(r, c, t, t + time * 0.6f) && !Hit(r + dr, c + dc, t + time * 0.4f, t + time) && Plan(r + dr, c + dc, t + time, depth - 1).Item1 + 1 is int score && score < best.Item1)
 					best = (score, move);
 			return best;
 		}
@@ -212,26 +213,83 @@ public class RunJobTests : GameTest
 	[Theory]
 	[InlineData(0)]
 	[InlineData(1)]
-	public void Job07_BossChallenge(int boss) => Boss(boss, 7);
-	public static IEnumerable<object[]> SeedList() { for (int b = 0; b < 2; b++) for (int i = 10; i < 30; i++) yield return new object[] { b, i }; }
-	public static float Th = float.Parse(System.Environment.GetEnvironmentVariable("TH") ?? "5");
-	[Theory]
-	[MemberData(nameof(SeedList))]
-	public void Seeds(int boss, int seed) => Boss(boss, seed);
-	void Boss(int boss, int seed)
+	public void Job07_BossChallenge(int boss)
 	{
 		Begin();
-		UnityEngine.Random.InitState(seed);
-		((VideoWidget)Object.FindObjectsOfType<VideoWidget>().Single(v => v.bonusType == VideoWidget.BonusType.BossChallenge)).bossID = boss;
+		// The boss the offer drew as it was shown.
+		Object.FindObjectsOfType<VideoWidget>().Single(v => v.bonusType == VideoWidget.BonusType.BossChallenge).bossID = boss;
 		Do("click BossChallengeVideoWidget.ShowVideo", "tap");
 		Assert.Equal(GameMode.BossChallenge, VariablesGlobales.selectedGameMode);
 		Assert.Equal(State.Playing, Game.gState);
-		for (int i = 0; i < 400 && Game.gState == State.Playing; i++) { BossStep(); if (Th > 100) System.Console.WriteLine(i + " " + Do("state") + " life " + BossModeController.instance.boss?.lifePoints + " t " + Time.time + " bombs " + string.Join(" ", Object.FindObjectsOfType<BombBehaviour>().Select(b => b.transform.position.x + "/" + b.transform.position.z.ToString("0.0"))) + " cakes " + string.Join(" ", Object.FindObjectsOfType<CakeBehaviour>().Select(k => k.cakeBlock.column + "/" + k.cakeBlock.row + (k.GetComponent<MeshRenderer>().enabled ? "v" : "")+ k.transform.position.y.ToString("0.0"))));}
+		for (int i = 0; i < 400 && Game.gState == State.Playing; i++) BossStep();
 		Assert.Equal(boss == 0 ? typeof(Bomb_Boss_Behaviour) : typeof(Cake_Boss_Behaviour), BossModeController.instance.boss.GetType());
 		Assert.Contains(AudioSource.played, c => c.StartsWith("BombBossAttack"));
+		Assert.Equal(5, AudioSource.played.Count(c => c == "bateria"));
 		Assert.Equal(0, BossModeController.instance.boss.lifePoints);
 		Assert.Equal(State.FinishedChallenge, Game.gState);
 		Do("wait 2");
 		Assert.True(ChallengesController.instance.content.activeSelf);
+	}
+
+	// The skin challenge's free run, or the bonus challenge after its video: the run ends won on floor 5.
+	[Theory]
+	[InlineData("SkinChallengeVideoWidget.OnPlaySkinChallenge", GameMode.SkinChallenge)]
+	[InlineData("BonusChallengeVideoWidget.ShowVideo", GameMode.BonusChallenge)]
+	public void Job08_SkinAndBonusChallenges(string offer, GameMode mode)
+	{
+		Begin();
+		Do("click " + offer, "tap");
+		Traps(TrapType.Fall);
+		Assert.Equal((mode, State.Playing), (VariablesGlobales.selectedGameMode, Game.gState));
+		ClimbTo(5);
+		Assert.Equal(State.FinishedChallenge, Game.gState);
+		Do("wait 2");
+		Assert.True(ChallengesController.instance.content.activeSelf);
+		Assert.Equal(0, PlayerPrefs.GetInt("FreeChallengeEnabled"));
+	}
+
+	// Before half the challenge's floors a death ends the run: no continue offered.
+	[Fact]
+	public void Job08_ADeathBeforeHalfTheFloorsEndsTheChallenge()
+	{
+		Begin();
+		Do("click SkinChallengeVideoWidget.OnPlaySkinChallenge", "tap", "wait 16");
+		Assert.Equal(State.Finished, Game.gState);
+		Assert.Equal(WidgetBehaviour.WidgetState.CLOSED, Game.continueWidget.state);
+		Assert.Equal(1, Time.timeScale);
+	}
+
+	// On floor 3 of the skin challenge's 5 a death offers the video; watched, the run goes on; else the
+	// countdown ends the run.
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void Job09_ContinueWithVideo(bool watch)
+	{
+		Begin();
+		Do("click SkinChallengeVideoWidget.OnPlaySkinChallenge", "tap");
+		Traps(TrapType.Fall);
+		ClimbTo(3);
+		ToRow(TerrainBuilder.instance.RowAt(5));
+		Do("wait 2");
+		Assert.Equal((State.AskContinue, Reason.FallTrap, 0f), (Game.gState, Robot.deadReason, Time.timeScale));
+		Assert.Equal(WidgetBehaviour.WidgetState.OPENED, Game.continueWidget.state);
+		if (watch)
+		{
+			Do("click ContinueWithVideoWidget.ShowVideo", "wait 1.5");
+			Assert.Single(Advertisement.shown);
+			Assert.Equal((State.Playing, RobotController.CrossyControllerState.None, 1f), (Game.gState, Robot.mState, Time.timeScale));
+			Assert.Equal((3, TerrainBuilder.instance.RowAt(0)), (At.height, At.row));
+			Assert.InRange(Timer.myLeftTime, 29, 30);
+			Do("tap");
+			Assert.Equal(TerrainBuilder.instance.RowAt(1), At.row);
+		}
+		else
+		{
+			Do("wait 5");
+			Assert.True(Game.onFinishedState);
+			Assert.Equal(1, Time.timeScale);
+			Assert.NotEmpty(FinishController.instance.currentWidgets);
+		}
 	}
 }
