@@ -45,7 +45,7 @@ public abstract class GameTest : IDisposable
 	}
 
 	// The app starts again on the same PlayerPrefs (and servers): a clean engine, the game's statics back to their
-	// first values, then the scene. E.g. PlayerPrefs.SetInt("TutorialCount", 1); Restart(); for a returning player.
+	// first values, then the scene. Returning() starts a returning player.
 	protected static void Restart()
 	{
 		EngineHost.Reset();
@@ -59,6 +59,13 @@ public abstract class GameTest : IDisposable
 		EngineHost.Run(0.2f);
 		// So the first state line a test reads holds only what changed since this start.
 		Commands.Run("state");
+	}
+
+	// A returning player (the tutorial done once), the app started again.
+	protected static void Returning()
+	{
+		PlayerPrefs.SetInt("TutorialCount", 1);
+		Restart();
 	}
 
 	// Plays the example's commands ("tap", "swipe left", "wait 2", "click Type.Method args", "state"); returns

@@ -18,12 +18,6 @@ public class MenuJobTests : GameTest
 	// Saved in the market's save string: heads;bodies;legs, "1," for an unlocked part by id.
 	static bool Saved(RobotSkinPart p) => PlayerPrefs.GetString("data").Split(';')[(int)p.type].Split(',')[p.id] == "1";
 
-	static void Returning()
-	{
-		PlayerPrefs.SetInt("TutorialCount", 1);
-		Restart();
-	}
-
 	// A run started and lost to a flat battery: the finish screen (or the rate prompt) shows.
 	static void LoseRun()
 	{

@@ -21,8 +21,7 @@ public class RuleTests : GameTest
 	// A returning player (no tutorial) starts a run with a tap.
 	static void StartRun()
 	{
-		PlayerPrefs.SetInt("TutorialCount", 1);
-		Restart();
+		Returning();
 		Do("tap");
 	}
 

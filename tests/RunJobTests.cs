@@ -21,8 +21,7 @@ public class RunJobTests : GameTest
 	// A returning player (no tutorial) on the start screen; floors get only these traps.
 	static void Begin(params TrapType[] traps)
 	{
-		PlayerPrefs.SetInt("TutorialCount", 1);
-		Restart();
+		Returning();
 		Traps(traps);
 	}
 

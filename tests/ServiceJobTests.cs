@@ -18,13 +18,6 @@ public class ServiceJobTests : GameTest
 	static MarketContentController Market => MarketContentController.instance;
 	static RobotController Robot => RobotController.instance;
 
-	// A returning player (no tutorial), the app started again.
-	static void Returning()
-	{
-		PlayerPrefs.SetInt("TutorialCount", 1);
-		Restart();
-	}
-
 	// Saved on disk, a restart reads it back; the first sign-in uploads it; a new device (empty PlayerPrefs)
 	// gets it from the cloud at its own first sign-in, and saves it.
 	[Fact]
