@@ -1,17 +1,15 @@
 // The typed commands of the example, for the program and the tests: each drives the frames it needs and returns
 // one line of state (game state, floor and block, score, coins, battery, and what was shown or played since).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Advertisements;
 
 public static class Commands
 {
-	const string Usage = "commands: tap, swipe left|right|up|down, wait SECONDS, click Component.Method [args], state";
+	const string Usage = "commands: tap, swipe left|right|up|down, wait SECONDS, click Button.Method, state";
 	static int played, urls, ads;
 	static HashSet<string> shown = new HashSet<string>();
 
@@ -60,34 +58,27 @@ public static class Commands
 		EngineHost.Run(0.3f);
 	}
 
-	// What a UI button does: calls the public method on the active component of that type (or on the object of
-	// that name, or the type's static instance); arguments are given after it. A coroutine is started.
+	// A tap on a button of the scene: `click Who.Method` presses the first button a player can see whose handler is
+	// that, or whose handler's method it is on an object (or under one) named Who; otherwise nothing changes.
 	static string Click(string[] w)
 	{
-		int dot = w.Length > 1 ? w[1].LastIndexOf('.') : -1;
+		int dot = w.Length == 2 ? w[1].LastIndexOf('.') : -1;
 		if (dot <= 0) return Usage;
-		string who = w[1].Substring(0, dot), name = w[1].Substring(dot + 1);
-		var targets = new List<object>(UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.GetType().Name == who || b.gameObject.name == who));
-		Type type = typeof(GameController).Assembly.GetTypes().FirstOrDefault(t => t.Name == who);
-		object instance = type?.GetField("instance", BindingFlags.Public | BindingFlags.Static)?.GetValue(null);
-		if (instance != null && !(instance is UnityEngine.Object)) targets.Add(instance);
-		foreach (object target in targets)
+		string who = w[1].Substring(0, dot), method = w[1].Substring(dot + 1);
+		bool Named(UIClick b)
 		{
-			MethodInfo m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == w.Length - 2);
-			if (m == null) continue;
-			try
-			{
-				object[] args = m.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, w[i + 2])
-					: Convert.ChangeType(w[i + 2], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-				object r = m.Invoke(target, args);
-				if (r is IEnumerator routine && target is MonoBehaviour b) b.StartCoroutine(routine);
-			}
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
-			catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException) { return "bad arguments for " + w[1]; }
-			EngineHost.Step();
-			return null;
+			if (("." + b.handler).EndsWith("." + w[1])) return true;
+			for (Transform t = b.transform; t != null; t = t.parent)
+				if (t.name == who) return b.handler.EndsWith("." + method);
+			return false;
 		}
-		return targets.Count == 0 ? "nothing active named " + who : "no public " + name + " with " + (w.Length - 2) + " arguments on " + who;
+		List<UIClick> named = UnityEngine.Object.FindObjectsOfType<UIClick>().Concat(GameScene.buttons).Where(b => b && Named(b)).ToList();
+		if (named.Count == 0) return w[1] + " is no button of the scene";
+		UIClick button = named.FirstOrDefault(b => b.WhyHidden() == null);
+		if (button == null) return w[1] + ": " + named[0].WhyHidden();
+		button.Press();
+		EngineHost.Step();
+		return null;
 	}
 
 	static string Line(bool detail)

@@ -12,6 +12,8 @@ public static class GameScene
 {
 	// Objects that start hidden (panels, labels, arrows) and the widgets: what the commands report as shown.
 	public static readonly List<GameObject> watched = new List<GameObject>();
+	// The buttons the scene wires (a pooled prefab's among them).
+	public static readonly List<UIClick> buttons = new List<UIClick>();
 
 	// Scene roots in load order (Awake and Start run in it) and their parts: a src-typed reference points at the part
 	// of its type. Prefab parts link nothing: their references are set when spawned.
@@ -55,6 +57,7 @@ public static class GameScene
 	{
 		EngineHost.sceneBuilder = Build;
 		watched.Clear();
+		buttons.Clear();
 		// The managers keep themselves (DontDestroyOnLoad in Awake): on a reload they are still there.
 		if (!CrossyRobotDataManager.instance)
 		{
@@ -85,7 +88,7 @@ public static class GameScene
 		ui.name = "UICamera";
 		ui.transform.position = new Vector3(0, -100, -10);
 
-		GameController game = Root<GameController>();
+		Root<GameController>();
 		Root<RobotCreator>();
 		RobotController robot = Root<RobotController>(typeof(BoxCollider));
 		robot.tag = "Player";
@@ -112,6 +115,9 @@ public static class GameScene
 		hud.startCollider = Child(hud, "startCollider");
 		hud.startCollider.transform.position = new Vector3(0, -100, -5);
 		hud.startCollider.GetComponent<BoxCollider>().size = new Vector3(100, 100, 1);
+		// Before TerrainBuilder: the saved language is applied before floor 0's sign is written.
+		OptionsController options = Root<OptionsController>();
+		options.languages = new List<MyLanguage> { new MyLanguage { language = "English", spriteName = "flag_en" }, new MyLanguage { language = "Spanish", spriteName = "flag_es" } };
 		Root<TerrainBuilder>().floorWidth = 8;
 		Root<CrossyDirectionController>(typeof(EasyTouch));
 		Root<InGameTutorialController>().steps = Enumerable.Range(0, 13).Select(i => new InGameTutorialStep { stepID = i }).ToList();
@@ -131,13 +137,13 @@ public static class GameScene
 		Root<LevelTimeWidget>();
 		Root<InGameBonusWidget>();
 		Root<TutorialWidget>();
-		Root<ContinueWithVideoWidget>();
+		ContinueWithVideoWidget continueWidget = Root<ContinueWithVideoWidget>();
 		FinishController fin = Root<FinishController>();
 		fin.finishWidgets = finish;
-		fin.widgetPositions = new[] { 300, 100, -100, -300 }.Select(y => new WidgetPosition { widgetPosition = new Vector3(0, y, 0) }).ToList();
+		// A place for every finish widget that may show.
+		fin.widgetPositions = finish.Select((w, i) => new WidgetPosition { widgetPosition = new Vector3(0, 500 - 100 * i, 0) }).ToList();
 
-		Root<OptionsController>().languages = new List<MyLanguage> { new MyLanguage { language = "English", spriteName = "flag_en" }, new MyLanguage { language = "Spanish", spriteName = "flag_es" } };
-		Root<PauseController>();
+		PauseController pause = Root<PauseController>();
 		Root<TransitionController>();
 		Root<StartGamePanel>();
 		MarketController market = Root<MarketController>();
@@ -151,36 +157,99 @@ public static class GameScene
 			market.buyButtons.Add(button);
 		}
 		Add(Sub<MarketCameraByCharacterHeight>(market, "marketCamera").gameObject, typeof(Camera), null);
-		Root<MachineController>();
+		MachineController machine = Root<MachineController>();
 		var giftTimes = new List<int> { 5, 15, 30, 60, 120 };
-		Root<GiftController>().giftTimes = giftTimes;
+		GiftController gift = Root<GiftController>();
+		gift.giftTimes = giftTimes;
 		((GiftWidget)finish[3]).giftTimes = giftTimes;
-		Root<ChallengesController>();
-		UnlockLevelsController unlock = Root<UnlockLevelsController>(typeof(UIPanel));
+		ChallengesController challenges = Root<ChallengesController>();
+		UnlockLevelsController unlock = Root<UnlockLevelsController>();
 		unlock.floorCountToUnlockLevels = new List<int> { 10, 20, 30, 40, 50, 60 };
-		unlock.levelsGrid = Sub<UIGrid>(unlock, "levelsGrid");
+		// The worlds' cards sit in the window.
+		unlock.content = Child(unlock, "content");
+		unlock.levelsGrid = Sub<UIGrid>(Add(unlock.content, typeof(UIPanel), null), "levelsGrid");
 		unlock.items = new List<GameObject> { Child(unlock, "item0"), Child(unlock, "item1") };
 		unlock.positions = Enumerable.Range(0, 3).Select(i => { Transform t = Child(unlock, "position" + i).transform; t.localPosition = new Vector3(3 * i - 3, 0, 0); return t; }).ToList();
 		BossModeController boss = Root<BossModeController>();
 		boss.bossLifeBehaviour = Sub<BossBatteryBehaviour>(boss, "bossLife");
-		Root<RateController>();
-		Root<EveryPlayController>();
+		RateController rate = Root<RateController>();
+		EveryPlayController everyPlay = Root<EveryPlayController>();
 		Root<Purchaser>();
-		Root<Purchasing>();
-		Root<RestorePurchasesController>();
-		Root<CreditsController>();
-		Root<GoogleSyncController>();
+		Purchasing purchasing = Root<Purchasing>();
+		RestorePurchasesController restore = Root<RestorePurchasesController>();
+		CreditsController credits = Root<CreditsController>();
+		GoogleSyncController sync = Root<GoogleSyncController>();
 		Root<ShareController>();
 		Root<PhotoCamera>(typeof(Camera)).GetComponent<Camera>().enabled = false;
-		Root<FinishSpecialRewardWindow>();
+		FinishSpecialRewardWindow boxes = Root<FinishSpecialRewardWindow>();
 		Root<WaterSoundManager>(typeof(AudioSource)).GetComponent<AudioSource>().volume = 0;
-		// Last, so a tap that starts the run is not also read as the first hop.
-		UIClick start = hud.startCollider.AddComponent<UIClick>();
-		start.uiCamera = ui;
-		start.target = game;
-		start.method = "StartMoving";
 		watched.AddRange(parts.OfType<WidgetBehaviour>().Select(w => w.gameObject));
+		foreach (Component c in parts.ToArray()) Fill(c);
+
+		// The buttons, each on the object that shows it (moved into its window where the window shows it).
+		Button(hud.marketButtonWidget.gameObject, "HUDController.ShowMenu");
+		Button(hud.optionsButtonWidget.gameObject, "OptionsController.ShowOptions");
+		Button(unlock.buttonTween.gameObject, "UnlockLevelsController.ShowUnlockLevelsWindow");
+		Button(everyPlay.recordButton.gameObject, "EveryPlayController.StartRecording");
+		Button(pause.button.gameObject, "PauseController.OnPauseButton");
+		Button(hud.menuWindow, "HUDController.CloseMenu");
+		foreach (string step in new[] { "Next", "Previous" })
+			foreach (SkinPartType type in Enum.GetValues(typeof(SkinPartType)))
+				Button(hud.menuWindow, "MarketController.Show" + step + type);
+		foreach (BuySkinButton buy in market.buyButtons)
+			Button(buy.gameObject, "BuySkinButton.OnBuySkin", hud.menuWindow);
+		foreach (string toggle in new[] { "HideOptions", "ChangeMusicState", "ChangeSoundState", "ChangeShadowsState", "ChangeLanguage", "ChangeSubscription", "EnableTutorial" })
+			Button(options.window, "OptionsController." + toggle);
+		Button(options.window, "CreditsController.ShowCredits");
+		Button(options.window, "Purchasing.ShowPurchasing");
+		Button(options.restorePurchasesButton, "RestorePurchasesController.ShowRestorePurchases", options.window);
+		Button(options.sign_in_button, "GoogleSyncController.SyncWithGoogle", options.window);
+		Button(options.sign_out_button, "SocialServices.GameManager.SignOut", options.window);
+		Button(credits.content, "CreditsController.OnCloseCredits");
+		Button(purchasing.content, "Purchasing.OnClosePurchasing");
+		Button(restore.content, "RestorePurchasesController.OnCloseRestorePurchases");
+		Button(sync.content, "GoogleSyncController.SyncWithGoogle");
+		Button(sync.background.gameObject, "GoogleSyncController.OnContinue", sync.content);
+		Button(rate.content, "RateController.RateGame");
+		Button(rate.background.gameObject, "RateController.OnContinue", rate.content);
+		Button(fin.options.gameObject, "FinishController.OnRestart");
+		Button(fin.options.gameObject, "OptionsController.ShowOptions");
+		foreach (VideoWidget video in finish.OfType<VideoWidget>())
+			Button(video.videoButton, "VideoWidget.ShowVideo");
+		Button(finish.OfType<VideoWidget>().Single(v => v.bonusType == VideoWidget.BonusType.SkinChallenge).playButton, "VideoWidget.OnPlaySkinChallenge");
+		Button(continueWidget.videoButton, "ContinueWithVideoWidget.ShowVideo");
+		Button(finish.OfType<UnlockLevelWidget>().Single().unlockLevelsButton, "UnlockLevelsController.ShowUnlockLevelsWindow");
+		Button(finish.OfType<InGameRewardsWidget>().Single().openButton, "InGameRewardsWidget.OpenWindow");
+		Button(finish.OfType<GiftWidget>().Single().giftButton, "GiftWidget.OnGiftButtonClick");
+		Button(finish.OfType<RateWidget>().Single().rateButton, "RateWidget.RateGame");
+		Button(finish.OfType<EveryPlayWidget>().Single().gameObject, "EveryPlayWidget.OnWatchButtonClick");
+		Button(finish.OfType<RobotMachineWidget>().Single().machineButton, "RobotMachineWidget.OnMachineButtonClick");
+		Button(machine.machineButton, "MachineController.OnPayForReward", machine.content);
+		Button(machine.rewardBackgroundScale.gameObject, "MachineController.OnContinueOpeningRewards");
+		Button(machine.content, "MachineController.CloseWindow");
+		Button(gift.openRewardPosition.gameObject, "GiftController.OnOpenGift", gift.content);
+		Button(gift.rewardBackgroundScale.gameObject, "GiftController.OnContinue");
+		Button(gift.content, "GiftController.CloseWindow");
+		Button(challenges.openRewardPosition.gameObject, "ChallengesController.OnOpenReward", challenges.content);
+		Button(challenges.rewardBackgroundScale.gameObject, "ChallengesController.OnContinue");
+		Button(challenges.content, "ChallengesController.CloseWindow");
+		Button(boxes.content, "FinishSpecialRewardWindow.OnOpenBox");
+		Button(boxes.content, "FinishSpecialRewardWindow.OnContinue");
+		Button(unlock.content, "UnlockLevelsController.OnUnlockRandomLevel");
+		Button(unlock.content, "UnlockLevelsController.OnCloseUnlockLevelsWindow");
+		// Last, so a tap that starts the run is not also read as the first hop.
+		Button(hud.startCollider, "GameController.StartMoving").uiCamera = ui;
 		Activate();
+	}
+
+	// A button on the object (moved under its window, if given) calling the handler, "Type.Method".
+	static UIClick Button(GameObject holder, string handler, GameObject window = null)
+	{
+		if (window) holder.transform.parent = window.transform;
+		UIClick button = holder.AddComponent<UIClick>();
+		button.handler = handler;
+		buttons.Add(button);
+		return button;
 	}
 
 	// A prefab for every pool name src/ spawns, with the components its spawner reads.
@@ -205,7 +274,7 @@ public static class GameScene
 		mapItem.currentFloorColor = new Color(0.3f, 0.8f, 0.3f);
 		mapItem.previousFloorsColor = new Color(0.5f, 0.5f, 0.5f);
 		Prefab("MapItemContent", typeof(MapItemContent));
-		Prefab("UnlockLevel_Item", typeof(UnlockLevelItem));
+		Button(Prefab("UnlockLevel_Item", typeof(UnlockLevelItem)).GetComponent<UnlockLevelItem>().buyButton, "UnlockLevelItem.PurchaseLevel");
 		GameObject pickUp = Prefab("PickUp_Prefab", typeof(BoxCollider));
 		pickUp.GetComponent<BoxCollider>().size = Vector3.one * 0.5f;
 		Add(Child(pickUp.transform, "content"), typeof(Animation), "content");
@@ -339,7 +408,7 @@ public static class GameScene
 		return g;
 	}
 
-	static Component Get(GameObject g, Type t) => g.GetComponentsInChildren<Component>(true).FirstOrDefault(c => c.gameObject == g && t.IsInstanceOfType(c));
+	public static Component Get(GameObject g, Type t) => g.GetComponentsInChildren<Component>(true).FirstOrDefault(c => c.gameObject == g && t.IsInstanceOfType(c));
 
 	static Component Add(GameObject g, Type t, string name)
 	{

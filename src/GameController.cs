@@ -16,7 +16,7 @@ public class GameController : MonoBehaviour
 	public bool inmortalMode;
 	// Runs started, all sessions ("PlaysTotalCount").
 	public int totalPlayTimes;
-	// Offered on a death in a skin challenge.
+	// Offered on a death in a skin or bonus challenge.
 	public ContinueWithVideoWidget continueWidget;
 
 	bool runFinished;
@@ -66,8 +66,8 @@ public class GameController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Every death comes here. In a skin challenge the continue widget is offered once, while it may show
-	/// (an ad ready, half the floors climbed); its countdown's end comes back here to end the run.
+	/// Every death comes here. In a skin or bonus challenge the continue widget is offered once, while it may
+	/// show (an ad ready, half the floors climbed); its countdown's end comes back here to end the run.
 	/// </summary>
 	public void OnLostGame()
 	{
@@ -76,7 +76,8 @@ public class GameController : MonoBehaviour
 		RobotController.instance.mState = RobotController.CrossyControllerState.Dead;
 		HUDController.instance.ShowPauseButton(false);
 
-		if (gState == GameState.Playing && VariablesGlobales.selectedGameMode == GameMode.SkinChallenge && continueWidget.MayShow())
+		GameMode mode = VariablesGlobales.selectedGameMode;
+		if (gState == GameState.Playing && (mode == GameMode.SkinChallenge || mode == GameMode.BonusChallenge) && continueWidget.MayShow())
 		{
 			gState = GameState.AskContinue;
 			// The robot restarts it after the video (OnContinuePlaying).

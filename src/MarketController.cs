@@ -41,7 +41,7 @@ public class MarketController : MonoBehaviour
 			// The store answers through Purchaser.ProcessPurchase, which calls OnSkinBought.
 			Purchaser.instance.BuyProductID (part.sku);
 		}
-		else if (VirtualCurrency.instance.currency >= part.price)
+		else if (part.priceType == PriceType.Coins && VirtualCurrency.instance.currency >= part.price)
 		{
 			VirtualCurrency.instance.OnSpent (part.price);
 			OnSkinBought (part);
@@ -57,15 +57,61 @@ public class MarketController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Buy buttons show only for locked parts, with their price.
+	/// Buy buttons show only for locked parts that are sold (for coins or in the store), with their price; a
+	/// Free part is only won.
 	/// </summary>
 	public void OnUnlockSkin()
 	{
 		foreach (BuySkinButton button in buyButtons)
 		{
-			NGUITools.SetActive (button.gameObject, !RobotCreator.instance.GetPart (button.type).unlocked);
+			RobotSkinPart part = RobotCreator.instance.GetPart (button.type);
+			NGUITools.SetActive (button.gameObject, !part.unlocked && part.priceType != PriceType.Free);
 			button.UpdatePrice ();
 		}
+	}
+
+	// The market's arrows: the next or the previous part of a kind, round the list. An unlocked part shown is
+	// the one worn; a locked one is only shown.
+	public void ShowNextHead()
+	{
+		ShowPart (MarketContentController.instance.heads, 1);
+	}
+
+	public void ShowPreviousHead()
+	{
+		ShowPart (MarketContentController.instance.heads, -1);
+	}
+
+	public void ShowNextBody()
+	{
+		ShowPart (MarketContentController.instance.bodies, 1);
+	}
+
+	public void ShowPreviousBody()
+	{
+		ShowPart (MarketContentController.instance.bodies, -1);
+	}
+
+	public void ShowNextLegs()
+	{
+		ShowPart (MarketContentController.instance.legs, 1);
+	}
+
+	public void ShowPreviousLegs()
+	{
+		ShowPart (MarketContentController.instance.legs, -1);
+	}
+
+	void ShowPart(List<RobotSkinPart> parts, int step)
+	{
+		int shown = parts.IndexOf (RobotCreator.instance.GetPart (parts [0].type));
+		RobotSkinPart part = parts [(shown + step + parts.Count) % parts.Count];
+		if (part.unlocked)
+			RobotCreator.instance.SelectSkin (part);
+		else
+			RobotCreator.instance.ShowSkin (part);
+		OnUnlockSkin ();
+		marketCamera.CenterCamera ();
 	}
 
 	public void OnShowMarket()

@@ -144,7 +144,7 @@ public class RobotController : MonoBehaviour
 	/// <summary>
 	/// Leaving a floor: its time and bonus are counted, the camera turns, the next floor is built, the map,
 	/// score and TotalFloors advance, a surprise box on the map is taken, and the skin or bonus challenge is
-	/// won on its floor.
+	/// won on its floor; else the new floor's timer starts and its level time is given.
 	/// </summary>
 	void ClimbFloor()
 	{
@@ -162,7 +162,10 @@ public class RobotController : MonoBehaviour
 		if ((mode == GameMode.SkinChallenge || mode == GameMode.BonusChallenge) && currentHeight >= MapController.instance.currentChallenge.floor)
 			GameController.instance.OnFinishGame(false);
 		else
+		{
 			TimerController.instance.OnStartFloor();
+			TimerController.instance.ShowWidget();
+		}
 	}
 
 	IEnumerator MoveRoutine()

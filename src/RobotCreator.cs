@@ -41,6 +41,13 @@ public class RobotCreator : MonoBehaviour
 
 	public void SelectSkin(RobotSkinPart part)
 	{
+		ShowSkin (part);
+		PlayerPrefs.SetInt (SelectedKey (part.type), part.id);
+	}
+
+	// Shows the part without choosing it (the market's browsing); ShowSelected puts the chosen ones back.
+	public void ShowSkin(RobotSkinPart part)
+	{
 		if (part.type == SkinPartType.Head)
 			head = part;
 		else if (part.type == SkinPartType.Body)
@@ -48,7 +55,6 @@ public class RobotCreator : MonoBehaviour
 		else
 			legs = part;
 
-		PlayerPrefs.SetInt (SelectedKey (part.type), part.id);
 		UpdateMeshes ();
 	}
 
