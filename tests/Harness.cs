@@ -83,5 +83,66 @@ public abstract class GameTest : IDisposable
 		for (int i = (int)Math.Round(seconds * 10); i > 0; i--) EngineHost.Step(0.1f);
 	}
 
+	protected static RobotController Robot => RobotController.instance;
+	protected static Block At => Robot.currentBlockInfo;
+	protected static FloorCubeInfo Floor => TerrainBuilder.instance.GetFloorByHeight(Robot.currentHeight);
+	protected static int Row(Component c) => Mathf.RoundToInt(c.transform.position.z);
+	protected static int Col(Component c) => Mathf.RoundToInt(c.transform.position.x);
+
+	// Floors built from now on get only these traps.
+	protected static void Traps(params TrapType[] traps)
+	{
+		if (traps.Length > 0) TerrainBuilder.instance.trapTypes = traps.ToList();
+	}
+
+	// Swipes along the row to the column (screen sides swap on floors seen from the other side).
+	protected static void ToColumn(int column)
+	{
+		for (int i = 0; i < 6 && At.column != column; i++)
+			Do("swipe " + ((column > At.column) == TerrainBuilder.instance.initialCameraConfiguration ? "right" : "left"));
+	}
+
+	// Taps forward until the robot stands on the row.
+	protected static void ToRow(int row)
+	{
+		for (int i = 0; i < 20 && At.row != row && Robot.mState != RobotController.CrossyControllerState.Dead; i++) Do("tap");
+	}
+
+	// Walks to the next floor, by the floor's battery when it has one.
+	protected static void ClimbTo(int height)
+	{
+		for (int h = Robot.currentHeight; h < height; h++)
+		{
+			BatteryBehaviour battery = Floor.contents.OfType<BatteryBehaviour>().FirstOrDefault(b => b && b.gameObject.activeSelf);
+			if (battery) ToColumn(Col(battery));
+			for (int i = 0; i < 20 && Robot.currentHeight == h; i++) Do("tap");
+		}
+	}
+
+	// A run started and left idle until the battery is flat: the finish screen (or the rate prompt) shows.
+	protected static void LoseRun()
+	{
+		Do("tap");
+		Pass(16);
+	}
+
+	// After a lost run, the finish screen's offer (a video widget's button) restarts the scene in its mode,
+	// and a tap starts the run; floors ahead get falling blocks only.
+	protected static void Offer(string button)
+	{
+		LoseRun();
+		Do("click " + button, "wait 0.2", "tap");
+		Traps(TrapType.Fall);
+	}
+
+	// A returning player's free skin challenge, climbed to its floor: won, its chest window shows.
+	protected static void WinSkinChallenge()
+	{
+		Returning();
+		Offer("SkinChallengeVideoWidget.OnPlaySkinChallenge");
+		ClimbTo(5);
+		Do("wait 3");
+	}
+
 	public void Dispose() => File.Delete(prefs);
 }

@@ -1,6 +1,7 @@
 // Jobs 10-22 of shared/jobs.md (chest, tutorial, signs, map, market, machine, gift, boxes, worlds, free coins,
 // options, pause, rate), each from where it starts in the example's scene, and the branches they don't take.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -18,45 +19,41 @@ public class MenuJobTests : GameTest
 	// Saved in the market's save string: heads;bodies;legs, "1," for an unlocked part by id.
 	static bool Saved(RobotSkinPart p) => PlayerPrefs.GetString("data").Split(';')[(int)p.type].Split(',')[p.id] == "1";
 
-	// A run started and lost to a flat battery: the finish screen (or the rate prompt) shows.
-	static void LoseRun()
-	{
-		Do("tap");
-		TimerController.instance.myLeftTime = 0.3f;
-		Do("wait 1");
-	}
-
+	// A skin challenge won: the chest, tapped, gives a locked store part, saved; the first part asks to sign in
+	// to keep it, and the prompt goes when put off.
 	[Fact]
 	public void Job10_ChallengeChest()
 	{
-		Returning();
-		Do("tap", "click ChallengesController.OnFinishChallenge", "wait 3", "click ChallengesController.OnOpenReward", "wait 3");
+		WinSkinChallenge();
+		int coins = Coins;
+		Do("click ChallengesController.OnOpenReward", "wait 3");
 		RobotSkinPart part = ChallengesController.instance.lastSkinReward;
 		Assert.Equal(PriceType.IAP, part.priceType);
 		Assert.True(part.unlocked && Saved(part));
-		Assert.Equal(150, Coins);
+		Assert.Equal(coins, Coins);
+		Assert.True(GoogleSyncController.instance.content.activeSelf);
+		Do("click GoogleSyncController.OnContinue", "wait 1.1");
+		Assert.False(GoogleSyncController.instance.content.activeSelf);
+		Do("click ChallengesController.OnContinue");
+		Assert.False(ChallengesController.instance.content.activeSelf);
 	}
 
-	// A boss challenge's chest gives 500 coins on a low roll; a part chest falls back on coin parts once the IAP
-	// parts are all unlocked, and gives nothing once every part is.
-	[Fact]
-	public void Job10_ChestCoinsOrFallbacks()
+	// With the store parts all owned the chest falls back on another locked part; with every part owned it
+	// gives nothing.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void Job10_ChestFallsBackWhenThePartsAreOwned(bool everyPart)
 	{
-		Returning();
-		ChallengesController chest = ChallengesController.instance;
-		void Open() => Do("click ChallengesController.OnFinishChallenge", "wait 3", "click ChallengesController.OnOpenReward", "wait 3", "click ChallengesController.OnContinue");
-		VariablesGlobales.selectedGameMode = GameMode.BossChallenge;
-		Open();
-		Assert.Equal((650, null), (Coins, chest.lastSkinReward));
-		VariablesGlobales.selectedGameMode = GameMode.Endless;
-		RobotSkinPart[] parts = Market.heads.Concat(Market.bodies).Concat(Market.legs).ToArray();
-		foreach (RobotSkinPart p in parts.Where(p => p.priceType == PriceType.IAP)) p.unlocked = true;
-		Open();
-		Assert.True(chest.lastSkinReward.priceType != PriceType.IAP && Saved(chest.lastSkinReward));
-		foreach (RobotSkinPart p in parts) p.unlocked = true;
-		chest.lastSkinReward = null;
-		Open();
-		Assert.Equal((650, null), (Coins, chest.lastSkinReward));
+		string Owned(List<RobotSkinPart> parts) => string.Concat(parts.Select(p => everyPart || p.unlocked || p.priceType == PriceType.IAP ? "1," : "0,"));
+		PlayerPrefs.SetString("data", string.Join(";", Owned(Market.heads), Owned(Market.bodies), Owned(Market.legs)));
+		WinSkinChallenge();
+		Do("click ChallengesController.OnOpenReward", "wait 3");
+		RobotSkinPart part = ChallengesController.instance.lastSkinReward;
+		if (everyPart)
+			Assert.Null(part);
+		else
+			Assert.True(part.priceType != PriceType.IAP && Saved(part));
 	}
 
 	// Each step waits for its own input: taps on most, right on step 2, left on step 5.
@@ -68,7 +65,7 @@ public class MenuJobTests : GameTest
 		if (fromOptions)
 		{
 			Returning();
-			Do("click OptionsController.EnableTutorial", "wait 0.2");
+			Do("click OptionsController.ShowOptions", "wait 0.6", "click OptionsController.EnableTutorial", "wait 0.2");
 		}
 		Assert.True(VariablesGlobales.tutorialEnabled);
 		Do("wait 3.5");
@@ -117,27 +114,40 @@ public class MenuJobTests : GameTest
 		Assert.All(map.mapItems.Skip(1), m => Assert.Equal(m.floor.contents.Select(Icon), m.floorItems.Select(c => c.icon.spriteName)));
 	}
 
-	// Browsing to a part and buying it: spent, unlocked, saved and worn; a part dearer than the coins left is
-	// refused; closing the market shows the worn part again.
+	// Stepping through the bodies: a coin part bought is spent, unlocked, saved and worn; one dearer than the coins
+	// left is refused; a store part goes to the store, which refuses; a free part is not sold; an owned part
+	// stepped to is worn, and kept after a restart; closing on a locked part shows the worn one again.
 	[Fact]
 	public void Job14_Market()
 	{
 		Returning();
 		Do("click HUDController.ShowMenu", "wait 0.5");
 		Assert.Equal(GameController.GameState.Menu, GameController.instance.gState);
-		RobotSkinPart bought = Market.heads[1], dear = Market.heads[2];
-		foreach (RobotSkinPart part in new[] { bought, dear })
-		{
-			RobotCreator.instance.head = part;
-			MarketController.instance.OnUnlockSkin();
-			Do("click MarketController.buyHead.OnBuySkin");
-		}
+		Assert.Contains("not shown", Do("click MarketController.buyBody.OnBuySkin"));
+		Do("click MarketController.ShowNextBody", "click MarketController.buyBody.OnBuySkin");
+		RobotSkinPart bought = Market.bodies[1];
 		Assert.Equal(50, Coins);
 		Assert.True(bought.unlocked && Saved(bought));
-		Assert.False(dear.unlocked || Saved(dear));
+		Assert.Equal(1, PlayerPrefs.GetInt("SelectedBody"));
+
+		Do("click MarketController.ShowPreviousBody", "click MarketController.ShowPreviousBody", "click MarketController.buyBody.OnBuySkin");
+		Assert.Equal(PriceType.IAP, RobotCreator.instance.body.priceType);
+		Assert.False(RobotCreator.instance.body.unlocked || Saved(RobotCreator.instance.body));
+		Assert.Equal(0, PlayerPrefs.GetInt("SelectedBody"));
+		Do("click MarketController.ShowPreviousBody", "click MarketController.ShowPreviousBody");
+		Assert.Equal(PriceType.Free, RobotCreator.instance.body.priceType);
+		Assert.Contains("not shown", Do("click MarketController.buyBody.OnBuySkin"));
+
+		for (int i = 0; i < 4; i++) Do("click MarketController.ShowNextBody");
+		Assert.Equal(1, PlayerPrefs.GetInt("SelectedBody"));
+		Do("click MarketController.ShowNextBody", "click MarketController.buyBody.OnBuySkin");
+		Assert.False(Market.bodies[2].unlocked || Saved(Market.bodies[2]));
+		Assert.Equal(50, Coins);
 		Do("click HUDController.CloseMenu", "wait 0.5");
-		Assert.Equal(1, PlayerPrefs.GetInt("SelectedHead"));
-		Assert.Same(bought.skinMesh, RobotController.instance.headMesh.mesh);
+		Assert.Same(bought, RobotCreator.instance.body);
+		Assert.Same(bought.skinMesh, RobotController.instance.bodyMesh.mesh);
+		Restart();
+		Assert.Same(bought.skinMesh, RobotController.instance.bodyMesh.mesh);
 	}
 
 	// With the ads off the machine gets a place on the finish screen; a play costs 200 and unlocks a part, a
@@ -168,9 +178,7 @@ public class MenuJobTests : GameTest
 		LoseRun();
 		GiftWidget widget = Widget<GiftWidget>();
 		Assert.True(widget.state == State.OPENED && !widget.giftButton.activeSelf);
-		// The minute passes (the countdown reads the clock).
-		widget.giftFinishTime = widget.giftFinishTime.AddSeconds(-61);
-		Do("wait 0.1");
+		Pass(61);
 		Assert.True(widget.giftButton.activeSelf);
 		Do("click GiftWidget.OnGiftButtonClick", "click GiftController.OnOpenGift", "wait 2");
 		GiftController gift = GiftController.instance;
@@ -181,41 +189,46 @@ public class MenuJobTests : GameTest
 		Assert.InRange(widget.GetLeftSeconds(), 15 * 60 - 5, 15 * 60);
 	}
 
-	// The first gift, 5 minutes away, is not offered; opened, it gives a coin part, saved.
+	// The first gift, 5 minutes away, is not offered; once they have passed, the next run's end offers it, and
+	// opened it gives a coin part, saved.
 	[Fact]
 	public void Job16_GiftPartAndNotYet()
 	{
 		Returning();
 		LoseRun();
 		Assert.Equal((State.CLOSED, State.OPENED), (Widget<GiftWidget>().state, Widget<VideoWidget>("FreeCoinsVideoWidget").state));
-		Do("click GiftController.ShowWindow", "click GiftController.OnOpenGift", "wait 2");
+		Assert.Equal("GiftWidget.OnGiftButtonClick: its widget is not open", Do("click GiftWidget.OnGiftButtonClick"));
+		EngineHost.Step(300);
+		Do("click FinishController.OnRestart", "wait 0.2");
+		LoseRun();
+		Do("click GiftWidget.OnGiftButtonClick");
+		// A seed whose first roll (0.77) is above 0.65: a part.
+		UnityEngine.Random.InitState(2);
+		Do("click GiftController.OnOpenGift", "wait 2");
 		RobotSkinPart part = GiftController.instance.lastSkinReward;
 		Assert.True(part.priceType == PriceType.Coins && Saved(part));
 	}
 
-	// Two boxes taken in the run are counted, then opened one by one on the finish screen.
+	// The box on the first floor whose map row holds one is taken by climbing there, counted, and opened on the
+	// finish screen for a part that is not sold in the store, or 50 or 100 coins.
 	[Fact]
 	public void Job17_SurpriseBoxes()
 	{
 		Returning();
 		Do("tap");
-		RewardsController.instance.OnTakeSurpriseBox();
-		RewardsController.instance.OnTakeSurpriseBox();
-		TimerController.instance.myLeftTime = 0.3f;
-		Do("wait 1");
-		Assert.Equal((State.OPENED, "2"), (Widget<InGameRewardsWidget>().state, Widget<InGameRewardsWidget>().countLabel.text));
+		Traps(TrapType.Fall);
+		for (int h = 1; h < 30 && RewardsController.instance.specialBoxCount == 0; h++) ClimbTo(h);
+		Assert.Contains(MapItemContentType.SurpriseBox, MapController.instance.floorLevels[Robot.currentHeight].contents);
+		Assert.Equal(1, RewardsController.instance.specialBoxCount);
+		Pass(80);
+		Assert.Equal((State.OPENED, "1"), (Widget<InGameRewardsWidget>().state, Widget<InGameRewardsWidget>().countLabel.text));
 		Do("click InGameRewardsWidget.OpenWindow");
 		FinishSpecialRewardWindow window = FinishSpecialRewardWindow.instance;
-		for (int box = 0; box < 2; box++)
-		{
-			int coins = Coins;
-			Do("click FinishSpecialRewardWindow.OnOpenBox");
-			if (window.lastRewardType == FinishSpecialRewardWindow.SpecialBoxRewardType.Skin)
-				Assert.True(window.lastSkinReward.priceType != PriceType.IAP && Saved(window.lastSkinReward));
-			else
-				Assert.Contains(Coins - coins, new[] { 50, 100 });
-			Do("click FinishSpecialRewardWindow.OnContinue");
-		}
+		int coins = Coins;
+		Do("click FinishSpecialRewardWindow.OnOpenBox");
+		RobotSkinPart part = window.lastSkinReward;
+		Assert.True(part != null ? part.priceType != PriceType.IAP && Saved(part) : Coins - coins == 50 || Coins - coins == 100);
+		Do("click FinishSpecialRewardWindow.OnContinue");
 		Assert.False(window.content.activeSelf);
 		Assert.Equal(0, RewardsController.instance.specialBoxCount);
 	}
@@ -232,7 +245,7 @@ public class MenuJobTests : GameTest
 		Do("click UnlockLevelsController.ShowUnlockLevelsWindow", "click UnlockLevelsController.OnUnlockRandomLevel", "wait 10");
 		Assert.Equal(locked - 1, Locked());
 		Assert.Equal((2, 1), (PlayerPrefs.GetInt("TotalFloors"), PlayerPrefs.GetInt("CurrentUnlockLevel")));
-		unlock.gridItems.First(i => !i.unlockWorld.unlocked).PurchaseLevel();
+		Do("click " + unlock.gridItems.First(i => !i.unlockWorld.unlocked).name + ".PurchaseLevel");
 		Assert.Equal(locked - 1, Locked());
 	}
 
@@ -244,7 +257,7 @@ public class MenuJobTests : GameTest
 		Returning();
 		WorldType world = TerrainContentController.instance.worlds.First(w => w.gameType == GameTypeWorld.Normal && !w.unlocked);
 		UnityPurchasing.testPays = true;
-		UnlockLevelsController.instance.GetScrollItemOfLevel(world).PurchaseLevel();
+		Do("click UnlockLevelsController.ShowUnlockLevelsWindow", "click " + UnlockLevelsController.instance.GetScrollItemOfLevel(world).name + ".PurchaseLevel");
 		UnityPurchasing.testPays = false;
 		Assert.Equal("1", PlayerPrefs.GetString("levels").Split(',')[world.id]);
 		Assert.Equal((3, 0), (PlayerPrefs.GetInt("TotalFloors"), PlayerPrefs.GetInt("CurrentUnlockLevel")));
@@ -295,7 +308,11 @@ public class MenuJobTests : GameTest
 		Restart();
 		Assert.True(MusicManager.instance.musicSource.mute && AudioManager.instance.audioSource.mute);
 		Assert.All(LightsController.instance.lights, l => Assert.Equal(LightShadows.None, l.shadows));
-		Assert.Equal("Spanish", Localization.language);
+		// Floor 0's sign is written in the saved language too.
+		Assert.Contains("sign \"Vigila tu batería\" r2", Do("state"));
+		Do("click OptionsController.ShowOptions", "wait 0.6", "click OptionsController.ChangeLanguage");
+		Restart();
+		Assert.Contains("sign \"Watch your battery\" r2", Do("state"));
 	}
 
 	[Fact]

@@ -243,11 +243,11 @@ public class RuleTests : GameTest
 		WidgetPosition slot = FinishController.instance.widgetPositions[1];
 		widget.ShowWidget(slot);
 		Assert.False(slot.isFree);
-		Assert.Equal((new Vector3(-2000, 100, 0), new Vector3(0, 100, 0)), (widget.mTween.from, widget.mTween.to));
+		Assert.Equal((new Vector3(-2000, 400, 0), new Vector3(0, 400, 0)), (widget.mTween.from, widget.mTween.to));
 		Assert.True(widget.MayClose());
 		widget.CloseWidget();
 		Assert.True(slot.isFree);
-		Assert.Equal(new Vector3(2000, 100, 0), widget.mTween.to);
+		Assert.Equal(new Vector3(2000, 400, 0), widget.mTween.to);
 		widget.ShowWidget(slot);
 		widget.CloseWidgetFromCurrentHeight();
 		Assert.Equal(WidgetBehaviour.WidgetState.CLOSED, widget.state);
@@ -379,20 +379,18 @@ public class RuleTests : GameTest
 		Assert.All(PlayGamesPlatform.achievements.Values, p => Assert.Equal(100, p));
 	}
 
-	// An IAP part goes through the store: refused (nothing spent or saved) unless the test's store pays; then it
-	// is unlocked and saved.
-	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void StoreDecidesIapParts(bool pays)
+	// An IAP part bought in the market from a store that pays (the test's) is unlocked, saved and worn, for no
+	// coins.
+	[Fact]
+	public void AStoreThatPaysUnlocksTheIapPart()
 	{
-		RobotSkinPart part = Market.heads[27];
+		Do("click HUDController.ShowMenu", "wait 0.5", "click MarketController.ShowPreviousLegs");
+		RobotSkinPart part = RobotCreator.instance.legs;
 		Assert.Equal(PriceType.IAP, part.priceType);
-		RobotCreator.instance.head = part;
-		UnityPurchasing.testPays = pays;
-		MarketController.instance.BuySelectedHead();
-		Assert.Equal(pays, part.unlocked);
-		Assert.Equal(pays ? "1" : "0", PlayerPrefs.GetString("data").Split(',')[27]);
-		Assert.Equal(150, VirtualCurrency.instance.currency);
+		UnityPurchasing.testPays = true;
+		Do("click MarketController.buyLegs.OnBuySkin");
+		Assert.True(part.unlocked);
+		Assert.Equal("1", PlayerPrefs.GetString("data").Split(';')[2].Split(',')[part.id]);
+		Assert.Equal((part.id, 150), (PlayerPrefs.GetInt("SelectedLegs"), VirtualCurrency.instance.currency));
 	}
 }

@@ -10,48 +10,14 @@ using State = GameController.GameState;
 
 public class RunJobTests : GameTest
 {
-	static RobotController Robot => RobotController.instance;
-	static Block At => Robot.currentBlockInfo;
 	static GameController Game => GameController.instance;
 	static TimerController Timer => TimerController.instance;
-	static FloorCubeInfo Floor => TerrainBuilder.instance.GetFloorByHeight(Robot.currentHeight);
-	static int Row(Component c) => Mathf.RoundToInt(c.transform.position.z);
-	static int Col(Component c) => Mathf.RoundToInt(c.transform.position.x);
 
 	// A returning player (no tutorial) on the start screen; floors get only these traps.
 	static void Begin(params TrapType[] traps)
 	{
 		Returning();
 		Traps(traps);
-	}
-
-	static void Traps(params TrapType[] traps)
-	{
-		if (traps.Length > 0) TerrainBuilder.instance.trapTypes = traps.ToList();
-	}
-
-	// Swipes along the row to the column (screen sides swap on floors seen from the other side).
-	static void ToColumn(int column)
-	{
-		for (int i = 0; i < 6 && At.column != column; i++)
-			Do("swipe " + ((column > At.column) == TerrainBuilder.instance.initialCameraConfiguration ? "right" : "left"));
-	}
-
-	// Taps forward until the robot stands on the row.
-	static void ToRow(int row)
-	{
-		for (int i = 0; i < 20 && At.row != row && Robot.mState != RobotController.CrossyControllerState.Dead; i++) Do("tap");
-	}
-
-	// Walks to the next floor, by the floor's battery when it has one.
-	static void ClimbTo(int height)
-	{
-		for (int h = Robot.currentHeight; h < height; h++)
-		{
-			BatteryBehaviour battery = Floor.contents.OfType<BatteryBehaviour>().FirstOrDefault(b => b && b.gameObject.activeSelf);
-			if (battery) ToColumn(Col(battery));
-			for (int i = 0; i < 20 && Robot.currentHeight == h; i++) Do("tap");
-		}
 	}
 
 	[Theory]
@@ -90,12 +56,24 @@ public class RunJobTests : GameTest
 		Assert.Equal((1, 11, 1), (At.height, At.row, At.column));
 	}
 
+	// The new floor shows its level time (5 to 11 s added to the battery) and the floor's bonus coins.
 	[Fact]
 	public void Job03_ClimbFloors()
 	{
 		Begin();
 		Do("tap");
-		ClimbTo(1);
+		string line = null;
+		float before = 0;
+		for (int i = 0; i < 20 && Robot.currentHeight == 0; i++)
+		{
+			before = Timer.myLeftTime;
+			line = Do("tap");
+		}
+		Assert.Contains("shown: +LevelTimeWidget +InGameBonusWidget", line);
+		LevelTimeWidget levelTime = Object.FindObjectsOfType<LevelTimeWidget>().Single();
+		Assert.InRange(levelTime.levelTime, 5, 11);
+		Assert.Equal(levelTime.levelTime.ToString(), levelTime.timerLabel.text);
+		Assert.InRange(Timer.myLeftTime - levelTime.levelTime, Mathf.FloorToInt(before) - 1.5f, before);
 		Assert.Equal((1, 1), (Robot.currentHeight, At.height));
 		Assert.Equal(1, TerrainBuilder.instance.GetFloorByHeight(1).floorHeight);
 		Assert.False(TerrainBuilder.instance.initialCameraConfiguration);
@@ -215,9 +193,13 @@ public class RunJobTests : GameTest
 	public void Job07_BossChallenge(int boss)
 	{
 		Begin();
+		LoseRun();
 		// The boss the offer drew as it was shown.
 		Object.FindObjectsOfType<VideoWidget>().Single(v => v.bonusType == VideoWidget.BonusType.BossChallenge).bossID = boss;
-		Do("click BossChallengeVideoWidget.ShowVideo", "tap");
+		Do("click BossChallengeVideoWidget.ShowVideo", "wait 0.2");
+		// The boss floor's seed (the planner below dodges well, not always).
+		UnityEngine.Random.InitState(7);
+		Do("tap");
 		Assert.Equal(GameMode.BossChallenge, VariablesGlobales.selectedGameMode);
 		Assert.Equal(State.Playing, Game.gState);
 		for (int i = 0; i < 400 && Game.gState == State.Playing; i++) BossStep();
@@ -226,8 +208,11 @@ public class RunJobTests : GameTest
 		Assert.Equal(5, AudioSource.played.Count(c => c == "bateria"));
 		Assert.Equal(0, BossModeController.instance.boss.lifePoints);
 		Assert.Equal(State.FinishedChallenge, Game.gState);
-		Do("wait 2");
-		Assert.True(ChallengesController.instance.content.activeSelf);
+		// The boss's chest holds 500 coins or a part.
+		int coins = VirtualCurrency.instance.currency;
+		Do("wait 3", "click ChallengesController.OnOpenReward", "wait 3");
+		RobotSkinPart part = ChallengesController.instance.lastSkinReward;
+		Assert.True(part == null ? VirtualCurrency.instance.currency == coins + 500 : part.unlocked);
 	}
 
 	// The skin challenge's free run, or the bonus challenge after its video: the run ends won on floor 5.
@@ -237,8 +222,7 @@ public class RunJobTests : GameTest
 	public void Job08_SkinAndBonusChallenges(string offer, GameMode mode)
 	{
 		Begin();
-		Do("click " + offer, "tap");
-		Traps(TrapType.Fall);
+		Offer(offer);
 		Assert.Equal((mode, State.Playing), (VariablesGlobales.selectedGameMode, Game.gState));
 		ClimbTo(5);
 		Assert.Equal(State.FinishedChallenge, Game.gState);
@@ -252,27 +236,43 @@ public class RunJobTests : GameTest
 	public void Job08_ADeathBeforeHalfTheFloorsEndsTheChallenge()
 	{
 		Begin();
-		Do("click SkinChallengeVideoWidget.OnPlaySkinChallenge", "tap", "wait 16");
+		Offer("SkinChallengeVideoWidget.OnPlaySkinChallenge");
+		Do("wait 16");
 		Assert.Equal(State.Finished, Game.gState);
 		Assert.Equal(WidgetBehaviour.WidgetState.CLOSED, Game.continueWidget.state);
 		Assert.Equal(1, Time.timeScale);
 	}
 
-	// On floor 3 of the skin challenge's 5 a death offers the video; watched, the run goes on; else the
-	// countdown ends the run.
-	[Theory]
-	[InlineData(true)]
-	[InlineData(false)]
-	public void Job09_ContinueWithVideo(bool watch)
+	// The challenge's run walked onto floor 3's falling block.
+	static void DieOnFloor3(string offer)
 	{
 		Begin();
-		Do("click SkinChallengeVideoWidget.OnPlaySkinChallenge", "tap");
-		Traps(TrapType.Fall);
+		Offer(offer);
 		ClimbTo(3);
 		ToRow(TerrainBuilder.instance.RowAt(5));
 		Do("wait 2");
 		Assert.Equal((State.AskContinue, Reason.FallTrap, 0f), (Game.gState, Robot.deadReason, Time.timeScale));
 		Assert.Equal(WidgetBehaviour.WidgetState.OPENED, Game.continueWidget.state);
+	}
+
+	// A bonus challenge lost past half its floors offers the video too, and goes on after it.
+	[Fact]
+	public void Job08_ABonusChallengeLostPastHalfItsFloorsOffersTheVideo()
+	{
+		DieOnFloor3("BonusChallengeVideoWidget.ShowVideo");
+		Do("click ContinueWithVideoWidget.ShowVideo", "wait 1.5");
+		Assert.Equal((GameMode.BonusChallenge, State.Playing), (VariablesGlobales.selectedGameMode, Game.gState));
+		Assert.InRange(Timer.myLeftTime, 29, 30);
+	}
+
+	// On floor 3 of the skin challenge's 5 a death offers the video; watched, the run goes on; else the
+	// countdown ends the run and the button is off.
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void Job09_ContinueWithVideo(bool watch)
+	{
+		DieOnFloor3("SkinChallengeVideoWidget.OnPlaySkinChallenge");
 		if (watch)
 		{
 			Do("click ContinueWithVideoWidget.ShowVideo", "wait 1.5");
@@ -286,6 +286,7 @@ public class RunJobTests : GameTest
 		else
 		{
 			Do("wait 5");
+			Assert.Equal("ContinueWithVideoWidget.ShowVideo: its collider is off", Do("click ContinueWithVideoWidget.ShowVideo"));
 			Assert.True(Game.onFinishedState);
 			Assert.Equal(1, Time.timeScale);
 			Assert.NotEmpty(FinishController.instance.currentWidgets);

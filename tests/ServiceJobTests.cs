@@ -16,23 +16,23 @@ using Xunit;
 public class ServiceJobTests : GameTest
 {
 	static MarketContentController Market => MarketContentController.instance;
-	static RobotController Robot => RobotController.instance;
 
-	// Saved on disk, a restart reads it back; the first sign-in uploads it; a new device (empty PlayerPrefs)
-	// gets it from the cloud at its own first sign-in, and saves it.
+	// The run's end saves the progress on disk, a restart reads it back; the first sign-in (in the options)
+	// uploads it; a new device (empty PlayerPrefs) gets it from the cloud at its own first sign-in, and saves it.
 	[Fact]
 	public void Job23_SaveAndCloudSync()
 	{
+		Returning();
 		Assert.False(Market.heads[5].unlocked);
 		Market.heads[5].unlocked = true;
 		VirtualCurrency.instance.currency = 321;
-		GameManager.instance.SaveProgress();
+		LoseRun();
 		Assert.Empty(SavedGameClient.files);
 		Restart();
 		Assert.True(Market.heads[5].unlocked);
 		Assert.Equal(321, VirtualCurrency.instance.currency);
 
-		Do("click GoogleSyncController.SyncWithGoogle");
+		Do("click OptionsController.ShowOptions", "wait 0.6", "click GoogleSyncController.SyncWithGoogle");
 		string progress = CrossyRobotDataManager.instance.ToString();
 		Assert.Equal(progress, CrossyRobotDataManager.FromBytes(SavedGameClient.files["game-progress-file"]));
 
@@ -42,7 +42,7 @@ public class ServiceJobTests : GameTest
 			PlayerPrefs.UsePath(device);
 			Restart();
 			Assert.Equal(150, VirtualCurrency.instance.currency);
-			Do("click GoogleSyncController.SyncWithGoogle");
+			Do("click OptionsController.ShowOptions", "wait 0.6", "click GoogleSyncController.SyncWithGoogle");
 			Assert.Equal(progress, CrossyRobotDataManager.instance.ToString());
 			Assert.Equal(321, PlayerPrefs.GetInt(VirtualCurrency.key));
 			Assert.Equal("true", OneSignal.tags["LoadedFromCloud"]);
@@ -63,7 +63,7 @@ public class ServiceJobTests : GameTest
 		Pass(20);
 		Assert.Equal(GameController.GameState.Finished, GameController.instance.gState);
 		Assert.Single(board);
-		Do("click GoogleSyncController.SyncWithGoogle");
+		Do("click OptionsController.ShowOptions", "wait 0.6", "click GoogleSyncController.SyncWithGoogle");
 		Assert.Equal(25, board[Social.localUser.id]);
 		Assert.Equal(new[] { "5", "10", "20" }, PlayGamesPlatform.achievements.Keys.Select(k => k.Replace("ACHIEVEMENT_ID_DISTANCE_", "")));
 		Assert.Equal(2, VariablesGlobales.ranking);
@@ -82,8 +82,8 @@ public class ServiceJobTests : GameTest
 		Assert.False(OptionsController.instance.sign_out_button.activeSelf);
 	}
 
-	// A new version's first start sends the tags, asks for a rating again and resends the boss count; the gift
-	// reminder is posted for the next gift's wait only while subscribed.
+	// A new version's first start sends the tags, asks for a rating again and resends the boss count; opening a
+	// gift posts the reminder for the next gift's wait, only while subscribed.
 	[Fact]
 	public void Job25_PushNotifications()
 	{
@@ -96,15 +96,24 @@ public class ServiceJobTests : GameTest
 		Assert.False(PlayerPrefs.HasKey("ClickedToRate"));
 		PlayerPrefs.SetInt("ClickedToRate", 1);
 		OneSignal.tags.Clear();
-		Restart();
+		Returning();
 		Assert.True(PlayerPrefs.HasKey("ClickedToRate"));
 		Assert.False(OneSignal.tags.ContainsKey("BossDefeatedCount"));
 
-		Do("click GiftController.InitializeGift");
+		// Gifts come due while the runs go on.
+		void OpenGift()
+		{
+			EngineHost.Step(900);
+			LoseRun();
+			Do("click GiftWidget.OnGiftButtonClick", "click GiftController.OnOpenGift", "wait 2");
+		}
+		OpenGift();
 		Dictionary<string, object> reminder = Assert.Single(OneSignal.notifications);
 		Assert.Equal(new List<string> { OneSignal.userId }, reminder["include_player_ids"]);
-		Do("click OptionsController.ChangeSubscription", "click GiftController.InitializeGift");
+		Do("click GiftController.CloseWindow", "click OptionsController.ShowOptions", "wait 0.6", "click OptionsController.ChangeSubscription",
+			"click OptionsController.HideOptions", "wait 0.6", "click FinishController.OnRestart", "wait 0.2");
 		Assert.False(VariablesGlobales.isSubscribed);
+		OpenGift();
 		Assert.Single(OneSignal.notifications);
 	}
 
@@ -132,7 +141,7 @@ public class ServiceJobTests : GameTest
 	[Fact]
 	public void Job27_Share()
 	{
-		Do("click ChallengesController.OnFinishChallenge", "wait 2");
+		WinSkinChallenge();
 		Assert.True(PhotoCamera.instance.photoTaken);
 		Do("click ChallengesController.CloseWindow");
 		Assert.Empty(SPAndroidShare.shared);
@@ -173,8 +182,9 @@ public class ServiceJobTests : GameTest
 		Assert.False(music.isPlaying);
 	}
 
-	// Credits, purchasing, restore purchases and the sync prompt open and close over the options (the state
-	// kept), and the pause panel comes and goes with the pause button.
+	// Credits and purchasing open and close over the options (the state kept); the restore purchases button is
+	// hidden on this platform; signing in from the options shows the sign-out button; the pause panel comes and
+	// goes with the pause button.
 	[Fact]
 	public void Job29_Panels()
 	{
@@ -183,8 +193,7 @@ public class ServiceJobTests : GameTest
 		Assert.Equal(GameController.GameState.Options, GameController.instance.gState);
 		foreach (var (show, close, content) in new[] {
 			("CreditsController.ShowCredits", "CreditsController.OnCloseCredits", CreditsController.instance.content),
-			("Purchasing.ShowPurchasing", "Purchasing.OnClosePurchasing", Purchasing.instance.content),
-			("RestorePurchasesController.ShowRestorePurchases", "RestorePurchasesController.OnCloseRestorePurchases", RestorePurchasesController.instance.content) })
+			("Purchasing.ShowPurchasing", "Purchasing.OnClosePurchasing", Purchasing.instance.content) })
 		{
 			Do("click " + show);
 			Assert.True(content.activeSelf);
@@ -192,14 +201,9 @@ public class ServiceJobTests : GameTest
 			Assert.False(content.activeSelf);
 			Assert.Equal(GameController.GameState.Options, GameController.instance.gState);
 		}
-		Do("click RestorePurchasesController.ShowRestorePurchases");
-		Assert.Equal(GameController.GameState.RestoringPurchases, GameController.instance.gState);
-		Do("click RestorePurchasesController.OnCloseRestorePurchases", "wait 1.1");
+		Assert.Equal("RestorePurchasesController.ShowRestorePurchases: not shown", Do("click RestorePurchasesController.ShowRestorePurchases"));
 
-		Do("click GoogleSyncController.MaySync");
-		Assert.True(GoogleSyncController.instance.content.activeSelf);
-		Do("click GoogleSyncController.SyncWithGoogle", "wait 1.1");
-		Assert.False(GoogleSyncController.instance.content.activeSelf);
+		Do("click GoogleSyncController.SyncWithGoogle");
 		Assert.True(OptionsController.instance.sign_out_button.activeSelf);
 		Do("click OptionsController.HideOptions", "wait 1");
 		Assert.Equal(GameController.GameState.WaitingToStart, GameController.instance.gState);
