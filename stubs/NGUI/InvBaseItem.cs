@@ -5,7 +5,7 @@ using System;
 [Serializable]
 public class InvBaseItem
 {
-	public enum Slot { None, Weapon, Shield, Body, Shoulders, Bracers, Boots, Trinket }
+	public enum Slot { Weapon, Shield }
 
 	public int id;
 	public string name;

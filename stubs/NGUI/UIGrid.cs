@@ -3,11 +3,7 @@ using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
 	// Set to lay the children out on the next Update.
 	public bool repositionNow;
 
@@ -20,7 +16,7 @@ public class UIGrid : MonoBehaviour
 		}
 	}
 
-	// Places the active children one cell apart, in child order: a row to the right or a column downwards.
+	// Places the active children one cell apart, in child order, in a row to the right.
 	public void Reposition()
 	{
 		int n = 0;
@@ -29,9 +25,7 @@ public class UIGrid : MonoBehaviour
 			Transform t = transform.GetChild(i);
 			if (!t.gameObject.activeSelf) continue;
 			float z = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * n, 0f, z)
-				: new Vector3(0f, -cellHeight * n, z);
+			t.localPosition = new Vector3(cellWidth * n, 0f, z);
 			++n;
 		}
 		UICenterOnChild center = GetComponent<UICenterOnChild>();

@@ -5,13 +5,9 @@ using System.Collections.Generic;
 
 public static class OneSignal
 {
-	public enum LOG_LEVEL { NONE, FATAL, ERROR, WARN, INFO, DEBUG, VERBOSE }
-	public enum OSInFocusDisplayOption { None, InAppAlert, Notification }
+	public enum LOG_LEVEL { INFO }
+	public enum OSInFocusDisplayOption { None }
 
-	public static string appId;
-	public static OSInFocusDisplayOption inFocusDisplayType;
-	public static Action<OSNotificationOpenedResult> notificationOpened;
-	public static LOG_LEVEL logLevel, visualLogLevel;
 	public static Dictionary<string, string> tags = new Dictionary<string, string>();
 	public static bool subscribed = true;
 	public static readonly string userId = Guid.NewGuid().ToString();
@@ -20,29 +16,14 @@ public static class OneSignal
 
 	public class UnityBuilder
 	{
-		string id;
-		OSInFocusDisplayOption display = OSInFocusDisplayOption.InAppAlert;
-		Action<OSNotificationOpenedResult> opened;
-
-		public UnityBuilder(string appId) { id = appId; }
-		public UnityBuilder InFocusDisplaying(OSInFocusDisplayOption option) { display = option; return this; }
-		public UnityBuilder HandleNotificationOpened(Action<OSNotificationOpenedResult> handler) { opened = handler; return this; }
-
-		public void EndInit()
-		{
-			appId = id;
-			inFocusDisplayType = display;
-			notificationOpened = opened;
-		}
+		public UnityBuilder InFocusDisplaying(OSInFocusDisplayOption option) { return this; }
+		public UnityBuilder HandleNotificationOpened(Action<OSNotificationOpenedResult> handler) { return this; }
+		public void EndInit() { }
 	}
 
-	public static UnityBuilder StartInit(string appId, string googleProjectNumber) { return new UnityBuilder(appId); }
+	public static UnityBuilder StartInit(string appId, string googleProjectNumber) { return new UnityBuilder(); }
 
-	public static void SetLogLevel(LOG_LEVEL logLevel, LOG_LEVEL visualLevel)
-	{
-		OneSignal.logLevel = logLevel;
-		visualLogLevel = visualLevel;
-	}
+	public static void SetLogLevel(LOG_LEVEL logLevel, LOG_LEVEL visualLevel) { }
 
 	public static void SendTag(string tagName, string tagValue) { tags[tagName] = tagValue; }
 

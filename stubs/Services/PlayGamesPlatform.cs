@@ -21,16 +21,13 @@ namespace GooglePlayGames
 		public static Dictionary<string, Dictionary<string, long>> leaderboards = new Dictionary<string, Dictionary<string, long>>();
 		public static Dictionary<string, double> achievements = new Dictionary<string, double>();
 
-		public PlayGamesClientConfiguration configuration;
-		public string defaultLeaderboard;
-		public string leaderboardShown; // the board the last ShowLeaderboardUI opened
 		PlayGamesLocalUser user = new PlayGamesLocalUser();
 		ISavedGameClient savedGameClient;
 
 		// A new instance is a newly started app: nobody signed in yet.
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
 		{
-			Instance = new PlayGamesPlatform { configuration = configuration };
+			Instance = new PlayGamesPlatform();
 			Instance.savedGameClient = new SavedGameClient(Instance.user);
 		}
 
@@ -44,7 +41,7 @@ namespace GooglePlayGames
 
 		public ISavedGameClient SavedGame { get { return savedGameClient; } }
 
-		public void SetDefaultLeaderboardForUI(string leaderboardId) { defaultLeaderboard = leaderboardId; }
+		public void SetDefaultLeaderboardForUI(string leaderboardId) { }
 
 		public void SignOut() { user.authenticated = false; }
 
@@ -65,7 +62,7 @@ namespace GooglePlayGames
 			Dictionary<string, long> board;
 			if (!user.authenticated || !leaderboards.TryGetValue(leaderboardID, out board)) { callback(new IScore[0]); return; }
 			callback(board.OrderByDescending(s => s.Value)
-				.Select((s, i) => (IScore)new PlayGamesScore(leaderboardID, s.Key, s.Value, i + 1)).ToArray());
+				.Select((s, i) => (IScore)new PlayGamesScore(s.Key, s.Value, i + 1)).ToArray());
 		}
 
 		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
@@ -77,14 +74,13 @@ namespace GooglePlayGames
 			callback(true);
 		}
 
-		public void ShowLeaderboardUI() { leaderboardShown = defaultLeaderboard; }
+		public void ShowLeaderboardUI() { }
 	}
 
 	public class PlayGamesLocalUser : ILocalUser
 	{
 		public bool authenticated { get; set; }
 		public string id { get { return "local-player"; } }
-		public string userName { get { return "Player"; } }
 
 		public void Authenticate(Action<bool> callback)
 		{
@@ -95,11 +91,10 @@ namespace GooglePlayGames
 
 	public class PlayGamesScore : IScore
 	{
-		public PlayGamesScore(string leaderboardID, string userID, long value, int rank)
+		public PlayGamesScore(string userID, long value, int rank)
 		{
-			this.leaderboardID = leaderboardID; this.userID = userID; this.value = value; this.rank = rank;
+			this.userID = userID; this.value = value; this.rank = rank;
 		}
-		public string leaderboardID { get; private set; }
 		public string userID { get; private set; }
 		public long value { get; private set; }
 		public int rank { get; private set; }
@@ -110,13 +105,10 @@ namespace GooglePlayGames.BasicApi
 {
 	public struct PlayGamesClientConfiguration
 	{
-		public bool EnableSavedGames;
-
 		public class Builder
 		{
-			bool savedGames;
-			public Builder EnableSavedGames() { savedGames = true; return this; }
-			public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration { EnableSavedGames = savedGames }; }
+			public Builder EnableSavedGames() { return this; }
+			public PlayGamesClientConfiguration Build() { return new PlayGamesClientConfiguration(); }
 		}
 	}
 }

@@ -34,14 +34,12 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser
 	{
 		string id { get; }
-		string userName { get; }
 		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
 
 	public interface IScore
 	{
-		string leaderboardID { get; }
 		string userID { get; }
 		long value { get; }
 		int rank { get; }

@@ -7,10 +7,10 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
-	public enum PurchaseProcessingResult { Complete, Pending }
-	public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, PaymentDeclined }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable }
+	public enum ProductType { NonConsumable }
+	public enum PurchaseProcessingResult { Complete }
+	public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
+	public enum InitializationFailureReason { NoProductsAvailable }
 
 	public interface IPurchasingModule { }
 
@@ -40,9 +40,7 @@ namespace UnityEngine.Purchasing
 
 	public class ProductMetadata
 	{
-		public decimal localizedPrice;
 		public string localizedPriceString;
-		public string isoCurrencyCode;
 	}
 
 	public class Product
@@ -50,7 +48,6 @@ namespace UnityEngine.Purchasing
 		public ProductDefinition definition;
 		public ProductMetadata metadata;
 		public bool availableToPurchase;
-		public bool hasReceipt;
 	}
 
 	public class ProductCollection
@@ -71,7 +68,6 @@ namespace UnityEngine.Purchasing
 	{
 		ProductCollection products { get; }
 		void InitiatePurchase(Product product);
-		void InitiatePurchase(string productId);
 	}
 
 	public interface IStoreListener
@@ -91,8 +87,7 @@ namespace UnityEngine.Purchasing
 			if (builder.products.Count == 0) { listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable); return; }
 			StoreController store = new StoreController(listener, builder.products.Select(d => new Product {
 				definition = d, availableToPurchase = true,
-				metadata = new ProductMetadata { localizedPrice = 0.99m, isoCurrencyCode = "USD",
-					localizedPriceString = "$" + 0.99m.ToString("0.00", CultureInfo.InvariantCulture) } }).ToArray());
+				metadata = new ProductMetadata { localizedPriceString = "$" + 0.99m.ToString("0.00", CultureInfo.InvariantCulture) } }).ToArray());
 			listener.OnInitialized(store, store);
 		}
 
@@ -107,13 +102,10 @@ namespace UnityEngine.Purchasing
 				products = new ProductCollection { all = all };
 			}
 
-			public void InitiatePurchase(string productId) { InitiatePurchase(products.WithID(productId)); }
-
 			public void InitiatePurchase(Product product)
 			{
 				if (product == null || !product.availableToPurchase) { listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable); return; }
 				if (!testPays) { listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
-				product.hasReceipt = true;
 				listener.ProcessPurchase(new PurchaseEventArgs(product));
 			}
 		}

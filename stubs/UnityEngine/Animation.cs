@@ -30,7 +30,6 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 		List<AnimationClip> clips = new List<AnimationClip>();
 		List<string> clipNames = new List<string>();
@@ -55,9 +54,7 @@ namespace UnityEngine
 			clips.Add(c); clipNames.Add(newName);
 			if (states != null) states[newName] = new AnimationState { name = newName, clip = c, wrapMode = c.wrapMode != WrapMode.Default ? c.wrapMode : wrapMode };
 		}
-		public AnimationClip GetClip(string name) => this[name]?.clip;
 
-		public bool isPlaying { get { foreach (AnimationState s in States.Values) if (s.enabled) return true; return false; } }
 		public bool Play() => clip != null && Play(clip.name);
 		public bool Play(string animation)
 		{
@@ -72,7 +69,7 @@ namespace UnityEngine
 		public void Sample() { }
 		public IEnumerator GetEnumerator() => new List<AnimationState>(States.Values).GetEnumerator();
 
-		internal void AutoPlay() { if (playAutomatically && clip != null) Play(); }
+		internal void AutoPlay() { if (clip != null) Play(); }
 
 		// After Update: playing states advance on scaled time; a non-looping one stops at its end.
 		internal static void Tick()

@@ -20,7 +20,6 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public bool mute { get; set; }
-		public bool loop { get; set; }
 		public float minDistance { get; set; } = 1f;
 		public float maxDistance { get; set; } = 500f;
 		public float time
@@ -28,7 +27,7 @@ namespace UnityEngine
 			get => playing ? (float)(Time.realD - startedAt) : 0f;
 			set => startedAt = Time.realD - value;
 		}
-		public bool isPlaying => playing && (loop || clip == null || clip.length <= 0f || Time.realD - startedAt < clip.length);
+		public bool isPlaying => playing && (clip == null || clip.length <= 0f || Time.realD - startedAt < clip.length);
 
 		public void Play()
 		{

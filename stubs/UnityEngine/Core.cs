@@ -32,10 +32,7 @@ namespace UnityEngine
 			if ((object)go != null) go.transform.root.gameObject.keep = true;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original, null, false, default, default);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)EngineHost.Clone(original, parent, false, default, default);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)EngineHost.Clone(original, null, true, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)EngineHost.Clone(original, parent, true, position, rotation);
+		public static T Instantiate<T>(T original) where T : Object => (T)EngineHost.Clone(original);
 
 		// Only components on active objects, as in the engine.
 		public static T[] FindObjectsOfType<T>() where T : Object
@@ -103,14 +100,12 @@ namespace UnityEngine
 			return default;
 		}
 
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName, object value = null)
 		{
-			if (!EngineHost.Send(this, methodName, value, true) && options == SendMessageOptions.RequireReceiver)
+			if (!EngineHost.Send(this, methodName, value, true))
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Component : Object
 	{
@@ -122,7 +117,7 @@ namespace UnityEngine
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
+		public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
 	}
 
 	public class Behaviour : Component
@@ -160,7 +155,6 @@ namespace UnityEngine
 	}
 
 	// Editor attributes: only markers here.
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }

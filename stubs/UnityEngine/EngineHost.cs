@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		// Called by SceneManager.LoadScene after it destroyed every object not kept by DontDestroyOnLoad.
 		public static Action sceneBuilder;
-		public static int frameCount => Time.frameCount;
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -67,7 +66,6 @@ namespace UnityEngine
 			AudioSource.played.Clear();
 			AudioListener.volume = 1f;
 			Application.openedURLs.Clear();
-			UnityEngine.Analytics.Analytics.events.Clear();
 			Resources.Unload();
 		}
 
@@ -346,7 +344,7 @@ namespace UnityEngine
 		}
 
 		// ---- Instantiate ----
-		internal static Object Clone(Object original, Transform parent, bool place, Vector3 position, Quaternion rotation)
+		internal static Object Clone(Object original)
 		{
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -362,9 +360,7 @@ namespace UnityEngine
 			GameObject root = CloneTree(src, map);
 			root.name = src.name + "(Clone)";
 			Transform rt = root.transform;
-			if (parent != null) rt.AttachRaw(parent);
-			else { rt.localPosition = st.position; rt.localRotation = st.rotation; }
-			if (place) { rt.position = position; rt.rotation = rotation; }
+			rt.localPosition = st.position; rt.localRotation = st.rotation;
 			foreach (var pair in map)
 				if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map, 0);
 			if (root.activeInHierarchy) Activate(root);
@@ -394,8 +390,8 @@ namespace UnityEngine
 			return g;
 		}
 
-		// Copies what the engine would serialize: engine types all their fields; others their public or
-		// [SerializeField] fields of serializable types. References into the cloned hierarchy are remapped.
+		// Copies what the engine would serialize: engine types all their fields; others their public fields of
+		// serializable types. References into the cloned hierarchy are remapped.
 		static void CopyFields(object src, object dst, Dictionary<object, object> map, int depth)
 		{
 			for (Type t = src.GetType(); t != null && t != typeof(object) && t != typeof(Object) && t != typeof(Component)
@@ -405,7 +401,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsNotSerialized || f.IsInitOnly) continue;
-					if (!engine && !((f.IsPublic || f.IsDefined(typeof(SerializeField))) && Serializable(f.FieldType))) continue;
+					if (!engine && !(f.IsPublic && Serializable(f.FieldType))) continue;
 					f.SetValue(dst, CopyValue(f.GetValue(src), map, depth));
 				}
 			}

@@ -99,7 +99,7 @@ namespace UnityEngine
 		public Sprite sprite { get; set; }
 	}
 
-	public enum LightShadows { None, Hard, Soft }
+	public enum LightShadows { None, Hard }
 
 	public class Light : Behaviour
 	{
@@ -108,12 +108,8 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		Vector3[] points = new Vector3[2];
-		public void SetPosition(int index, Vector3 position) => points[index] = position;
-		public Vector3 GetPosition(int index) => points[index];
-		public Color startColor { get; set; } = Color.white;
-		public Color endColor { get; set; } = Color.white;
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+		public void SetPosition(int index, Vector3 position) { }
+		public void SetColors(Color start, Color end) { }
 	}
 
 	// Particles leave the transform along its forward at startSpeed, 10 a second while playing, and live
