@@ -245,6 +245,7 @@ public static class GameScene
 		var g = new GameObject(name);
 		g.transform.parent = prefabs.transform;
 		foreach (Type t in types) Add(g, t, name);
+		Add(g, typeof(PoolItem), null);
 		foreach (Component c in g.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c);
 		pool.pools.Add(new Pool { name = name, prefab = g });
 		return g;

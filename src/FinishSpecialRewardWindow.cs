@@ -19,11 +19,9 @@ public class FinishSpecialRewardWindow : MonoBehaviour
 	public UILabel countLabel;
 	public MeshRenderer rewardMesh;
 	public UILabel coinReward;
-	public GameObject selectSkinButton;
 
 	[HideInInspector]
 	public RobotSkinPart lastSkinReward;
-	public SpecialBoxRewardType lastRewardType;
 
 	int boxesLeft;
 
@@ -55,7 +53,6 @@ public class FinishSpecialRewardWindow : MonoBehaviour
 
 		if (lockedSkins.Count > 0 && Random.value > 0.5f)
 		{
-			lastRewardType = SpecialBoxRewardType.Skin;
 			AudioManager.instance.PlayClip ("UI", "reward_other");
 
 			lastSkinReward = lockedSkins [Random.Range (0, lockedSkins.Count)];
@@ -66,12 +63,9 @@ public class FinishSpecialRewardWindow : MonoBehaviour
 			lastSkinReward.unlocked = true;
 			SocialServices.GameManager.instance.SaveProgress ();
 			MarketController.instance.OnUnlockSkin ();
-
-			NGUITools.SetActive (selectSkinButton, !RobotCreator.instance.IsSkinSelected (lastSkinReward));
 		}
 		else
 		{
-			lastRewardType = SpecialBoxRewardType.Currency;
 			AudioManager.instance.PlayClip ("UI", "reward_currency");
 
 			int coinCount = Random.value > 0.5f ? 50 : 100;
@@ -81,12 +75,6 @@ public class FinishSpecialRewardWindow : MonoBehaviour
 		}
 	}
 
-	public void SelectSkin()
-	{
-		NGUITools.SetActive (selectSkinButton, false);
-		RobotCreator.instance.SelectSkin (lastSkinReward);
-	}
-
 	/// <summary>
 	/// Clears the last reward; the window closes once no box is left.
 	/// </summary>
@@ -94,7 +82,6 @@ public class FinishSpecialRewardWindow : MonoBehaviour
 	{
 		NGUITools.SetActive (rewardMesh.gameObject, false);
 		NGUITools.SetActive (coinReward.gameObject, false);
-		NGUITools.SetActive (selectSkinButton, false);
 
 		if (boxesLeft <= 0)
 		{

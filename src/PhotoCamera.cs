@@ -7,7 +7,6 @@ using UnityEngine;
 public class PhotoCamera : MonoBehaviour
 {
 	public static PhotoCamera instance;
-	public bool photoTaken;
 
 	void Awake()
 	{
@@ -17,6 +16,5 @@ public class PhotoCamera : MonoBehaviour
 	public void TakePhoto()
 	{
 		GetComponent<Camera> ().Render ();
-		photoTaken = true;
 	}
 }

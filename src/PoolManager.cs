@@ -44,8 +44,6 @@ public class PoolManager : MonoBehaviour
 		{
 			GameObject go = Instantiate(pool.prefab);
 			item = go.GetComponent<PoolItem>();
-			if (item == null)
-				item = go.AddComponent<PoolItem>();
 			item.poolName = name;
 		}
 		item.recycled = false;

@@ -33,8 +33,8 @@ public class Purchaser : MonoBehaviour, IStoreListener
 			builder.AddProduct (part.sku, ProductType.NonConsumable);
 		}
 
-		// Worlds 0 and 1 are unlocked from the start and never sold.
-		foreach (WorldType world in TerrainContentController.instance.worlds.Where (w => w.id > 1))
+		// Worlds 0 and 1 are unlocked from the start and never sold; only normal worlds are bought.
+		foreach (WorldType world in TerrainContentController.instance.worlds.Where (w => w.gameType == GameTypeWorld.Normal && w.id > 1))
 		{
 			builder.AddProduct (WorldSku (world), ProductType.NonConsumable);
 		}

@@ -188,8 +188,6 @@ public class RobotController : MonoBehaviour
 	/// </summary>
 	public void OnFinishMove()
 	{
-		if (mState != CrossyControllerState.Moving)
-			return;
 		StopCoroutine("MoveRoutine");
 		Land();
 	}

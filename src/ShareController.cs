@@ -22,8 +22,7 @@ public class ShareController : MonoBehaviour
 
 	public void OnFinishChallenge()
 	{
-		if (PhotoCamera.instance.photoTaken)
-			StartCoroutine ("ShareRoutine");
+		StartCoroutine ("ShareRoutine");
 	}
 
 	IEnumerator ShareRoutine()

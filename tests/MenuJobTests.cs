@@ -210,7 +210,7 @@ public class MenuJobTests : GameTest
 		{
 			int coins = Coins;
 			Do("click FinishSpecialRewardWindow.OnOpenBox");
-			if (window.lastRewardType == FinishSpecialRewardWindow.SpecialBoxRewardType.Skin)
+			if (Coins == coins)
 				Assert.True(window.lastSkinReward.priceType != PriceType.IAP && Saved(window.lastSkinReward));
 			else
 				Assert.Contains(Coins - coins, new[] { 50, 100 });

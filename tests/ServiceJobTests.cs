@@ -133,7 +133,6 @@ public class ServiceJobTests : GameTest
 	public void Job27_Share()
 	{
 		Do("click ChallengesController.OnFinishChallenge", "wait 2");
-		Assert.True(PhotoCamera.instance.photoTaken);
 		Do("click ChallengesController.CloseWindow");
 		Assert.Empty(SPAndroidShare.shared);
 		Assert.True(SPAndroidShare.permissionGranted);
