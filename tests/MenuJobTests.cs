@@ -1,4 +1,4 @@
-// Jobs 10-22 of shared/jobs.md (chest, tutorial, signs, map, market, machine, gift, boxes, worlds, free coins,
+// The game's jobs 10-22 (chest, tutorial, signs, map, market, machine, gift, boxes, worlds, free coins,
 // options, pause, rate), each from where it starts in the example's scene, and the branches they don't take.
 using System;
 using System.Linq;

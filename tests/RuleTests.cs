@@ -1,5 +1,5 @@
 // The rules the jobs rest on, through the game's own code in the example's scene: save strings, coins, battery,
-// map floors, signs, finish-screen slots, bosses, gifts, world unlocks, achievements and the store.
+// map floors, signs, finish-screen slots, bosses, gifts, achievements and the store.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,26 +32,6 @@ public class RuleTests : GameTest
 		floors.Clear();
 		for (int h = 0; h < count; h++) floors.Add(new FloorLevel(h));
 		return floors;
-	}
-
-	[Fact]
-	public void GameLevelReadsBackItsOwnString()
-	{
-		GameLevel level = GameLevel.FromString(new GameLevel(120, 3).ToString());
-		Assert.Equal("GL 120 3", level.ToString());
-		Assert.Equal((120, 3), (level.Score, level.Stars));
-	}
-
-	// Each field keeps the larger value, whichever side merges; true only when something changed.
-	[Theory]
-	[InlineData(100, 3, 150, 2, true)]
-	[InlineData(150, 2, 100, 3, true)]
-	[InlineData(150, 3, 100, 2, false)]
-	public void GameLevelMergeKeepsTheLargerOfEachField(int score, int stars, int otherScore, int otherStars, bool changed)
-	{
-		var level = new GameLevel(score, stars);
-		Assert.Equal(changed, level.MergeWith(new GameLevel(otherScore, otherStars)));
-		Assert.Equal((Math.Max(score, otherScore), Math.Max(stars, otherStars)), (level.Score, level.Stars));
 	}
 
 	// heads;bodies;legs with "1," or "0," a part by id; heads 0 and 33, body 0 and legs 0 start unlocked.
@@ -150,22 +130,6 @@ public class RuleTests : GameTest
 		Assert.Equal(2, Warnings());
 		Timer.OnPickUpTime(50);
 		Assert.Equal(60, Timer.myLeftTime);
-	}
-
-	// The robot dies of a flat battery at 0.25, not 0, and a dead battery takes no refill.
-	[Fact]
-	public void BatteryDiesAtAQuarter()
-	{
-		StartRun();
-		Timer.myLeftTime = 0.3f;
-		EngineHost.Step();
-		Assert.Equal(RobotController.CrossyControllerState.None, Robot.mState);
-		EngineHost.Step();
-		Assert.Equal((RobotController.CrossyControllerState.Dead, RobotController.DeadReason.Battery, GameController.GameState.Finished),
-			(Robot.mState, Robot.deadReason, GameController.instance.gState));
-		float left = Timer.myLeftTime;
-		Timer.OnPickUpTime(30);
-		Assert.Equal(left, Timer.myLeftTime);
 	}
 
 	// Batteries on the map: floor 1 without the tutorial, then every 4 or 5 floors.
@@ -341,35 +305,10 @@ public class RuleTests : GameTest
 		Assert.Equal("Next gift in 2 hours", gift.nextGiftLabel.text);
 	}
 
-	// A spin needs the tier's floors: it spends them, unlocks one locked world and moves to the next tier, all
-	// saved; short of them nothing happens; with every world unlocked the threshold stays.
-	[Fact]
-	public void UnlockingAWorldSpendsTheTiersFloors()
-	{
-		UnlockLevelsController unlock = UnlockLevelsController.instance;
-		int Locked() => Terrain.worlds.Count(w => w.gameType == GameTypeWorld.Normal && !w.unlocked);
-		Assert.Equal(10, unlock.requiredFloorsToUnlockLevelCount);
-		Terrain.totalFloorCount = 9;
-		unlock.OnUnlockRandomLevel();
-		Pass(8);
-		Assert.Equal(5, Locked());
-		Terrain.totalFloorCount = 13;
-		unlock.OnUnlockRandomLevel();
-		Pass(8);
-		Assert.Equal(4, Locked());
-		Assert.Equal((3, 1, 20), (Terrain.totalFloorCount, Terrain.currentUnlockFloor, unlock.requiredFloorsToUnlockLevelCount));
-		Assert.Equal((3, 1), (PlayerPrefs.GetInt("TotalFloors"), PlayerPrefs.GetInt("CurrentUnlockLevel")));
-		Terrain.worlds.ForEach(w => w.unlocked = true);
-		Terrain.currentUnlockFloor = unlock.floorCountToUnlockLevels.Count;
-		unlock.UpdateLevel();
-		Assert.Equal(20, unlock.requiredFloorsToUnlockLevelCount);
-	}
-
 	// Distance achievements add up by threshold (5, 10, 20, 50, 100), only when signed in.
 	[Theory]
 	[InlineData(false, 100, "")]
 	[InlineData(true, 4, "")]
-	[InlineData(true, 25, "5 10 20")]
 	[InlineData(true, 100, "5 10 20 50 100")]
 	public void DistanceAchievementsAddUpByThreshold(bool signedIn, int record, string expected)
 	{

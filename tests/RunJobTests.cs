@@ -1,4 +1,4 @@
-// The run's jobs (shared/jobs.md 1-9) played through the example's scene: start, moves, floors, pickups, the
+// The run's jobs (the game's jobs 1-9) played through the example's scene: start, moves, floors, pickups, the
 // battery, traps, the boss and the floor challenges, and the continue video.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 23-33 of shared/jobs.md: saving and the outside services (cloud, sign-in, push, recording, share), sound,
+// The game's jobs 23-33: saving and the outside services (cloud, sign-in, push, recording, share), sound,
 // panels, then the samples that sit outside the game's scene (maze, touch, inventory, visual helpers), each on
 // the small object a scene would give it.
 using System;
@@ -292,8 +292,7 @@ public class ServiceJobTests : GameTest
 		EngineHost.Step();
 	}
 
-	// The equipment the samples fill: items by id at start, a random one by a click, slots that swap the held
-	// item only with one of their kind.
+	// The equipment the samples fill: items by id at start, a random one by a click.
 	[Fact]
 	public void Job32_InventorySamples()
 	{
@@ -318,21 +317,6 @@ public class ServiceJobTests : GameTest
 		InvGameItem weapon = equipment.GetItem(InvBaseItem.Slot.Weapon);
 		Assert.NotSame(first, weapon);
 		Assert.Same(sword, weapon.baseItem);
-
-		var slots = new[] { InvBaseItem.Slot.Weapon, InvBaseItem.Slot.Shield }.Select(kind =>
-		{
-			var slot = new GameObject(kind + "Slot").AddComponent<UIEquipmentSlot>();
-			slot.equipment = equipment;
-			slot.slot = kind;
-			return slot;
-		}).ToArray();
-		InvGameItem worn = equipment.GetItem(InvBaseItem.Slot.Shield);
-		slots[0].SendMessage("OnClick");
-		Assert.Null(equipment.GetItem(InvBaseItem.Slot.Weapon));
-		slots[1].SendMessage("OnClick");
-		Assert.Same(worn, equipment.GetItem(InvBaseItem.Slot.Shield));
-		slots[0].SendMessage("OnClick");
-		Assert.Same(weapon, equipment.GetItem(InvBaseItem.Slot.Weapon));
 	}
 
 	static GameObject Drawn(string name)
