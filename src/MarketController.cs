@@ -65,8 +65,10 @@ public class MarketController : MonoBehaviour
 		foreach (BuySkinButton button in buyButtons)
 		{
 			RobotSkinPart part = RobotCreator.instance.GetPart (button.type);
-			NGUITools.SetActive (button.gameObject, !part.unlocked && part.priceType != PriceType.Free);
-			button.UpdatePrice ();
+			bool sold = !part.unlocked && part.priceType != PriceType.Free;
+			NGUITools.SetActive (button.gameObject, sold);
+			if (sold)
+				button.UpdatePrice ();
 		}
 	}
 

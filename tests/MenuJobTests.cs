@@ -137,6 +137,10 @@ public class MenuJobTests : GameTest
 		Do("click MarketController.ShowPreviousBody", "click MarketController.ShowPreviousBody");
 		Assert.Equal(PriceType.Free, RobotCreator.instance.body.priceType);
 		Assert.Contains("not shown", Do("click MarketController.buyBody.OnBuySkin"));
+		VirtualCurrency.instance.OnAddCurrency(100);
+		Do("click MarketController.ShowNextLegs", "click MarketController.buyLegs.OnBuySkin");
+		Assert.True(Market.legs[1].unlocked && Saved(Market.legs[1]));
+		Assert.Equal(50, Coins);
 
 		for (int i = 0; i < 4; i++) Do("click MarketController.ShowNextBody");
 		Assert.Equal(1, PlayerPrefs.GetInt("SelectedBody"));

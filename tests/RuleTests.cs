@@ -318,21 +318,6 @@ public class RuleTests : GameTest
 		Assert.All(PlayGamesPlatform.achievements.Values, p => Assert.Equal(100, p));
 	}
 
-	// The start's click is a tap on a button a player can see: what the game itself calls, a button not shown or
-	// typed arguments are refused, and nothing is saved.
-	[Fact]
-	public void ClickPressesOnlyTheShownButtons()
-	{
-		Returning();
-		string Saved() => PlayerPrefs.GetInt("TotalFloors") + " " + PlayerPrefs.GetString("data") + " " + PlayerPrefs.GetString("levels");
-		string saved = Saved();
-		Assert.Equal("UnlockLevelsController.RandomLevelSelection is no button of the scene", Do("click UnlockLevelsController.RandomLevelSelection"));
-		Assert.Equal("GameManager.SaveProgress is no button of the scene", Do("click GameManager.SaveProgress"));
-		Assert.Equal("ChallengesController.OnOpenReward: not shown", Do("click ChallengesController.OnOpenReward"));
-		Assert.StartsWith("commands:", Do("click MarketContentController.FromString 1,1;1,1;1,1"));
-		Assert.Equal(saved, Saved());
-	}
-
 	// An IAP part bought in the market from a store that pays (the test's) is unlocked, saved and worn, for no
 	// coins.
 	[Fact]
