@@ -115,8 +115,9 @@ public class MenuJobTests : GameTest
 	}
 
 	// Stepping through the bodies: a coin part bought is spent, unlocked, saved and worn; one dearer than the coins
-	// left is refused; a store part goes to the store, which refuses; a free part is not sold, and legs are bought beside it; an owned part
-	// stepped to is worn, and kept after a restart; closing on a locked part shows the worn one again.
+	// left is refused; a store part goes to the store, which refuses; a free part is not sold, and legs are bought
+	// beside it; an owned part stepped to is worn, and kept after a restart; closing on a locked part shows the worn
+	// one again.
 	[Fact]
 	public void Job14_Market()
 	{
