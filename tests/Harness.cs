@@ -84,6 +84,8 @@ public abstract class GameTest : IDisposable
 	}
 
 	protected static RobotController Robot => RobotController.instance;
+	protected static MarketContentController Market => MarketContentController.instance;
+	protected static TimerController Timer => TimerController.instance;
 	protected static Block At => Robot.currentBlockInfo;
 	protected static FloorCubeInfo Floor => TerrainBuilder.instance.GetFloorByHeight(Robot.currentHeight);
 	protected static int Row(Component c) => Mathf.RoundToInt(c.transform.position.z);

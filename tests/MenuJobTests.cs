@@ -11,7 +11,6 @@ using State = WidgetBehaviour.WidgetState;
 
 public class MenuJobTests : GameTest
 {
-	static MarketContentController Market => MarketContentController.instance;
 	static int Coins => VirtualCurrency.instance.currency;
 	static T Widget<T>(string name = null) where T : WidgetBehaviour =>
 		FinishController.instance.finishWidgets.OfType<T>().Single(w => name == null || w.name == name);

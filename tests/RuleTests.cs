@@ -13,10 +13,7 @@ using Msg = TutorialController.TutorialMessageType;
 
 public class RuleTests : GameTest
 {
-	static MarketContentController Market => MarketContentController.instance;
 	static TerrainContentController Terrain => TerrainContentController.instance;
-	static TimerController Timer => TimerController.instance;
-	static RobotController Robot => RobotController.instance;
 
 	// A returning player (no tutorial) starts a run with a tap.
 	static void StartRun()

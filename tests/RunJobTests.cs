@@ -11,7 +11,6 @@ using State = GameController.GameState;
 public class RunJobTests : GameTest
 {
 	static GameController Game => GameController.instance;
-	static TimerController Timer => TimerController.instance;
 
 	// A returning player (no tutorial) on the start screen; floors get only these traps.
 	static void Begin(params TrapType[] traps)

@@ -15,8 +15,6 @@ using Xunit;
 
 public class ServiceJobTests : GameTest
 {
-	static MarketContentController Market => MarketContentController.instance;
-
 	// The run's end saves the progress on disk, a restart reads it back; the first sign-in (in the options)
 	// uploads it; a new device (empty PlayerPrefs) gets it from the cloud at its own first sign-in, and saves it.
 	[Fact]
