@@ -149,7 +149,7 @@ public class Aplastadora_Trap_Behaviour : TrapBehaviour {
             }
             yield return new WaitForSeconds(.5f);
             // Waits for the whole move before switching the lights off.
-            yield return StartCoroutine("MoveRoutine", trapDuration);
+            yield return StartCoroutine("MoveRoutine");
             luz1.mesh = luzApagada;
             luz2.mesh = luzApagada;
             yield return new WaitForSeconds(trapRate);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -108,8 +109,16 @@ public class AudioManager : MonoBehaviour
         else
         {
             CustomAudioClip result = group.GetRandomClip(subGroupKey);
-            audioSource.clip = result.clip;
-            audioSource.Play();
+            if (result == null)
+            {
+                Debug.LogWarning("No hay clips en el grupo solicitado.");
+            }
+            else
+            {
+                audioSource.clip = result.clip;
+                audioSource.loop = setLoop;
+                audioSource.Play();
+            }
         }
     }
 
@@ -129,9 +138,15 @@ public class AudioManager : MonoBehaviour
             }
             else
             {
-                audioSource.PlayOneShot(result.clip, result.volume);
+                StartCoroutine(PlayOneShotDelayed(result, delay));
             }
         }
+    }
+
+    IEnumerator PlayOneShotDelayed(CustomAudioClip result, float delay)
+    {
+        yield return new WaitForSeconds(delay);
+        audioSource.PlayOneShot(result.clip, result.volume);
     }
 
     public void Play(AudioClip clip, float volume)

@@ -164,9 +164,10 @@ class ChallengesController : MonoBehaviour
         AudioManager.instance.PlayClip("UI", "openChest");
 
         // Epic challenges always give a part; boss challenges give one when Random.value > 0.5,
-        // otherwise 500 coins.
-        if (challengeType == ChallengeType.EpicChallenge || 
-            (challengeType == ChallengeType.BossChallenge && Random.value > 0.5f))
+        // otherwise 500 coins. With every part unlocked the reward is 500 coins too.
+        if ((challengeType == ChallengeType.EpicChallenge || 
+            (challengeType == ChallengeType.BossChallenge && Random.value > 0.5f)) &&
+            MarketContentController.instance.heads.Concat(MarketContentController.instance.bodies).Concat(MarketContentController.instance.legs).Any(skin => !skin.unlocked))
         {
             List<RobotSkinPart> notUnlockedSkins = new List<RobotSkinPart>();
 
@@ -184,8 +185,7 @@ class ChallengesController : MonoBehaviour
                 notUnlockedSkins.AddRange(MarketContentController.instance.legs.Where(skin => !skin.unlocked).ToList());
             }
 
-            // With every part unlocked, the routine ends here without granting a reward or showing
-            // the continue label.
+            // Not reached: the branch is taken only while a part is locked.
             if (notUnlockedSkins.Count == 0)
             {
                 Debug.LogWarning("TIENES TODAS LAS PIEZAS!!");

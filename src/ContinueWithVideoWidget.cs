@@ -126,8 +126,8 @@ public class ContinueWithVideoWidget : WidgetBehaviour
 	}
 
 	/// <summary>
-	/// Only a finished ad continues the run; skipped or failed leaves the widget without
-	/// continuing.
+	/// Only a finished ad continues the run; skipped or failed restarts the countdown, which ends
+	/// the run as declined.
 	/// </summary>
 	void HandleShowResult (UnityEngine.Advertisements.ShowResult result)
 	{
@@ -138,9 +138,11 @@ public class ContinueWithVideoWidget : WidgetBehaviour
 			break;
 		case ShowResult.Skipped:
 			Debug.Log ("The ad was skipped before reaching the end.");
+			StartCoroutine ("CountDown");
 			break;
 		case ShowResult.Failed:
 			Debug.LogError ("The ad failed to be shown.");
+			StartCoroutine ("CountDown");
 			break;
 		}
 	}

@@ -19,7 +19,7 @@ public class CubeSelect : MonoBehaviour {
 	/// <summary>
 	/// Unsubscribe
 	/// </summary>
-	void OnDestroy(){
+	void OnDisable(){
 		EasyTouch.On_SimpleTap -= On_SimpleTap;
 	}
 	

@@ -193,7 +193,7 @@ public class Maze : MonoBehaviour
                                 // Searching only runs while the cell beyond the arm is still
                                 // empty, so once a join sets it to 10 no second join starts from
                                 // this arm.
-                                if (Grid[i, j - 1] == 0 && j - N > -1 && i + N2 > -1 && i + N2 < xSize)
+                                if (Grid[i, j - 1] == 0 && j - N > -1 && i + N2 > -1 && i + N2 <= xSize)
                                 {
                                     if (Grid[i + N2, j - N] == 3 || Grid[i + N2, j - N] == 4 ||
                                         Grid[i + N2, j - N] == 5)
@@ -250,9 +250,9 @@ public class Maze : MonoBehaviour
                                         
                                     }
                                 }
-                                // An arm that found no partner and was not joined is removed, so
-                                // unconnected arm tips do not stay in the maze.
-                                if (Grid[i, j - 1] == 0 && Grid[i, j] != 10)
+                                // An arm that found no partner by the end of its search and was not
+                                // joined is removed, so unconnected arm tips do not stay in the maze.
+                                if (N == ySize / 2 && N2 == N && Grid[i, j - 1] == 0 && Grid[i, j] != 10)
                                 {
                                     Grid[i, j] = 0;
                                 }
@@ -273,7 +273,7 @@ public class Maze : MonoBehaviour
                         {
                             for (int N2 = -N; N2 <= N; N2++)
                             {
-                                if (Grid[i + 1, j] == 0 && i + N < xSize && j + N2 > -1 && j + N2 < ySize)
+                                if (Grid[i + 1, j] == 0 && i + N <= xSize && j + N2 > -1 && j + N2 <= ySize)
                                 {
                                     if (Grid[i + N, j + N2] == 2 || Grid[i + N, j + N2] == 4 ||
                                         Grid[i + N, j + N2] == 5)
@@ -327,7 +327,7 @@ public class Maze : MonoBehaviour
 
                                     }
                                 }
-                                if (Grid[i + 1, j] == 0 && Grid[i, j] != 10)
+                                if (N == xSize / 2 && N2 == N && Grid[i + 1, j] == 0 && Grid[i, j] != 10)
                                 {
                                     Grid[i, j] = 0;
                                 }
@@ -346,7 +346,7 @@ public class Maze : MonoBehaviour
                         {
                             for (int N2 = -N; N2 <= N; N2++)
                             {
-                                if (Grid[i, j + 1] == 0 && j + N < ySize && i + N2 > -1 && i + N2 < xSize)
+                                if (Grid[i, j + 1] == 0 && j + N <= ySize && i + N2 > -1 && i + N2 <= xSize)
                                 {
                                     if (Grid[i + N2, j + N] == 2 || Grid[i + N2, j + N] == 3 ||
                                         Grid[i + N2, j + N] == 5)
@@ -400,7 +400,7 @@ public class Maze : MonoBehaviour
 
                                     }
                                 }
-                                if (Grid[i, j + 1] == 0 && Grid[i, j] != 10)
+                                if (N == ySize / 2 && N2 == N && Grid[i, j + 1] == 0 && Grid[i, j] != 10)
                                 {
                                     Grid[i, j] = 0;
                                 }
@@ -419,7 +419,7 @@ public class Maze : MonoBehaviour
                         {
                             for (int N2 = -N; N2 <= N; N2++)
                             {
-                                if (Grid[i - 1, j] == 0 && i - N > -1 && j + N2 > -1 && j + N2 < ySize)
+                                if (Grid[i - 1, j] == 0 && i - N > -1 && j + N2 > -1 && j + N2 <= ySize)
                                 {
                                     if (Grid[i - N, j + N2] == 2 || Grid[i - N, j + N2] == 3 ||
                                         Grid[i - N, j + N2] == 4)
@@ -473,7 +473,7 @@ public class Maze : MonoBehaviour
 
                                     }
                                 }
-                                if (Grid[i - 1, j] == 0 && Grid[i, j] != 10)
+                                if (N == xSize / 2 && N2 == N && Grid[i - 1, j] == 0 && Grid[i, j] != 10)
                                 {
                                     Grid[i, j] = 0;
                                 }

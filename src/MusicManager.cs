@@ -36,6 +36,8 @@ public class MusicManager : MonoBehaviour
     /// </summary>
     public void StartClip(AudioClip clip)
     {
+        // A stop still pending from OnFinishGame would cut the new clip.
+        CancelInvoke("OnStopMusic");
         musicSource.clip = clip;
         musicSource.time = 0;
         musicSource.Play();

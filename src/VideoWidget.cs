@@ -226,6 +226,10 @@ public class VideoWidget : WidgetBehaviour
 
 				// Gives 0 or 1, choosing between the two boss prefabs below.
 				bossID = UnityEngine.Random.Range(0,2);
+
+				// The model of an earlier showing goes back to its pool before the new one is spawned.
+				if(boss_instance != null)
+					boss_instance.GetComponent<PoolItem>().Recycle();
 				
 				if(bossID == 0)
 				{

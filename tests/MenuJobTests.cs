@@ -38,7 +38,7 @@ public class MenuJobTests : GameTest
 	}
 
 	// With the store parts all owned the chest falls back on another locked part; with every part owned it
-	// gives nothing.
+	// gives 500 coins.
 	[Theory]
 	[InlineData(false)]
 	[InlineData(true)]
@@ -47,10 +47,11 @@ public class MenuJobTests : GameTest
 		string Owned(List<RobotSkinPart> parts) => string.Concat(parts.Select(p => everyPart || p.unlocked || p.priceType == PriceType.IAP ? "1," : "0,"));
 		PlayerPrefs.SetString("data", string.Join(";", Owned(Market.heads), Owned(Market.bodies), Owned(Market.legs)));
 		WinSkinChallenge();
+		int coins = Coins;
 		Do("click ChallengesController.OnOpenReward", "wait 3");
 		RobotSkinPart part = ChallengesController.instance.lastSkinReward;
 		if (everyPart)
-			Assert.Null(part);
+			Assert.Equal((null, coins + 500), (part, Coins));
 		else
 			Assert.True(part.priceType != PriceType.IAP && Saved(part));
 	}

@@ -193,8 +193,13 @@ public class RunJobTests : GameTest
 	{
 		Begin();
 		LoseRun();
+		// The offer, shown again in the options' language, keeps one boss model.
+		VideoWidget offer = Object.FindObjectsOfType<VideoWidget>().Single(v => v.bonusType == VideoWidget.BonusType.BossChallenge);
+		Do("click OptionsController.ShowOptions", "wait 0.6", "click OptionsController.ChangeLanguage", "click OptionsController.ChangeLanguage",
+			"click OptionsController.HideOptions", "wait 1");
+		Assert.Equal(1, offer.bossParent.childCount);
 		// The boss the offer drew as it was shown.
-		Object.FindObjectsOfType<VideoWidget>().Single(v => v.bonusType == VideoWidget.BonusType.BossChallenge).bossID = boss;
+		offer.bossID = boss;
 		Do("click BossChallengeVideoWidget.ShowVideo", "wait 0.2");
 		// The boss floor's seed (the planner below dodges well, not always).
 		UnityEngine.Random.InitState(7);
@@ -264,15 +269,17 @@ public class RunJobTests : GameTest
 		Assert.InRange(Timer.myLeftTime, 29, 30);
 	}
 
-	// On floor 3 of the skin challenge's 5 a death offers the video; watched, the run goes on; else the
-	// countdown ends the run and the button is off.
+	// On floor 3 of the skin challenge's 5 a death offers the video; watched, the run goes on; else, or with the
+	// video skipped or failed, the countdown ends the run and the button is off.
 	[Theory]
-	[InlineData(true)]
-	[InlineData(false)]
-	public void Job09_ContinueWithVideo(bool watch)
+	[InlineData(ShowResult.Finished)]
+	[InlineData(ShowResult.Skipped)]
+	[InlineData(ShowResult.Failed)]
+	[InlineData(null)]
+	public void Job09_ContinueWithVideo(ShowResult? video)
 	{
 		DieOnFloor3("SkinChallengeVideoWidget.OnPlaySkinChallenge");
-		if (watch)
+		if (video == ShowResult.Finished)
 		{
 			Do("click ContinueWithVideoWidget.ShowVideo", "wait 1.5");
 			Assert.Single(Advertisement.shown);
@@ -284,8 +291,15 @@ public class RunJobTests : GameTest
 		}
 		else
 		{
+			if (video != null)
+			{
+				Advertisement.result = video.Value;
+				Do("click ContinueWithVideoWidget.ShowVideo", "wait 0.6");
+				Assert.Equal(State.AskContinue, Game.gState);
+			}
 			Do("wait 5");
-			Assert.Equal("ContinueWithVideoWidget.ShowVideo: its collider is off", Do("click ContinueWithVideoWidget.ShowVideo"));
+			Assert.Equal(video == null ? "ContinueWithVideoWidget.ShowVideo: its collider is off" : "ContinueWithVideoWidget.ShowVideo: not shown",
+				Do("click ContinueWithVideoWidget.ShowVideo"));
 			Assert.True(Game.onFinishedState);
 			Assert.Equal(1, Time.timeScale);
 			Assert.NotEmpty(FinishController.instance.currentWidgets);

@@ -189,7 +189,10 @@ namespace SocialServices {
 				                                                                        ConflictResolutionStrategy.UseLongestPlaytime, 
 					(SavedGameRequestStatus status, ISavedGameMetadata savedGame) => {
 						// Handle reading or writing of saved game.
-						((PlayGamesPlatform) Social.Active).SavedGame.ReadBinaryData(savedGame, SavedGameLoaded);
+						if (status == SavedGameRequestStatus.Success)
+							((PlayGamesPlatform) Social.Active).SavedGame.ReadBinaryData(savedGame, SavedGameLoaded);
+						else
+							SavedGameLoaded(status, null);
 					});
 			}
 		}
@@ -206,6 +209,10 @@ namespace SocialServices {
 				                                                                        ConflictResolutionStrategy.UseLongestPlaytime, 
 					(SavedGameRequestStatus status, ISavedGameMetadata savedGame) => {
 						// Handle reading or writing of saved game.
+						if (status != SavedGameRequestStatus.Success) {
+							SavedGameWritten(status, savedGame);
+							return;
+						}
 						byte[] data = CrossyRobotDataManager.instance.ToBytes();
 						// The description carries device local time. The commit result is reported
 						// to SavedGameWritten.

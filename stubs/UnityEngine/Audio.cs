@@ -20,6 +20,7 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public bool mute { get; set; }
+		public bool loop { get; set; }
 		public float minDistance { get; set; } = 1f;
 		public float maxDistance { get; set; } = 500f;
 		public float time
