@@ -7,8 +7,7 @@ using System.Linq;
 /// Shows the chest window after a challenge; opening the chest grants either a locked robot part or
 /// coins.
 /// </summary>
-public 
-class ChallengesController : MonoBehaviour 
+public class ChallengesController : MonoBehaviour 
 {
     public enum ChallengeType
     {
@@ -92,8 +91,7 @@ class ChallengesController : MonoBehaviour
         }
     }
 
-    public 
-    void ShowWindow()
+    public void ShowWindow()
     {
         openRewardPosition.GetComponent<Collider>().enabled = true;
 
@@ -111,14 +109,12 @@ class ChallengesController : MonoBehaviour
         Invoke("ShowOpenButton", chestAnim["Fall"].length);
     }
 
-    public
-    void ShowOpenButton ()
+    public void ShowOpenButton ()
     {
         options.ShowWidget();
     }
 
-    public
-    void CloseWindow()
+    public void CloseWindow()
     {
         windowEnabled = false;
 
@@ -127,8 +123,7 @@ class ChallengesController : MonoBehaviour
         ShareController.instance.OnFinishChallenge();
     }
 
-    public
-    void OnOpenReward()
+    public void OnOpenReward()
     {
         // Stays off while the reward plays; ShowWindow turns it back on.
         openRewardPosition.GetComponent<Collider>().enabled = false;
@@ -142,8 +137,7 @@ class ChallengesController : MonoBehaviour
         StartCoroutine("RewardRoutine");
     }
 
-    public
-    IEnumerator RewardRoutine()
+    public IEnumerator RewardRoutine()
     {
         AudioManager.instance.PlayClip("UI", "chestSound");
 
@@ -256,8 +250,7 @@ class ChallengesController : MonoBehaviour
         }
     }
 
-    public
-    IEnumerator LocalRotationMesh()
+    public IEnumerator LocalRotationMesh()
     {
         var startRotation = rewardMesh.transform.rotation;
 
@@ -276,8 +269,7 @@ class ChallengesController : MonoBehaviour
         selectSkinWidget.PlayReverse();
     }
 
-    public 
-    void OnContinue()
+    public void OnContinue()
     {
         // Reverse only while the widget is still shown; SelectSkin has already reversed it and
         // cleared the flag.
@@ -303,8 +295,7 @@ class ChallengesController : MonoBehaviour
         CloseWindow();
     }
 
-    public
-    void OnCompleteChallengeCelebration()
+    public void OnCompleteChallengeCelebration()
     {
         PoolManager.Spawn("CompleteChallengeEffect", RobotController.instance.transform.position + Vector3.up * 2);
 
