@@ -60,8 +60,6 @@ public class Aplastadora_Trap_Behaviour : TrapBehaviour {
         trapRate = Random.Range(3, 4.5f);
         trapDuration = 0.15f;
 
-        WorldType wt = TerrainBuilder.instance.GetFloorByHeight(TerrainBuilder.instance.currentFloor).worldInfo;
-
         int rIndex = 0;
 
         foreach (BlockRow row in mRows)

@@ -62,7 +62,6 @@ public class BombBehaviour : MonoBehaviour {
 		bool jump=true;
 		Transform target=currentBlock.transform;
 		Vector3 offset=Vector3.up*0.5f;
-		Vector3 targetPos= Vector3.zero;
 		
 		// The target is re-read every frame, so the bomb follows a block that moves during the
 		// hop.
@@ -105,7 +104,7 @@ public class BombBehaviour : MonoBehaviour {
 					}
 				}
 
-				PoolItem effect=PoolManager.Spawn("ExplosionEffect",col.gameObject.transform.position+Vector3.up*1);
+				PoolManager.Spawn("ExplosionEffect",col.gameObject.transform.position+Vector3.up*1);
 				
 				b.gameObject.GetComponent<Collider>().enabled=true;
 				b.GetComponent<PoolItem>().Recycle();
@@ -118,7 +117,7 @@ public class BombBehaviour : MonoBehaviour {
 			// aqui el jugador se muere
 			if (RobotController.instance.mState!= RobotController.CrossyControllerState.Dead) {
 				GetComponent<Collider> ().enabled = false;
-				PoolItem effect = PoolManager.Spawn ("ExplosionEffect", RobotController.instance.transform.position + Vector3.up * 1);
+				PoolManager.Spawn ("ExplosionEffect", RobotController.instance.transform.position + Vector3.up * 1);
 				AudioManager.instance.PlayClip ("World", "explosion");
 				RobotController.instance.deadReason = RobotController.DeadReason.Bomb;
 				RemoveBomb (true);

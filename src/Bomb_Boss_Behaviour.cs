@@ -65,7 +65,7 @@ public class Bomb_Boss_Behaviour : BossBehaviour {
 		GetComponent<Animation>().Play();
 		
 		Block playerBlock=RobotController.instance.currentBlockInfo;
-		FloorCubeInfo floor=floor=TerrainBuilder.instance.GetFloorByHeight(0);
+		FloorCubeInfo floor=TerrainBuilder.instance.GetFloorByHeight(0);
 		
 		int playerRow=playerBlock.row;
 		int playerColumn=playerBlock.column;
@@ -91,7 +91,6 @@ public class Bomb_Boss_Behaviour : BossBehaviour {
 		int freeBombCount=0;
 		int myCount=0;
 
-		float comparevalue=0;
 		int difficulty=0;
 		
 		// attacksCount 0-3 gives 2 bombs, 4-8 gives 3, 9-14 gives 3 or 4-5 at random, and 15 and

@@ -59,7 +59,7 @@ public class CakeBehaviour : MonoBehaviour {
 	public void OnDead()
 	{
 		AudioManager.instance.PlayClip("Bosses","CakePunch");
-		PoolItem effect=PoolManager.Spawn("cakeExplosion",RobotController.instance.transform.position+Vector3.up*1);
+		PoolManager.Spawn("cakeExplosion",RobotController.instance.transform.position+Vector3.up*1);
 		RemoveCake();
 		GameController.instance.OnLostGame ();
 	}

@@ -68,7 +68,7 @@ public class Cake_Boss_Behaviour : BossBehaviour {
 		
 		Block playerBlock=RobotController.instance.currentBlockInfo;
 		// Cakes are spread over player row-2 to row+6, from the far row back to the near one.
-		FloorCubeInfo floor=floor=TerrainBuilder.instance.GetFloorByHeight(0);
+		FloorCubeInfo floor=TerrainBuilder.instance.GetFloorByHeight(0);
 		
 		int playerRow=playerBlock.row;
 		int playerColumn=playerBlock.column;
@@ -91,7 +91,6 @@ public class Cake_Boss_Behaviour : BossBehaviour {
 		int createdCakesCount=0;
 		int maxCakesCount=0;
 		
-		float comparevalue=0;
 		int difficulty=0;
 		
 		if(attacksCount<4)difficulty=0;

@@ -63,7 +63,6 @@ public class CameraMovement : MonoBehaviour
     {
         if (cameraEnabled)
         {
-            Vector2 viewportPoint = Camera.main.WorldToViewportPoint(target.transform.position);
             // Lerp factor is deltaTime * followVelocity, e.g. 0.0167 * 5 ≈ 0.083, so each frame
             // closes about 8% of the gap; Mathf.Lerp clamps it to 1, so a frame longer than 0.2 s
             // snaps to the goal.
@@ -170,8 +169,6 @@ public class CameraMovement : MonoBehaviour
     {
         float timer = 0;
         float lerpTime = 0.5f;
-
-        Vector3 currentPos = transform.position;
 
         while ((timer / lerpTime) < 1)
         {

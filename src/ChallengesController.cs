@@ -252,8 +252,6 @@ public class ChallengesController : MonoBehaviour
 
     public IEnumerator LocalRotationMesh()
     {
-        var startRotation = rewardMesh.transform.rotation;
-
         while (true)
         {
             rewardMesh.transform.Rotate(new Vector3(0, 30 * Time.deltaTime, 0), Space.Self);

@@ -12,7 +12,6 @@ public class CustomParticlesMove : MonoBehaviour
 	{
 		// The array holds at most 200 particles; any beyond that are not read or moved.
 		pSystem = GetComponent<ParticleSystem> ();
-		m_Particles = null;
 		if (m_Particles == null) {
 			m_Particles = new ParticleSystem.Particle[200];
 		}

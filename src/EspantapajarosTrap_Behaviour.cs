@@ -32,7 +32,6 @@ public class EspantapajarosTrap_Behaviour : TrapBehaviour {
 		this.trapDuration = trapDuration;
 		// The 0.55 lifts the trap to sit on top of the block.
 		transform.position = mRow.blocks [zStartIndex].transform.position + Vector3.up * .55f;
-		WorldType tmpWorld = TerrainBuilder.instance.GetFloorByHeight (TerrainBuilder.instance.currentFloor).worldInfo;
 		if(!audio.mute)
 			audio.Play ();
 		// Every block from start to finish, both ends included, is replaced with a free rodillo
@@ -73,7 +72,6 @@ public class EspantapajarosTrap_Behaviour : TrapBehaviour {
 			Vector3 initPosition = transform.position;
 			float timer = 0;
 			float lerpTime = trapDuration;
-			bool jump = true;
 			Vector3 finPosition = nextBlock.transform.position;
 			finPosition.y = initPosition.y;
 			// Occupancy moves to the target block before the slide begins, so the target counts as

@@ -241,8 +241,6 @@ public class GiftController : MonoBehaviour
 
 	public IEnumerator LocalRotationMesh()
 	{
-		Quaternion startRotation = rewardMesh.transform.rotation;
-
 		// Runs until OnContinue stops it by name.
 		while (true)
 		{

@@ -99,7 +99,7 @@ public class KoffingTrap_Behaviour : TrapBehaviour
 			return;
 		}
 
-		PoolItem item = PoolManager.Spawn ("ExplosionEffect", RobotController.instance.transform.position + Vector3.up * 1 );
+		PoolManager.Spawn ("ExplosionEffect", RobotController.instance.transform.position + Vector3.up * 1 );
 
 		AudioManager.instance.PlayClip("World", "explosion");
 

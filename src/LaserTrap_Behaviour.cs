@@ -272,7 +272,7 @@ public class LaserTrap_Behaviour : TrapBehaviour {
 			return;
 		
 		AudioManager.instance.PlayClip("Characters", "dieLaser");
-		PoolItem exp = PoolManager.Spawn("ExplosionEffect", RobotController.instance.transform.position + Vector3.up*1f);
+		PoolManager.Spawn("ExplosionEffect", RobotController.instance.transform.position + Vector3.up*1f);
 		AudioManager.instance.PlayClip("World", "explosion");
 		
 		RobotController.instance.deadReason = RobotController.DeadReason.Laser;

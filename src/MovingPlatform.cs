@@ -12,8 +12,6 @@ public class MovingPlatform : MonoBehaviour
     /// </summary>
     public void Activate()
     {
-        Vector3 pos = this.transform.position;
-        transform.position = pos;			
         StartCoroutine("UpdatePosition");
     }
 

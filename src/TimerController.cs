@@ -58,7 +58,6 @@ public class TimerController : MonoBehaviour {
 	public float moveTimer;
 	public void OnStartFloor()
 	{
-		int floorIndex = TerrainBuilder.instance.currentFloor;
 		mapEnabled= true;
 		// Started by name so the Stop calls, which also use the name, can end it.
 		StartCoroutine("FloorTimerRoutine");

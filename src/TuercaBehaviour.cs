@@ -21,7 +21,7 @@ public class TuercaBehaviour : PickUp_Behaviour
 		yield return new WaitForSeconds(rndDelay);
 		while(true)
 		{
-			((Animation)itemParent.GetComponent<Animation>()).Play("pickUp_loop");
+			itemParent.GetComponent<Animation>().Play("pickUp_loop");
 			// Replays the loop every 1.2 s.
 			yield return new WaitForSeconds(1.20f);
 		}
