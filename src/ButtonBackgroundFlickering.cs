@@ -16,7 +16,6 @@ public class ButtonBackgroundFlickering : MonoBehaviour {
 	public void Flickering()
 	{
 		background.spriteName=normal?normalSpriteName:flickerSpriteName;
-		background.spriteName=normal?normalSpriteName:flickerSpriteName;
 		normal=!normal;
 	}
 }

@@ -20,7 +20,7 @@ public class WaterSoundManager : MonoBehaviour
 	{
 		// Stopping by name works because ConfigureSound also starts these by name. That way the
 		// two fades never fight.
-		StopCoroutine("UpVolume");;
+		StopCoroutine("UpVolume");
 		float startVolume = GetComponent<AudioSource>().volume;
 		float timer = 0;
 		float lerpTime = 2f;
