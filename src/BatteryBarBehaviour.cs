@@ -28,13 +28,13 @@ public class BatteryBarBehaviour : MonoBehaviour
 	void Start () 
     {
         // Fraction of 60 s with the time rounded up; 44.2 s left gives 45/60 = 0.75.
-        mBar.value = (Mathf.CeilToInt(TimerController.instance.myLeftTime) * 100f / 60f) / 100f;       
+        mBar.value = (Mathf.CeilToInt(TimerController.instance.myLeftTime) * 100f / maxTime) / 100f;       
 	}
 	
 	public void UpdateBattery()
 	{
         // Eases toward the target at about 2.5 per second instead of jumping.
-        mBar.value = Mathf.Lerp(mBar.value, (Mathf.CeilToInt(TimerController.instance.myLeftTime) * 100f / 60f) / 100f, Time.deltaTime * 2.5f);
+        mBar.value = Mathf.Lerp(mBar.value, (Mathf.CeilToInt(TimerController.instance.myLeftTime) * 100f / maxTime) / 100f, Time.deltaTime * 2.5f);
 
 	    // The lowBattery flag makes each threshold crossing act once, so InvokeRepeating is never
 	    // stacked.

@@ -202,7 +202,7 @@ public class TimerController : MonoBehaviour {
 		{
 			myLeftTime += time;
 			// The battery is capped at 60. For example, 55 + 10 stores 60.
-			myLeftTime = Mathf.Clamp(myLeftTime, 0, 60);
+			myLeftTime = Mathf.Clamp(myLeftTime, 0, BatteryBarBehaviour.maxTime);
 		}
 	}
 }
