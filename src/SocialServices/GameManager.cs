@@ -287,11 +287,10 @@ namespace SocialServices {
 				return; // isn't a fatal error
 			}
 			
-						string achievementID = string.Empty;
-						achievementID = "LEADERBOARD_ID";
+						string leaderboardID = "LEADERBOARD_ID";
 						
 						//post a score in the identify clasification row (record)
-						Social.ReportScore (record, achievementID, (bool success) => {
+						Social.ReportScore (record, leaderboardID, (bool success) => {
 							if (success) {
 								Debug.Log ("score posted correctly");
 								LoadCurrentRanking (); // we have added a new record, so we must to know our new position
@@ -312,11 +311,10 @@ namespace SocialServices {
 				return; // isn't a fatal error
 			}
 			
-			string achievementID = string.Empty;
-			achievementID = "LEADERBOARD_ID";
+			string leaderboardID = "LEADERBOARD_ID";
 			
 			// we check what records are in the leaderboard
-			Social.LoadScores(achievementID, scores =>
+			Social.LoadScores(leaderboardID, scores =>
 			{
 				// Find returns null when the local player is not among the loaded scores; the
 				// stored ranking then stays unchanged.
