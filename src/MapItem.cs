@@ -54,9 +54,9 @@ public class MapItem : MonoBehaviour {
 		if (floor.floorHeight < RobotController.instance.currentHeight - 1)
 		{
 			background.gameObject.GetComponent<UISprite> ().color = previousFloorsColor;
-			TweenAlpha first = background.gameObject.GetComponent<TweenAlpha>();
-			first.enabled = false;
-			first.value = 1f;
+			TweenAlpha alpha = background.gameObject.GetComponent<TweenAlpha>();
+			alpha.enabled = false;
+			alpha.value = 1f;
 		} 
 		else if(floor.floorHeight == RobotController.instance.currentHeight - 1)
 		{
@@ -67,9 +67,9 @@ public class MapItem : MonoBehaviour {
 			background.ResetToBeginning ();
 			background.PlayForward ();
 
-			TweenAlpha item = background.gameObject.GetComponent<TweenAlpha> ();
-			item.enabled = false;
-			item.value = 1f;
+			TweenAlpha alpha = background.gameObject.GetComponent<TweenAlpha> ();
+			alpha.enabled = false;
+			alpha.value = 1f;
 		}
 		else if (floor.floorHeight == RobotController.instance.currentHeight)
 		{
@@ -81,19 +81,19 @@ public class MapItem : MonoBehaviour {
 			background.ResetToBeginning ();
 			background.PlayForward ();
 
-			TweenAlpha item = background.gameObject.GetComponent<TweenAlpha> ();
-			item.delay = background.duration;
-			item.ResetToBeginning ();
-			item.enabled = true;
-			item.PlayForward ();
+			TweenAlpha alpha = background.gameObject.GetComponent<TweenAlpha> ();
+			alpha.delay = background.duration;
+			alpha.ResetToBeginning ();
+			alpha.enabled = true;
+			alpha.PlayForward ();
 		}
 		else
 		{
 			background.gameObject.GetComponent<UISprite> ().color = normalColor;
 
-			TweenAlpha item = background.gameObject.GetComponent<TweenAlpha>();
-			item.enabled = false;
-			item.value = 1f;
+			TweenAlpha alpha = background.gameObject.GetComponent<TweenAlpha>();
+			alpha.enabled = false;
+			alpha.value = 1f;
 		}
 
 		floorItems = new List<MapItemContent> ();
