@@ -27,7 +27,7 @@ public class EquipItems : MonoBehaviour
 				eq = gameObject.AddComponent<InvEquipment>();
 			
 			// The integer Range excludes 12, so quality takes values 0 to 11.
-			int count = 12;
+			int qualityLevels = 12;
 
 			for (int i = 0, imax = itemIDs.Length; i < imax; ++i)
 			{
@@ -38,7 +38,7 @@ public class EquipItems : MonoBehaviour
 				if (bi != null)
 				{
 					InvGameItem item = new InvGameItem(index, bi);
-					item.quality = (InvGameItem.Quality)Random.Range(0, count);
+					item.quality = (InvGameItem.Quality)Random.Range(0, qualityLevels);
 					item.itemLevel = NGUITools.RandomRange(bi.minItemLevel, bi.maxItemLevel);
 					eq.Equip(item);
 				}

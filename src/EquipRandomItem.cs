@@ -19,13 +19,13 @@ public class EquipRandomItem : MonoBehaviour
 		// Stops here when the list is empty, since Range(0,0) gives 0 and indexing would fail.
 		if (items.Count == 0) return;
 
-		int count = 12;
+		int qualityLevels = 12;
 		int index = Random.Range(0, items.Count);
 		InvBaseItem bi = items[index];
 
 		// The list position is passed as the item's ID.
 		InvGameItem item = new InvGameItem(index, bi);
-		item.quality = (InvGameItem.Quality)Random.Range(0, count);
+		item.quality = (InvGameItem.Quality)Random.Range(0, qualityLevels);
 		item.itemLevel = NGUITools.RandomRange(bi.minItemLevel, bi.maxItemLevel);
 		equipment.Equip(item);
 	}
