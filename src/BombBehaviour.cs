@@ -72,11 +72,10 @@ public class BombBehaviour : MonoBehaviour {
 			lerpPosition=Vector3.Lerp(initPosition,target.position+offset,timer/lerpTime);
 			
 			if(jump){
-				float yy=0;							
-				yy=jumpCurve.Evaluate(timer/lerpTime);	
+				float jumpHeight=jumpCurve.Evaluate(timer/lerpTime);	
 				// Height comes from the jump curve added to the target's height rather than from
 				// the lerp, giving the hop its arc.
-				lerpPosition.y=(target.position+offset).y+yy;
+				lerpPosition.y=(target.position+offset).y+jumpHeight;
 			}
 			
 			mTrans.position=lerpPosition;			

@@ -17,10 +17,9 @@ public class RewardsController : MonoBehaviour {
     }
 
     public int GetCurrentFloorBonus() {
-        int bonus = 0;
         // The curve maps the last floor's time to a bonus, rounded to a whole number, for example
         // 12.6 gives 13.
-        bonus = Mathf.RoundToInt(bonusByCompleteTimeCurve.Evaluate(TimerController.instance.lastFloorTime));
+        int bonus = Mathf.RoundToInt(bonusByCompleteTimeCurve.Evaluate(TimerController.instance.lastFloorTime));
         return bonus;
     }
 

@@ -71,8 +71,7 @@ public class UnlockLevelsController : MonoBehaviour {
     }
 
     public void CreateItems() {
-        List<WorldType> worlds = new List<WorldType>();
-        worlds = TerrainContentController.instance.worlds.Where(w => w.gameType == GameTypeWorld.Normal).ToList();
+        List<WorldType> worlds = TerrainContentController.instance.worlds.Where(w => w.gameType == GameTypeWorld.Normal).ToList();
 
         int index = 0;
         foreach (WorldType world in worlds) {
